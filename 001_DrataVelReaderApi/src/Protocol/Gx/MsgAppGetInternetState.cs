@@ -1,0 +1,50 @@
+using DrataVel.Reader.Api.Utils;
+using System.Collections;
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+	/// <summary>
+	/// The reply is a single state byte; no request payload is sent.
+	/// </summary>
+	public class MsgAppGetInternetState : Message
+	{
+		private byte state;
+		public byte State
+		{
+			get
+			{
+				return this.state;
+			}
+			set
+			{
+				this.state = value;
+			}
+		}
+		public MsgAppGetInternetState()
+		{
+			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			try
+			{
+				this.msgType = new MsgType();
+				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.msgId = 81;
+				this.w = 0;
+			}
+			catch
+			{
+			}
+		}
+		public override void pack()
+		{
+		}
+		public override void ackUnpack()
+		{
+			if (this.cData != null && this.cData.Length != 0)
+			{
+				int iStart = 0;
+				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
+				this.state = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				this.RtCode = 0;
+			}
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using DrataVel.Reader.Api.Utils;
+using System.Collections;
+using System.Collections.Generic;
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+	/// <summary>
+	/// The reply is a list of key/state byte pairs; the pair count is the payload length halved
+	/// with truncation, so with 5 bytes 2 pairs are read and the last byte is ignored.
+	/// </summary>
+	public class MsgAppGetIoKeyState : Message
+	{
+		private Dictionary<byte, byte> ioKeyPower;
+		public Dictionary<byte, byte> IoKeyPower
+		{
+			get
+			{
+				return this.ioKeyPower;
+			}
+			set
+			{
+				this.ioKeyPower = value;
+			}
+		}
+		public MsgAppGetIoKeyState()
+		{
+			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			try
+			{
+				this.msgType = new MsgType();
+				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.msgId = 79;
+				this.w = 0;
+			}
+			catch
+			{
+			}
+		}
+		public override void ackUnpack()
+		{
+			if (this.cData != null && this.cData.Length != 0)
+			{
+				int iStart = 0;
+				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
+				int num = (int)((double)this.cData.Length / 2.0);
+				for (int i = 0; i < num; i++)
+				{
+					byte key = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+					byte value2 = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+					// The dictionary is created lazily and never cleared, so calling ackUnpack
+					// again on the same instance adds to it.
+					if (this.ioKeyPower == null)
+					{
+						this.ioKeyPower = new Dictionary<byte, byte>();
+					}
+					// Dictionary.Add throws on a repeated key, so a reply that lists the same key
+					// twice fails here.
+					this.ioKeyPower.Add(key, value2);
+				}
+				this.RtCode = 0;
+			}
+		}
+	}
+}

@@ -1,0 +1,141 @@
+using DrataVel.Reader.Api.Utils;
+using System;
+using System.Collections;
+using System.Text;
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+	/// <summary>
+	/// Reads the timed upload settings: an on/off byte, five 16-bit values (11 bytes in all), then
+	/// one length-prefixed ASCII URL.
+	/// </summary>
+	public class MsgAppGetJszy : Message
+	{
+		private byte onOff;
+		private ushort startTime;
+		private ushort overTime;
+		private ushort stackTime;
+		private ushort minReadCount;
+		private ushort httpRequestTimeout;
+		private string lsUrl;
+		public byte OnOff
+		{
+			get
+			{
+				return this.onOff;
+			}
+			set
+			{
+				this.onOff = value;
+			}
+		}
+		public ushort StartTime
+		{
+			get
+			{
+				return this.startTime;
+			}
+			set
+			{
+				this.startTime = value;
+			}
+		}
+		public ushort OverTime
+		{
+			get
+			{
+				return this.overTime;
+			}
+			set
+			{
+				this.overTime = value;
+			}
+		}
+		public ushort StackTime
+		{
+			get
+			{
+				return this.stackTime;
+			}
+			set
+			{
+				this.stackTime = value;
+			}
+		}
+		public ushort MinReadCount
+		{
+			get
+			{
+				return this.minReadCount;
+			}
+			set
+			{
+				this.minReadCount = value;
+			}
+		}
+		public ushort HttpRequestTimeout
+		{
+			get
+			{
+				return this.httpRequestTimeout;
+			}
+			set
+			{
+				this.httpRequestTimeout = value;
+			}
+		}
+		public string LsUrl
+		{
+			get
+			{
+				return this.lsUrl;
+			}
+			set
+			{
+				this.lsUrl = value;
+			}
+		}
+		public MsgAppGetJszy()
+		{
+			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			try
+			{
+				this.msgType = new MsgType();
+				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.msgId = 86;
+				this.w = 0;
+			}
+			catch
+			{
+			}
+		}
+		public override void pack()
+		{
+		}
+		public override void ackUnpack()
+		{
+			if (this.cData != null && this.cData.Length != 0)
+			{
+				int iStart = 0;
+				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
+				this.onOff = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				this.startTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				this.overTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				this.stackTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				this.minReadCount = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				this.httpRequestTimeout = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				// The URL length comes right after the fixed fields with no tag, so the fields
+				// must stay in this exact order.
+				ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				byte[] array = new byte[(int)num];
+				// A zero length leaves LsUrl unchanged.
+				if (num > 0)
+				{
+					Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
+					this.lsUrl = Encoding.ASCII.GetString(array);
+					iStart += 8 * (int)num;
+				}
+				this.RtCode = 0;
+			}
+		}
+	}
+}

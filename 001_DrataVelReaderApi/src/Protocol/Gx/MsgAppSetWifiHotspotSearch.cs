@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using DrataVel.Reader.Api.Utils;
+
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+    /// <summary>
+	/// 设置WIFI热点搜索
+	/// </summary>
+	public class MsgAppSetWifiHotspotSearch : Message
+    {
+
+
+        /// <summary>
+        /// Type 0x962, msgId 0x31. The request carries no body, so w stays 0.
+        /// </summary>
+        public MsgAppSetWifiHotspotSearch()
+        {
+            try
+            {
+            msgType = new MsgType();
+            msgType.mt_8_11 = Convert.ToInt32("962", 16);
+            msgType.msgId = Convert.ToInt32("31", 16);
+            w = 0;
+            }
+            catch (Exception ex)
+            {
+                
+            }
+        }
+
+        /// <summary>
+        /// 打包
+        /// </summary>
+        public override void pack()
+        {
+
+        }
+
+      
+        /// <summary>
+        /// The reply must be exactly one byte. Codes missing from the table set RtCode only.
+        /// </summary>
+        public override void ackUnpack()
+        {
+            Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
+            {
+                {(byte)0x00,"操作成功"},
+                {(byte)0x01,"参数无效"}
+            };
+            if (cData != null && cData.Length == 1)
+            {
+                RtCode = cData[0];
+                if (dicErrCode.ContainsKey(RtCode))
+                {
+                    RtMsg = dicErrCode[RtCode];
+                }
+            }
+        }
+
+       
+    }
+}

@@ -1,0 +1,119 @@
+using DrataVel.Reader.Api.Utils;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+	/// <summary>
+	/// Builds the Wi-Fi roaming detection on/off command and reads the reader's reply.
+	/// </summary>
+	public class MsgAppWifiRoamingDetection : Message
+	{
+		private byte rwType;
+		private byte onOff;
+
+		public byte RwType
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.rwType;
+			}
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			set
+			{
+				this.rwType = value;
+			}
+		}
+
+		public byte OnOff
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.onOff;
+			}
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			set
+			{
+				this.onOff = value;
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public MsgAppWifiRoamingDetection()
+		{
+			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			try
+			{
+				this.msgType = new MsgType();
+				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				// Message id 74 under the shared category selects roaming detection.
+				this.msgType.msgId = 74;
+				this.w = 0;
+			}
+			catch
+			{
+			}
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public override void pack()
+		{
+			bool[] array = new bool[8 * Message.BUFFER_SIZE];
+			int num = 0;
+			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(array, num);
+			num += 8;
+			// Only a write (rwType 1) appends item 1 with the onOff byte; any other rwType yields
+			// a 1-byte frame.
+			if (1 == this.rwType)
+			{
+				Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
+				num += 8;
+				Util.ConvertIntToBitArray((uint)this.onOff, 8).CopyTo(array, num);
+				num += 8;
+			}
+			bool[] array2 = new bool[num];
+			Array.Copy(array, 0, array2, 0, num);
+			this.cData = Util.ConvertBitArrayToByteArray(array2);
+			this.w = this.cData.Length;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public override void ackUnpack()
+		{
+			Dictionary<byte, string> dictionary = new Dictionary<byte, string>
+			{
+				{
+					0,
+					OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)
+				},
+				{
+					1,
+					OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)
+				}
+			};
+			// Byte 0 is the return code. Codes missing from the table keep the previous RtMsg.
+			if (this.cData != null && this.cData.Length != 0)
+			{
+				this.RtCode = this.cData[0];
+				if (dictionary.ContainsKey(this.RtCode))
+				{
+					this.RtMsg = dictionary[this.RtCode];
+				}
+				// At least 3 bytes are required: return code, item id and value.
+				if (this.cData.Length >= 3)
+				{
+					BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
+					int num = 8;
+					// The item id is read and discarded, so the byte after it is always taken as
+					// onOff.
+					Util.CalculateVal(ref array, ref num, 8);
+					this.onOff = (byte)Util.CalculateVal(ref array, ref num, 8);
+				}
+			}
+		}
+	}
+}

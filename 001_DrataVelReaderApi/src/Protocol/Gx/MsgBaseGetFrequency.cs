@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+
+namespace DrataVel.Reader.Api.Protocol.Gx;
+
+/// <summary>
+/// Reads the frequency reply: a mode byte, then optionally a two-byte count and that many one-byte
+/// channel indexes.
+/// </summary>
+public class MsgBaseGetFrequency : Message
+{
+    private bool automatically;
+
+    private byte autoIndex;
+
+    private List<byte> listFreqCursor;
+
+    public bool Automatically
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return automatically;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        set
+        {
+            automatically = value;
+        }
+    }
+
+    public byte AutoIndex
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return autoIndex;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        set
+        {
+            autoIndex = value;
+        }
+    }
+
+    public List<byte> ListFreqCursor
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return listFreqCursor;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        set
+        {
+            listFreqCursor = value;
+        }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public MsgBaseGetFrequency()
+	{
+		try
+		{
+			msgType = new MsgType();
+			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.msgId = 6;
+			w = 0;
+		}
+		catch
+		{
+		}
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public override void ackUnpack()
+	{
+		if (cData != null && cData.Length != 0)
+		{
+			int offset = 0;
+			System.Collections.BitArray array = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
+			byte b = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 8);
+			autoIndex = b;
+			// A mode byte of 0 means automatic hopping; any other value is kept as AutoIndex.
+			automatically = b == 0;
+			// Without the count field the channel list stays null rather than empty.
+			if (offset < cData.Length * 8)
+			{
+				// The count is read as 16 bits but cast to byte, so a count above 255 is cut to
+				// its low byte.
+				ushort num = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 16);
+				listFreqCursor = new List<byte>();
+				for (int i = 0; i < num; i++)
+				{
+					byte item = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 8);
+					listFreqCursor.Add(item);
+				}
+			}
+			RtCode = 0;
+		}
+	}
+}

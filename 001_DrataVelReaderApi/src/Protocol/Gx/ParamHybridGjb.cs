@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using DrataVel.Reader.Api.Utils;
+
+namespace DrataVel.Reader.Api.Protocol.Gx
+{
+    /// <summary>
+    /// Tagged parameter block for GJB tags, with the same layout and tags as the GB block but using
+    /// the EPC user-data read.
+    /// </summary>
+    [Serializable]
+    public class ParamHybridGjb : Parameter
+    {
+        private ParamEpcFilter filter;
+
+        public ParamEpcFilter Filter
+        {
+            get { return filter; }
+            set { filter = value; }
+        }
+
+        private ParamEpcReadTid readTid;
+
+        public ParamEpcReadTid ReadTid
+        {
+            get { return readTid; }
+            set { readTid = value; }
+        }
+
+        private ParamEpcReadUserdata readUserdata;
+
+        public ParamEpcReadUserdata ReadUserdata
+        {
+            get { return readUserdata; }
+            set { readUserdata = value; }
+        }
+
+        private string hexPassword;
+
+        public string HexPassword
+        {
+            get { return hexPassword; }
+            set { hexPassword = value; }
+        }
+
+        public ParamHybridGjb()
+        {
+        }
+        public override byte[] toBytes()
+        {
+            // Fields that together pass Message.BUFFER_SIZE bytes make CopyTo throw.
+            bool[] bitData = new bool[Message.BUFFER_SIZE * 8];
+            int offset = 0;
+            if (filter != null)
+            {
+                // Tag 0x01 alone has a 16-bit byte count; the other fields rely on their own
+                // toBytes length.
+                Util.ConvertIntToBitArray((uint)0x01, 8)
+                  .CopyTo(bitData, offset);
+                offset += 8;
+                byte[] data = filter.toBytes();
+                Util.ConvertIntToBitArray((uint)data.Length, 16)
+                  .CopyTo(bitData, offset);
+                offset += 16;
+                Util.ConvertByteArrayToBitArray(data)
+                  .CopyTo(bitData, offset);
+                offset += (8 * data.Length);
+            }
+
+            if (readTid != null)
+            {
+
+                Util.ConvertIntToBitArray((uint)0x02, 8)
+                  .CopyTo(bitData, offset);
+                offset += 8;
+                byte[] data = readTid
+                  .toBytes();
+                Util.ConvertByteArrayToBitArray(data)
+                  .CopyTo(bitData, offset);
+                offset += (8 * data.Length);
+            }
+
+            if (readUserdata != null)
+            {
+                Util.ConvertIntToBitArray((uint)0x03, 8)
+                  .CopyTo(bitData, offset);
+                offset += 8;
+                byte[] data = readUserdata
+                  .toBytes();
+                Util.ConvertByteArrayToBitArray(data)
+                  .CopyTo(bitData, offset);
+                offset += (8 * data.Length);
+            }
+            // The password keeps tag 0x05, so tag 0x04 is skipped here too.
+            if (!string.IsNullOrEmpty(hexPassword))
+            {
+                Util.ConvertIntToBitArray((uint)0x05, 8)
+                  .CopyTo(bitData, offset);
+                offset += 8;
+                byte[] data = Util.ConvertHexStringToByteArray(hexPassword);
+                Util.ConvertByteArrayToBitArray(data)
+                  .CopyTo(bitData, offset);
+                offset += (8 * data.Length);
+            }
+            // Only the bits actually written are packed, so an empty block gives an empty array.
+            bool[] bits = new bool[offset];
+            Array.Copy(bitData, 0, bits, 0, offset);
+            return Util.ConvertBitArrayToByteArray(bits);
+        }
+    }
+}
