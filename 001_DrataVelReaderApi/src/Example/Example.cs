@@ -1,6 +1,5 @@
 using System;
 
-using DrataVel.Reader.Api.Command;
 using DrataVel.Reader.Api.Utils;
 using DrataVel.Reader.Api.DAL;
 using DrataVel.Reader.Api.Protocol.Gx;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using DrataVel.Reader.Api.Command;
 using DrataVel.Reader.Api.Utils;
 using DrataVel.Reader.Api.DAL;
 using DrataVel.Reader.Api.Protocol.Gx;

@@ -1,6 +1,5 @@
 using DrataVel.Reader.Api.DAL.Communication;
 using DrataVel.Reader.Api.Utils;
-using HtLJLMETpLVu89shhS;
 using Microsoft.Win32.SafeHandles;
 using System;
 using System.Collections.Generic;
@@ -84,14 +83,14 @@ namespace lHCa05qv8QbDlUoXnv
 
         public el3Q0dB359Edi70mTZ()
         {
-            nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+            RuntimeSupport.RuntimeHelper.Initialize();
             syncRoot = new object();
             devicePath = string.Empty;
         }
 
         public el3Q0dB359Edi70mTZ(string path, IntPtr handle)
         {
-            nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+            RuntimeSupport.RuntimeHelper.Initialize();
             syncRoot = new object();
             devicePath = string.Empty;
             devicePath = path;

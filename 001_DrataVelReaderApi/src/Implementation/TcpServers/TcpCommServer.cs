@@ -21,7 +21,7 @@ namespace DrataVel.Reader.Api.Implementation.TcpServers
         public IPAddress localIPAddress;
         public int localPort;
         public static int tcpBacklog;
-        public ClientConnectedEventHandler clientConnected;
+        public InternalDelegates.ServerClientConnectedHandler clientConnected;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TcpCommServer()

@@ -1047,16 +1047,6 @@ namespace DrataVel.Reader.Api.DAL.Communication
 namespace DrataVel.Reader.Api.Utils
 {
   /// <summary>
-  /// Log levels are named by their letters only.
-  /// </summary>
-  public enum LogType
-  {
-    D,
-    I,
-    E
-  }
-
-  /// <summary>
   /// SDK日志输出
   /// </summary>
   /// <param name="msg"></param>
@@ -1091,5 +1081,5 @@ namespace InternalDelegates
   /// <summary>
   /// Delegate for a ServerClient that has connected.
   /// </summary>
-  internal delegate void ServerClientConnectedHandler(ServerInternals.ServerClient client);
+  internal delegate void ServerClientConnectedHandler(DrataVel.Reader.Api.Implementation.TcpClients.TcpComm client);
 }

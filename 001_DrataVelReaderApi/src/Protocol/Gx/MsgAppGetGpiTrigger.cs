@@ -119,7 +119,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public MsgAppGetGpiTrigger()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			// Sentinel defaults that stay in place when an older, shorter reply omits these
 			// optional trailing fields.
 			this.overDelayTime = 65535;

@@ -36,7 +36,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public MsgAppGetGpsItem()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			try
 			{
 				this.msgType = new MsgType();

@@ -134,7 +134,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public MsgAppGetHttpReport()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			try
 			{
 				this.msgType = new MsgType();

@@ -23,7 +23,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public MsgAppGetIoKeyState()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			try
 			{
 				this.msgType = new MsgType();

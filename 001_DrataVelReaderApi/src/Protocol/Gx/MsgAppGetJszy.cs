@@ -96,7 +96,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public MsgAppGetJszy()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			try
 			{
 				this.msgType = new MsgType();

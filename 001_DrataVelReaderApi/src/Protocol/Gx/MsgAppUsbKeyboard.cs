@@ -107,7 +107,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public MsgAppUsbKeyboard()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			// 255 and 65535 are sentinels; pack leaves out the encode and repeat-interval items
 			// while they hold these values.
 			this.encode = 255;

@@ -45,7 +45,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public MsgAppWatchDog()
 		{
-			HtLJLMETpLVu89shhS.nUmOEOdZ9TWqgerKx3.wBDgI74zJ8rhS();
+			RuntimeSupport.RuntimeHelper.Initialize();
 			try
 			{
 				this.msgType = new MsgType();

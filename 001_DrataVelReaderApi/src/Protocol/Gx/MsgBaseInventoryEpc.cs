@@ -280,8 +280,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                // Identifies the frame as a GEN2 command with message id 16.
-                this.msgType.mt_8_11 = (byte)ENUM_protocol_ver_due_to_cmd.GEN2_CMD;
+                // A base command, message id 16.
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 this.msgType.msgId = 16;
 
                 // Length starts at 0 and is set by pack once cData is built.
