@@ -216,6 +216,11 @@ namespace DrataVel.Reader.Api.Implementation.TcpClients
                             Monitor.PulseAll(buf_lock);
                         }
                     }
+                    else
+                    {
+                        // The reader hung up.
+                        TryReset();
+                    }
                 }
                 catch (Exception ex)
                 {
