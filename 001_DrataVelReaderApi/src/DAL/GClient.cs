@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using DrataVel.Reader.Api.DAL.Communication;
@@ -6,6 +7,7 @@ using DrataVel.Reader.Api.Implementation.SerialComms;
 using DrataVel.Reader.Api.Implementation.TcpClients;
 using DrataVel.Reader.Api.Protocol.Gx;
 using DrataVel.Reader.Api.Utils;
+using lHCa05qv8QbDlUoXnv;
 
 namespace DrataVel.Reader.Api.DAL
 {
@@ -51,6 +53,13 @@ namespace DrataVel.Reader.Api.DAL
         public event delegateEncapedJdChannel OnEncapedJdChannel;
         public event delegateEncapedNTransport OnEncapedNTransport;
         public event delegateTcpDisconnected OnTcpDisconnected;
+        public event delegateUsbHidRemoved OnUsbHidRemoved;
+
+        /// <summary>The paths of the USB HID readers present.</summary>
+        public static List<string> GetUsbHidList()
+        {
+            return new el3Q0dB359Edi70mTZ().FindDevicePaths();
+        }
 
         /// <summary>Connects to "address:port".</summary>
         public bool OpenTcp(string ipPort, int timeout, out eConnectionAttemptEventStatusType status)
@@ -64,6 +73,12 @@ namespace DrataVel.Reader.Api.DAL
             string[] fields = port.Split(':');
             string line = fields[0] + ":" + (fields.Length > 1 ? fields[1] : "115200") + ":none:8:1";
             return Open(new SerialComm(), line, port, timeout, out status);
+        }
+
+        /// <summary>Opens the USB HID reader at devicePath (one of GetUsbHidList()).</summary>
+        public bool OpenUsbHid(string devicePath, IntPtr windowHandle, int timeout, out eConnectionAttemptEventStatusType status)
+        {
+            return Open(new el3Q0dB359Edi70mTZ(devicePath, windowHandle) { mConnectType = eConnectType.UsbHid }, devicePath, devicePath, timeout, out status);
         }
 
         private bool Open(CommInterface comm, string parameter, string name, int timeout, out eConnectionAttemptEventStatusType status)
@@ -83,7 +98,7 @@ namespace DrataVel.Reader.Api.DAL
             }
             readerName = name;
             comm.OnMessageReceived += Received;
-            comm.OnDisconnected += Disconnected;
+            comm.OnConnectionLost += Disconnected;
             link = comm;
             status = eConnectionAttemptEventStatusType.OK;
             return true;
@@ -93,6 +108,8 @@ namespace DrataVel.Reader.Api.DAL
         {
             if (link != null)
             {
+                // A link closed on purpose is not reported as lost.
+                link.OnConnectionLost -= Disconnected;
                 link.Close();
                 link = null;
             }
@@ -266,7 +283,10 @@ namespace DrataVel.Reader.Api.DAL
 
         private void Disconnected()
         {
-            OnTcpDisconnected?.Invoke(readerName);
+            if (link != null && link.mConnectType == eConnectType.UsbHid)
+                OnUsbHidRemoved?.Invoke(readerName);
+            else
+                OnTcpDisconnected?.Invoke(readerName);
         }
     }
 }

@@ -6,12 +6,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
-using oe0jRAlsnFK08R8eU0;
 using OpuluRHZetqXTdyf1L;
 
 namespace lHCa05qv8QbDlUoXnv
 {
-    internal class el3Q0dB359Edi70mTZ : lncOKChLol6f5QDdy1, IDisposable
+    internal class el3Q0dB359Edi70mTZ : CommInterface, IDisposable
     {
         private const int UsbVendorId = 1003;
         private const int UsbProductId = 9249;
@@ -382,21 +381,21 @@ namespace lHCa05qv8QbDlUoXnv
                     return;
                 }
 
-                lock (FkFhO87adJ)
+                lock (buf_lock)
                 {
                     // The producer blocks while adding this chunk would push the shared buffer
                     // above 1 MiB (1048576 bytes). The timed wait means it re-checks every 10
                     // seconds even if no consumer pulses.
-                    while (length + RrMhFJtitN.DataCount > 1048576)
+                    while (length + buf.DataCount > 1048576)
                     {
-                        Monitor.Wait(FkFhO87adJ, 10000);
+                        Monitor.Wait(buf_lock, 10000);
                     }
 
-                    RrMhFJtitN.WriteBuffer(e.data, 0, length);
-                    // This wakes waiters on the same lock so readers see the new data. FwgshKawUm
+                    buf.WriteBuffer(e.data, 0, length);
+                    // This wakes waiters on the same lock so readers see the new data. Close
                     // pulses the same lock on close so that blocked waiters recheck their
                     // condition.
-                    Monitor.PulseAll(FkFhO87adJ);
+                    Monitor.PulseAll(buf_lock);
                 }
             }
             catch
@@ -409,9 +408,9 @@ namespace lHCa05qv8QbDlUoXnv
             Log.Error(GCNd25CPRdC0yfPAAr.u5c3j55MfL(7386));
             // Unplugging runs the same close path as an explicit disconnect before the connection
             // flag is cleared.
-            FwgshKawUm();
+            Close();
             isConnected = false;
-            cK8hS5Al05();
+            TryReset();
         }
 
         public List<string> FindDevicePaths()
@@ -458,7 +457,7 @@ namespace lHCa05qv8QbDlUoXnv
             return diDetailList;
         }
 
-        public override bool s1DsuRDxMQ(string address)
+        public override bool Open(string address)
         {
             try
             {
@@ -469,9 +468,9 @@ namespace lHCa05qv8QbDlUoXnv
                     return false;
                 }
 
-                XRbhmCZjXX = true;
+                isOpened = true;
                 StartReading();
-                zRDhhBhM5Q();
+                OnOpened();
                 isConnected = true;
                 return true;
             }
@@ -482,7 +481,7 @@ namespace lHCa05qv8QbDlUoXnv
             }
         }
 
-        public override void uBYsAydvWV(byte[] data)
+        public override void Send(byte[] data)
         {
             // Locking on this serializes writes so that reports from concurrent senders do not
             // interleave.
@@ -498,14 +497,14 @@ namespace lHCa05qv8QbDlUoXnv
             }
         }
 
-        public override void FwgshKawUm()
+        public override void Close()
         {
             try
             {
-                XRbhmCZjXX = false;
+                isOpened = false;
                 CloseDevice();
-                lock (FkFhO87adJ)
-                    Monitor.PulseAll(FkFhO87adJ);
+                lock (buf_lock)
+                    Monitor.PulseAll(buf_lock);
                 isConnected = false;
             }
             catch

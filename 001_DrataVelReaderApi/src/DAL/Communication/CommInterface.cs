@@ -20,7 +20,7 @@ namespace DrataVel.Reader.Api.DAL.Communication
         public byte[] tempBuf = new byte[4096];
 
         public event delegateMessageReceived OnMessageReceived;
-        public event delegateDisconnected OnDisconnected;
+        public event delegateDisconnected OnConnectionLost;
 
         public abstract bool Open(string p);
 
@@ -56,14 +56,12 @@ namespace DrataVel.Reader.Api.DAL.Communication
             new Thread(ReadFrames) { IsBackground = true }.Start();
         }
 
-        /// <summary>Ends a link the reader has dropped and tells the owner; a link closed on purpose stays quiet.</summary>
+        /// <summary>Ends a link the reader has dropped and tells the owner.</summary>
         protected void TryReset()
         {
-            if (!isOpened)
-                return;
             Close();
-            if (OnDisconnected != null)
-                OnDisconnected();
+            if (OnConnectionLost != null)
+                OnConnectionLost();
         }
 
         private void ReadFrames()
