@@ -107,7 +107,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				this.upAdc = byte.MaxValue;
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 3
 				};
 				this.w = 0;
@@ -266,7 +266,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 4
 				};
 				this.w = 0;
@@ -370,7 +370,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 22
 				};
 				this.w = 0;
@@ -512,7 +512,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 21
 				};
 				this.w = 0;
@@ -655,7 +655,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 7
 				};
 				this.w = 0;
@@ -802,7 +802,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType
 				{
-					mt_8_11 = MessageTypeARG.mtGetPara,
+					mt_8_11 = EnumG.MSG_TYPE_BIT_TEST,
 					msgId = 10
 				};
 				this.w = 0;

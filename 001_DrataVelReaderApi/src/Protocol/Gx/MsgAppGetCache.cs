@@ -13,7 +13,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = "96A";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 0x1b;
                 w = 0;
             }

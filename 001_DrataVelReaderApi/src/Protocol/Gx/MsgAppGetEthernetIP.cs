@@ -53,12 +53,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgAppGetEthernetIP()
         {
   			// This request has no body; the reply carries the whole address setup.
-  			_channelNum = Message.MSG_DEFAULT_CHANNEL_NUM;
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_APP_TYPE;
-                msgType.msgId = enumMsgID.MSG_ID_APP_GET_ETHERNET_IP;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.GetEthernetIP;
                 w = 0;
 
             }

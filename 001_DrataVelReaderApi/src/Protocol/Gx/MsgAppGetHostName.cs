@@ -27,7 +27,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			try
 			{
 				this.msgType = new MsgType();
-				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
 				this.msgType.msgId = 62;
 				this.w = 0;
 			}

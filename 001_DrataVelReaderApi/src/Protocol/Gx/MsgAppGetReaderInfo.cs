@@ -97,7 +97,6 @@ namespace DrataVel.Reader.Api.Protocol.Gx {
         #region 构造函数
         public MsgAppGetReaderInfo()
         {
-			_channelNum = Message.MSG_DEFAULT_CHANNEL_NUM;
             // Byte.MaxValue marks the three state fields as not reported; they keep it unless a
             // type 9 record arrives in the reply.
             deviceState = Byte.MaxValue;
@@ -106,8 +105,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx {
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_APP_TYPE;
-                msgType.msgId = enumMsgID.MSG_ID_APP_GET_READER_INFO;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.GetReaderInfo;
                 // Nothing is sent in the body of this request: pack() writes no bytes and the
                 // reply is read by ackUnpack().
                 w = 0;

@@ -21,12 +21,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         #region 构造函数
         public MsgAppGetReaderTime()
         {
-  			_channelNum = Message.MSG_DEFAULT_CHANNEL_NUM;
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_APP_TYPE;
-                msgType.msgId = enumMsgID.MSG_ID_APP_GET_READER_TIME;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.GetReaderTime;
                 w = 0;
 
             }

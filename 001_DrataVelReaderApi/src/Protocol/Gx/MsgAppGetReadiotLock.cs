@@ -41,7 +41,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                this.msgType.mt_8_11 = StringTable.Get(2410);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 this.msgType.msgId = (byte) 0x81;
                 w = 0;
             }

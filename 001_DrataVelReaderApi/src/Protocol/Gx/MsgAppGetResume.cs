@@ -17,12 +17,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx {
         #region 构造函数
         public MsgAppGetResume()
         {
-  			_channelNum = Message.MSG_DEFAULT_CHANNEL_NUM;
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_APP_TYPE;
-                msgType.msgId = enumMsgID.MSG_ID_APP_GET_RESUME;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.GetResume;
                 // This request has no body; the reply is a single status byte.
                 w = 0;
 

@@ -36,12 +36,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // Byte.MaxValue is outside the 0 to 7 baud codes, so it marks a baud rate that no
             // reply has set.
             baudRate = Byte.MaxValue;
-  			_channelNum = Message.MSG_DEFAULT_CHANNEL_NUM;
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_APP_TYPE;
-                msgType.msgId = enumMsgID.MSG_ID_APP_GET_RS485;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.GetRs485;
                 // This request has no body; the reply is two bytes.
                 w = 0;
 

@@ -25,9 +25,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try{
             msgType = new MsgType();
-            // Category 2 with message id 3 selects this request; w = 0 marks an empty request
-            // body.
-            msgType.mt_8_11 = 2;
+            // An app command with message id 3; w = 0 marks an empty request body.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
             msgType.msgId = 3;
             w = 0;
             }catch{}

@@ -83,8 +83,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try{
             msgType = new MsgType();
-            msgType.mt_8_11 = 2;
-            // Category 2 with message id 68; the request has no body, so pack writes nothing.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+            // An app command with message id 68; the request has no body, so pack writes nothing.
             msgType.msgId = 68;
             w = 0;
             }catch{}

@@ -86,8 +86,8 @@ public MsgAppGetTcpMode()
             clientPortV6 = 8160;
             try{
             msgType = new MsgType();
-            msgType.mt_8_11 = 2;
-            // Category 2 with message id 8, sent with an empty body.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+            // An app command with message id 8, sent with an empty body.
             msgType.msgId = 8;
             w = 0;
             }catch{}

@@ -37,8 +37,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try{
             msgType = new MsgType();
-            msgType.mt_8_11 = 2;
-            // Category 2 with message id 32; unlike the other requests here, pack fills in a body.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+            // An app command, message id 32; unlike the other requests here, pack fills in a body.
             msgType.msgId = 32;
             w = 0;
             }catch{}

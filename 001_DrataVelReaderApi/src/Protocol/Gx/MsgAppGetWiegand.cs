@@ -58,8 +58,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try{
             msgType = new MsgType();
-            msgType.mt_8_11 = 2;
-            // Category 2 with message id 14, sent with an empty body.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+            // An app command with message id 14, sent with an empty body.
             msgType.msgId = 14;
             w = 0;
             }catch{}

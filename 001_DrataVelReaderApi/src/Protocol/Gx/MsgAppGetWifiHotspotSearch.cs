@@ -23,9 +23,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = "2410";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 50;
-                headerLen = 0;
+                w = 0;
             }
             catch {}
         }
@@ -45,7 +45,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             cData = Util.ConvertBitArrayToByteArray(temp);
 
-            headerLen = cData.Length;
+            w = cData.Length;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -17,9 +17,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = "2410";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 56;
-                headerLen = 0;
+                w = 0;
             }
             catch {}
         }

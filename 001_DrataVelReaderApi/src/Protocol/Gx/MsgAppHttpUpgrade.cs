@@ -22,9 +22,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = "2410";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 84;
-                headerLen = 0;
+                w = 0;
             }
             catch {}
         }
@@ -63,7 +63,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Array.Copy(bitData, 0, temp, 0, i);
             cData = Util.ConvertBitArrayToByteArray(temp);
 
-            headerLen = cData.Length;
+            w = cData.Length;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,10 +16,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try
             {
-                // The message type is external with id 82; the device matches the request by this
+                // An app command with id 82; the device matches the request by this
                 // id, so it must not change.
                 msgType = new MsgType();
-				msgType.mt_8_11 = mt_8_11_Enum.external;
+				msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 82;
                 w = 0;
             }

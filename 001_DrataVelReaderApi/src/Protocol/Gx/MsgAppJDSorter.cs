@@ -38,7 +38,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-				msgType.mt_8_11 = mt_8_11_Enum.external;
+				msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 102;
                 w = 0;
             }

@@ -23,8 +23,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-				msgType.mt_8_11 = mt_8_11_Enum.external;
-                // External message id 88 selects this command on the device.
+				msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                // App message id 88 selects this command on the device.
                 msgType.msgId = 88;
                 w = 0;
             }

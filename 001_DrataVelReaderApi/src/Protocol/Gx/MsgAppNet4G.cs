@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace DrataVel.Reader.Api.Protocol.Gx
 {
     /// <summary>
-    /// Hot-plug notice for the 4G module, sent as system message 78.
+    /// Hot-plug notice for the 4G module, sent as app message 78.
     /// </summary>
     public class MsgAppNet4G : Message
     {
@@ -15,7 +15,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_ID_TYPE_SYSTEM;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 78;
                 w = 0;
             }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace DrataVel.Reader.Api.Protocol.Gx
 {
     /// <summary>
-    /// Antenna LED command, system message 73; RwType holds the LED state byte.
+    /// Antenna LED command, app message 73; RwType holds the LED state byte.
     /// </summary>
     public class MsgAppNxpAntennaLed : Message
     {
@@ -15,7 +15,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MSG_ID_TYPE_SYSTEM;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 73;
                 w = 0;
             }

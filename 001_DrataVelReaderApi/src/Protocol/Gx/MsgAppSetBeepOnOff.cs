@@ -31,9 +31,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
         {
             msgType=new MsgType();
-            // The category string comes from an encoded table and is shared by every command in
-            // this folder; only msgId differs between them.
-            msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
 		    msgType.msgId = 30;
 		    // Body length stays 0 until pack() fills cData.
 		    w = 0;

@@ -16,7 +16,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgAppSetEthernetIPv6()
         {
             msgType = new MsgType();
-            msgType.mt_8_11 = Msg.Type_mt_8_11;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
             msgType.msgId = 44;
             w = 0;
         }

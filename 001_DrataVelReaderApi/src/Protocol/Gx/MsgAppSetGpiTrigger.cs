@@ -15,7 +15,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgAppSetGpiTrigger()
         {
             msgType = new MsgType();
-            msgType.mt_8_11 = Msg.Type_mt_8_11;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
             msgType.msgId = 11;
             w = 0;
             // These MaxValue and 0xff defaults mean "not set"; pack leaves out any optional field

@@ -578,7 +578,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 //Initialize Message Type
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = (byte)OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 // Command id for this message within its message type.
                 this.msgType.msgId = 0x09;
                 // Payload length starts at zero. pack replaces it with the real byte count.

@@ -29,9 +29,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = "MT_8_11";
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 this.msgType.msgId = 0x10;
-                this.length = 0;
+                this.w = 0;
             }
             catch (Exception)
             {
@@ -68,7 +68,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             bool[] bitUsed = new bool[bitOffset];
             Array.Copy(bitValues, 0, bitUsed, 0, bitOffset);
             this.cData = Util.ConvertBitArrayToByteArray(bitUsed);
-            this.length = this.cData.Length;
+            this.w = this.cData.Length;
         }
 
         /// <summary>

@@ -61,7 +61,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_CONFIGURATION;
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 this.msgType.msgId = 128;
                 this.w = 0;
             }

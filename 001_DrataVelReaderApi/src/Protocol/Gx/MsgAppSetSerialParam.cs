@@ -26,9 +26,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = "MT_8_11";
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 this.msgType.msgId = 0x02;
-                this.length = 0;
+                this.w = 0;
             }
             catch (Exception)
             {
@@ -44,7 +44,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // Payload is one byte holding the baud-rate index as given, with no range check.
             cData = new byte[1];
             cData[0] = this.baudRate;
-            length = 1;
+            w = 1;
         }
 
         /// <summary>

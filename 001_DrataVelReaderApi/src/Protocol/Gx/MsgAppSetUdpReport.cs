@@ -60,11 +60,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             try
             {
-                // Type 0x962 with message id 0x27 picks out this command. Every Gx setter here
-                // shares 0x962 and differs only in msgId.
+                // An app command; message id 0x27 picks out this command.
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("27", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetUdpReport;
                 // The length stays 0 until pack() fills cData.
                 w = 0;
             }

@@ -55,15 +55,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
      
 
         /// <summary>
-        /// Type 0x962, msgId 0x21.
+        /// An app command, msgId 0x21.
         /// </summary>
         public MsgAppSetWhiteList()
 		{
 			try
 			{
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("21", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetWhiteList;
                 w = 0;
 			}
 			catch (Exception ex)

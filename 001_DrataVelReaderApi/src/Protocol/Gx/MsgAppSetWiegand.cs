@@ -106,8 +106,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("0D", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetWiegand;
                 // 0xFFFF marks "not set". pack() leaves out the PID 0x01 and 0x02 fields while
                 // these keep that value, so 0xFFFF can never be sent as a real value.
                 pulseWidth = 0xFFFF;

@@ -100,8 +100,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			try
 			{
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("33", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetWifiHotspot;
                 authType = 0xFF;
                 encryptionType = 0xFF;
                 w = 0;

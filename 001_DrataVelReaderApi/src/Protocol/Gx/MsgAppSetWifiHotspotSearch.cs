@@ -12,15 +12,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
 
         /// <summary>
-        /// Type 0x962, msgId 0x31. The request carries no body, so w stays 0.
+        /// An app command, msgId 0x31. The request carries no body, so w stays 0.
         /// </summary>
         public MsgAppSetWifiHotspotSearch()
         {
             try
             {
             msgType = new MsgType();
-            msgType.mt_8_11 = Convert.ToInt32("962", 16);
-            msgType.msgId = Convert.ToInt32("31", 16);
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+            msgType.msgId = (byte)eAppMid.SetWifiHotspotSearch;
             w = 0;
             }
             catch (Exception ex)

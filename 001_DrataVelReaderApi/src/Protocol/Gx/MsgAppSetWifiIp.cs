@@ -124,8 +124,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			try
 			{
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("35", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetWifiIp;
                 iP = "0.0.0.0";
                 mask = "0.0.0.0";
                 gateway = "0.0.0.0";

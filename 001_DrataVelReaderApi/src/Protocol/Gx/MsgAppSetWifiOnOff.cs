@@ -31,15 +31,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
         }
         /// <summary>
-        /// Type 0x962, msgId 0x37.
+        /// An app command, msgId 0x37.
         /// </summary>
         public MsgAppSetWifiOnOff()
 		{
 			try
 			{
                 msgType = new MsgType();
-                msgType.mt_8_11 = Convert.ToInt32("962", 16);
-                msgType.msgId = Convert.ToInt32("37", 16);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
+                msgType.msgId = (byte)eAppMid.SetWifiOnOff;
                 w = 0;
 			}
 			catch (Exception ex)

@@ -42,7 +42,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
         {
             msgType=new MsgType();
-            msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
 		    msgType.msgId = 71;
 		    w = 0;
             }

@@ -39,7 +39,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
 
                 msgType = new MsgType();
-                msgType.mt_8_11 = "2410";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
                 msgType.msgId = 25;
                 w = 0;
             }

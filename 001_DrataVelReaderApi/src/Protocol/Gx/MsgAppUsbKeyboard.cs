@@ -118,7 +118,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			{
 				this.msgType = new MsgType();
 				// Message category and id 43 together select this command on the reader.
-				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
 				this.msgType.msgId = 43;
 				this.w = 0;
 			}

@@ -49,7 +49,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			try
 			{
 				this.msgType = new MsgType();
-				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2410);
+				this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
 				// Message id 75 under the shared category selects the watchdog command.
 				this.msgType.msgId = 75;
 				this.w = 0;

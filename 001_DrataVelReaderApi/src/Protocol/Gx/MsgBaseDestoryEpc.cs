@@ -37,7 +37,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 
                 msgType = new MsgType();
-                msgType.mt_8_11 = Util.ConvertIntToBitArray(2422, 4);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x13;
                 w = 0;
             }

@@ -68,7 +68,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				this.msgType = new MsgType();
 				// This command uses a different message category from the application settings
 				// messages, with id 99.
-				this.msgType.mt_8_11 = OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2422);
+				this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 				this.msgType.msgId = 99;
 				this.w = 0;
 			}

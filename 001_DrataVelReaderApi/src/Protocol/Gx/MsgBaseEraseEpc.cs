@@ -59,7 +59,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = (byte)P11_Const.MSG_CLASS_NAME;
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 this.msgType.msgId = (byte)27;
                 w = 0;
             }

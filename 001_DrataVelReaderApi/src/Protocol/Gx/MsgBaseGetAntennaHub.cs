@@ -29,7 +29,7 @@ public class MsgBaseGetAntennaHub : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 8;
 			w = 0;
 		}

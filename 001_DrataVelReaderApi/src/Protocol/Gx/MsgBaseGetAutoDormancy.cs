@@ -59,7 +59,7 @@ public class MsgBaseGetAutoDormancy : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 14;
 			w = 0;
 		}

@@ -201,7 +201,7 @@ public class MsgBaseGetBaseband : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 12;
 			w = 0;
 		}

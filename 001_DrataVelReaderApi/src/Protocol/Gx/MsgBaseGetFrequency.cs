@@ -62,7 +62,7 @@ public class MsgBaseGetFrequency : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 6;
 			w = 0;
 		}

@@ -146,7 +146,7 @@ public class MsgBaseGetGbBaseband : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 227;
 			w = 0;
 		}

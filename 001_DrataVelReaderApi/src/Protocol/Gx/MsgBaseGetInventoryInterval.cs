@@ -30,8 +30,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 	        try
             {
 		        this.msgType = new MsgType();
-                this.msgType.mt_8_11 = (byte)P11_Const.MSG_CLASS_NAME;
-                this.msgType.msgId = (byte)(P11_Const.CMD_POWER_INVENTORY_INTERVEL);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
+                this.msgType.msgId = (byte)0xEB;
 	        }
 	        catch
 	        {

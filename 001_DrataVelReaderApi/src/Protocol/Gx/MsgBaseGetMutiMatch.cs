@@ -46,9 +46,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 0x96;
-                msgType.msgId = (byte)CmdCode.CMD_GET_MUTI_MATCH;
-                dataLen = 0;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
+                msgType.msgId = (byte)eBaseMid.MutiMatchGet;
+                w = 0;
             }
             catch (Exception e)
             { }
@@ -65,7 +65,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Array.Copy(bits, 0, array, 0, bitIndex);
 
             cData = Util.ConvertBitArrayToByteArray(array);
-            dataLen = cData.Length;
+            w = cData.Length;
 
         }
         public override void ackUnpack()

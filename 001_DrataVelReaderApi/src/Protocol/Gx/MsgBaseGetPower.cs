@@ -31,9 +31,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 0x96;
-                msgType.msgId = (byte)CmdCode.CMD_GET_POWER;
-                dataLen = 0;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
+                msgType.msgId = (byte)eBaseMid.GetPower;
+                w = 0;
             }
             catch (Exception e)
             {
@@ -46,16 +46,16 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 bool[] bits = new bool[BUFFER_SIZE * 8];
                 int bitIndex = 0;
-                // The optional parameter is written as a one-byte FLAG_POWER code followed by the
+                // The optional parameter is written as the one-byte marker 254 followed by the
                 // one-byte flag value, giving a two-byte body.
-                Util.ConvertIntToBitArray((UInt32)FlagCode.FLAG_POWER, 8).CopyTo(bits, bitIndex);
+                Util.ConvertIntToBitArray((UInt32)254, 8).CopyTo(bits, bitIndex);
                 bitIndex += 8;
                 Util.ConvertIntToBitArray(flag, 8).CopyTo(bits, bitIndex);
                 bitIndex += 8;
                 bool[] array = new bool[bitIndex];
                 Array.Copy(bits, 0, array, 0, bitIndex);
                 cData = Util.ConvertBitArrayToByteArray(array);
-                dataLen = cData.Length;
+                w = cData.Length;
             }
         }
         public override void ackUnpack()

@@ -30,7 +30,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = Util.ConvertIntToBitArray(2422, 4);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x0a;
                 w = 0;
             }

@@ -67,7 +67,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = "com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb";
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x40;
                 w = 0;
             }

@@ -60,9 +60,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgBaseInventoryGJb()  : base()
         {
             msgType = new MsgType();
-            // Every message in this file goes out in the same direction group. The message id
-            // alone tells the module which command this is.
-            msgType.mt_8_11 = (byte)Module_Gb2312.DIRECTION_GJB_558;
+            // A base command, like the other inventories; the message id alone tells the module
+            // which command this is.
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             msgType.msgId = 0x60;
             // The length starts at zero and is set only by pack(), once the payload size is known.
             this.w = 0;

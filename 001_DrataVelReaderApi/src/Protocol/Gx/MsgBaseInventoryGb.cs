@@ -141,15 +141,14 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
 
         /// <summary>
-        /// Message id 0x50 in the 2422 type group identifies this command.
+        /// A base command, message id 0x50.
         /// </summary>
         public MsgBaseInventoryGb()
         {
-            HdlCommon.SetFtmHandler(PropertyValue.Instance.DefaultHandler);
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 2422;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x50;
                 w = 0;
             }

@@ -34,10 +34,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public byte InventoryGb { get => inventoryGb; set => inventoryGb = value; }
         public MsgBaseInventoryHybridOld() : base()
         {
-            // This uses the same direction group as the other messages in this file, and only the
-            // message id tells it apart.
+            // A base command, like the other inventories; only the message id tells it apart.
             msgType = new MsgType();
-            msgType.mt_8_11 = (byte)Module_Gb2312.DIRECTION_GJB_558;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             msgType.msgId = 0xA0;
             this.w = 0;
         }

@@ -40,9 +40,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgBaseInventoryTl() : base()
         {
             // The message id tells this inventory apart from the national-standard inventory,
-            // which shares the same direction group.
+            // which is also a base command.
             msgType = new MsgType();
-            msgType.mt_8_11 = (byte)Module_Gb2312.DIRECTION_GJB_558;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             msgType.msgId = 0x70;
             this.w = 0;
         }

@@ -80,16 +80,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         }
 
         /// <summary>
-        /// Message id 0x42 in the 2422 type group identifies this command.
+        /// A base command, message id 0x42.
         /// </summary>
         public MsgBaseLock6b()
         {
 
-            HdlCommon.SetFtmHandler(PropertyValue.Instance.DefaultHandler);
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 2422;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x42;
                 w = 0;
             }

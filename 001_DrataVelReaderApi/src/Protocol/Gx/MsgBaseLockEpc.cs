@@ -146,12 +146,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         }
 
         /// <summary>
-        /// Message id 0x12 in the 2422 type group identifies this command.
+        /// A base command, message id 0x12.
         /// </summary>
         public MsgBaseLockEpc()
         {
 
-            HdlCommon.SetFtmHandler(PropertyValue.Instance.DefaultHandler);
             // Reset the "not set" markers so pack leaves the U9 and lock fields out unless a
             // caller sets them.
             m_IsU9 = 0xFF;
@@ -159,7 +158,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             m_LockAction = 0xFFFF;
             try {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 2422;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x12;
                 w = 0;
             }

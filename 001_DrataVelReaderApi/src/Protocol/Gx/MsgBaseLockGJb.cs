@@ -91,10 +91,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         /// </summary>
         public MsgBaseLockGJb() : base()
         {
-            // This message uses its own message id within the same direction group as the
-            // inventory commands.
+            // A base command, as the inventory commands, with its own message id.
             msgType = new MsgType();
-            msgType.mt_8_11 = (byte)Module_Gb2312.DIRECTION_GJB_558;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             msgType.msgId = 0x62;
             this.w = 0;
         }

@@ -61,9 +61,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgBaseLockGb()
         {
             this.msgType = new MsgType();
-            this.msgType.mt_8_11 = new byte[] { 0x09, 0x6E };
+            this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             this.msgType.msgId = 0x52;
-            Length = 0x00;
+            w = 0x00;
         }
 
         /// <summary>
@@ -108,13 +108,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertByteArrayToBitArray(ed).CopyTo(data, index);
                 index += 8 * ed.Length; 
             }
-            // Trims the scratch buffer to the bits written so Length counts only real payload,
+            // Trims the scratch buffer to the bits written so w counts only real payload,
             // e.g. 48 bits with no options gives 6 bytes.
             bool[] dataNoFree = new bool[index];
             Array.Copy(data, 0, dataNoFree, 0, index);
 
             cData = Util.ConvertBitArrayToByteArray(dataNoFree);
-            Length = (uint)cData.Length;
+            w = cData.Length;
         }
 
         /// <summary>

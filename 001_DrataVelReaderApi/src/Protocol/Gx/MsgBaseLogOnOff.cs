@@ -55,7 +55,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             // This message id selects the automatic-report on/off command.
             msgType = new MsgType();
-            msgType.mt_8_11 = (byte)Module_Gb2312.DIRECTION_GJB_558;
+            msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             msgType.msgId = 0x0F;
             this.w = 0;
         }

@@ -63,9 +63,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // 0xFFFF itself can never be sent as a QT value.
             _qtParam = 0xFFFF;
             this.msgType = new MsgType();
-            this.msgType.mt_8_11 = new byte[] { 0x09, 0x6E };
+            this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             this.msgType.msgId = 0x14;
-            Length = 0x00;
+            w = 0x00;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Array.Copy(data, 0, dataNoFree, 0, index);
 
             cData = Util.ConvertBitArrayToByteArray(dataNoFree);
-            Length = (uint)cData.Length;
+            w = cData.Length;
 
         }
         /// <summary>

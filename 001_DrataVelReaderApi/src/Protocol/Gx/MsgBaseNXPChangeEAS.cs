@@ -72,9 +72,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 0x96;
-                msgType.msgId = (byte)CmdCode.CMD_NXP_CHANGE_EAS;
-                dataLen = 0;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
+                msgType.msgId = (byte)eBaseMid.NXPChangeEAS;
+                w = 0;
             }
             catch (Exception e)
             { }
@@ -120,7 +120,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Array.Copy(bits, 0, array, 0, bitIndex);
 
             cData = Util.ConvertBitArrayToByteArray(array);
-            dataLen = cData.Length;
+            w = cData.Length;
 
         }
         public override void ackUnpack()

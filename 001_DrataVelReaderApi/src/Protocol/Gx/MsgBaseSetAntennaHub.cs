@@ -20,18 +20,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx {
         }
         public MsgBaseSetAntennaHub()  {
             this.msgType = new MsgType();
-            this.msgType.mt_8_11 = new byte[] { 0x09, 0x6E };
+            this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             this.msgType.msgId = 0x07;
             // Starts empty so pack has nothing to send until entries are added.
             _dicHub = new Dictionary<byte, ushort>();
-            Length = 0x00;
+            w = 0x00;
         }
 
         /// <summary>
         /// 打包数据
         /// </summary>
         public override void pack() {
-            // With a null or empty map pack returns early and leaves cData and Length as they
+            // With a null or empty map pack returns early and leaves cData and w as they
             // were.
             if ((_dicHub != null) && (_dicHub.Count > 0)) {
                 bool[] data = new bool[Message.BUFFER_SIZE * 8];
@@ -50,7 +50,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx {
                 Array.Copy(data, 0, dataNoFree, 0, index);
 
                 cData = Util.ConvertBitArrayToByteArray(dataNoFree);
-                Length = (uint)cData.Length;                
+                w = cData.Length;                
             }
         }
 

@@ -41,9 +41,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public MsgBaseSetAutoDormancy()
         {
             this.msgType = new MsgType();
-            this.msgType.mt_8_11 = new byte[] { 0x09, 0x6E };
+            this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
             this.msgType.msgId = 0x0D;
-            Length = 0x00;
+            w = 0x00;
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Array.Copy(data, 0, dataNoFree, 0, index);
 
             cData = Util.ConvertBitArrayToByteArray(dataNoFree);
-            Length = (uint)cData.Length;
+            w = cData.Length;
         }
 
         /// <summary>

@@ -229,8 +229,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = (int)MsgType.MESSAGE_TYPE.MSG_TYPE_GX;
-                // Message id 0x0B within the GX message type is what the reader uses to pick this
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
+                // Message id 0x0B within the base category is what the reader uses to pick this
                 // command.
                 msgType.msgId = (byte)0x0B;
 

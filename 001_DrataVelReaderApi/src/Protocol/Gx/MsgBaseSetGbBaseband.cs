@@ -152,7 +152,7 @@ public class MsgBaseSetGbBaseband : Message
 		try
 		{
 			msgType = new MsgType();
-			msgType.mt_8_11 = ProtectedStrings.Get(2422);
+			msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
 			msgType.msgId = 226;
 			w = 0;
 		}

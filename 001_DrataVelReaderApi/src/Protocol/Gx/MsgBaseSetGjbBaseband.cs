@@ -136,7 +136,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = (int)MsgType.MESSAGE_TYPE.MSG_TYPE_GX;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = (byte)0xE4;
 
                 w = 0;

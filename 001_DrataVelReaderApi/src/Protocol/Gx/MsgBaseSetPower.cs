@@ -68,10 +68,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             m_iBorrow = 255;
             try
             {
-                // Exceptions here are swallowed, so a failed lookup leaves msgType partly set
-                // rather than failing construction.
                 msgType = new MsgType();
-                msgType.mt_8_11 = StringTable.Get<byte>(2422);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x01;
                 this.w = 0x00;
             }

@@ -108,7 +108,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                this.msgType.mt_8_11 = StringTable.Get(2422);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 this.msgType.msgId = 0xe0;
                 w = 0;
             }

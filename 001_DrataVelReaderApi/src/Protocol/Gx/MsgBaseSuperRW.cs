@@ -97,12 +97,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MsgBaseSuperRW()
         {
-            // Exceptions are swallowed, so construction never fails even if the type lookup
-            // throws.
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = StringTable.Get<byte>(2422);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 26;
                 this.w = 0x00;
             }

@@ -137,11 +137,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MsgBaseWrite6b()
         {
-            // Construction swallows exceptions from the type lookup.
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = StringTable.Get<byte>(2422);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x41;
                 this.w = 0x00;
             }

@@ -196,11 +196,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // given other values.
             m_cbKeep = 0xFF;
             m_cbActionFlag = 0xFF;
-            // Construction swallows exceptions from the type lookup.
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = StringTable.Get<byte>(2422);
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 msgType.msgId = 0x11;
                 this.w = 0x00;
             }

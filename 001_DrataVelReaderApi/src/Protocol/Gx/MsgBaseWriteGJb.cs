@@ -246,7 +246,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                this.msgType.mt_8_11 = StringTable.Get(2422);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 // Same layout as the GB write command, differing only in message id.
                 this.msgType.msgId = (byte) 0x61;
                 w = 0;

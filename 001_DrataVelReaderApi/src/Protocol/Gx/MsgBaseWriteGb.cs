@@ -257,7 +257,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                this.msgType.mt_8_11 = StringTable.Get(2422);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 this.msgType.msgId = (byte) 0x51;
                 // The payload width stays 0 until pack fills cData.
                 w = 0;

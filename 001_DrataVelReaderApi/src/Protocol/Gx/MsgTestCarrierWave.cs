@@ -46,7 +46,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 // msgId 0 on the test tunnel selects the carrier-wave test command.
                 msgType.msgId = 0;
                 w = 0;

@@ -26,7 +26,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 26;
                 w = 0;
             }

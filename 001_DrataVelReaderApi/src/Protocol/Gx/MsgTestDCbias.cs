@@ -45,7 +45,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 1;
                 w = 0;
             }
@@ -124,7 +124,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 // msgId 2 reads the DC bias, while msgId 1 on the same tunnel sets it.
                 msgType.msgId = 2;
                 w = 0;
@@ -175,7 +175,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 6;
                 w = 0;
             }

@@ -33,7 +33,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageTunnelCode.MT_APPHOST_Test;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 27;
                 w = 0;
             }

@@ -29,9 +29,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = Module.GetString(2458);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 this.msgType.msgId = 9;
-                this.Length = 0;
+                this.w = 0;
             }
             catch
             {

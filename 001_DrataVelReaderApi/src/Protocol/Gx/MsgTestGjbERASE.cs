@@ -43,9 +43,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 this.msgType = new MsgType();
-                this.msgType.mt_8_11 = Module.GetString(2458);
+                this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 this.msgType.msgId = 38;
-                this.Length = 0;
+                this.w = 0;
             }
             catch
             {
@@ -66,7 +66,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             bool[] array = new bool[destinationindex];
             Array.Copy(boolarray, 0, array, 0, destinationindex);
             this.cData = Util.ConvertBitArrayToByteArray(array);
-            this.Length = this.cData.Length;
+            this.w = this.cData.Length;
         }
 
         public override void ackUnpack()

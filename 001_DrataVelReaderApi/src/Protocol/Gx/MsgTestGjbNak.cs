@@ -4,7 +4,7 @@ using System;
 namespace DrataVel.Reader.Api.Protocol.Gx
 {
     /// <summary>
-    /// Test command for one antenna and frequency point; msgId 0x20 under MT_OPERATE_TAG_PARA picks
+    /// Test command for one antenna and frequency point; msgId 0x20 in the test category picks
     /// this test.
     /// </summary>
     public class MsgTestGjbNAK : Message
@@ -35,7 +35,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageType.MT_OPERATE_TAG_PARA;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 0x20;
                 w = 0;
             }

@@ -4,7 +4,7 @@ using System;
 namespace DrataVel.Reader.Api.Protocol.Gx
 {
     /// <summary>
-    /// Test command for one antenna and frequency point; msgId 0x25 under MT_OPERATE_TAG_PARA picks
+    /// Test command for one antenna and frequency point; msgId 0x25 in the test category picks
     /// this test.
     /// </summary>
     public class MsgTestGjbWRITE : Message
@@ -35,7 +35,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = MessageType.MT_OPERATE_TAG_PARA;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_TEST;
                 msgType.msgId = 0x25;
                 w = 0;
             }

@@ -53,9 +53,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             try
             {
                 msgType = new MsgType();
-                msgType.mt_8_11 = 0x9A;
-                msgType.msgId = (byte)CmdCode.CMD_UPDATE_APPLICATION_2;
-                dataLen = 0;
+                msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_UPDATA;
+                msgType.msgId = (byte)eUpgradeMid.App2;
+                w = 0;
             }
             catch (Exception e)
             {
@@ -80,7 +80,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             bool[] array = new bool[bitIndex];
             Array.Copy(bits, 0, array, 0, bitIndex);
             cData = Util.ConvertBitArrayToByteArray(array);
-            dataLen = cData.Length;
+            w = cData.Length;
         }
         public override void ackUnpack()
         {
