@@ -12,10 +12,12 @@ public sealed class StandIn : IDisposable
     public string Address { get { return "127.0.0.1:" + Port; } }
     private readonly Process process;
 
-    public StandIn(string tags)
+    /// <summary>With dial ("address:port"), the stand-in connects to a host in server mode instead of listening.</summary>
+    public StandIn(string tags, string dial = null)
     {
         string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReaderStandIn.exe");
-        process = Process.Start(new ProcessStartInfo("mono", exe + " --port " + Port + " --tags " + tags) { UseShellExecute = false, RedirectStandardOutput = true });
+        string where = dial == null ? " --port " + Port : " --dial " + dial;
+        process = Process.Start(new ProcessStartInfo("mono", exe + where + " --tags " + tags) { UseShellExecute = false, RedirectStandardOutput = true });
         process.StandardOutput.ReadLine();
     }
 

@@ -96,12 +96,18 @@ namespace DrataVel.Reader.Api.DAL
                 status = eConnectionAttemptEventStatusType.NoResponse;
                 return false;
             }
+            Attach(comm, name);
+            status = eConnectionAttemptEventStatusType.OK;
+            return true;
+        }
+
+        /// <summary>Takes over a link that is already open.</summary>
+        internal void Attach(CommInterface comm, string name)
+        {
             readerName = name;
             comm.OnMessageReceived += Received;
             comm.OnConnectionLost += Disconnected;
             link = comm;
-            status = eConnectionAttemptEventStatusType.OK;
-            return true;
         }
 
         public void Close()
