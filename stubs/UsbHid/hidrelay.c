@@ -14,6 +14,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <sys/ioctl.h>
 #include <sys/socket.h>
 #include <termios.h>
 #include <unistd.h>
@@ -70,6 +71,12 @@ int main(int argc, char **argv)
         }
     }
     unlink(argv[1]);
+    /* A read begun after the master closes returns 0 bytes, which no HID read does; a read waiting
+     * then fails. So the host first takes the reports still queued and gets back into its read. */
+    int queued;
+    while (ioctl(slave, FIONREAD, &queued) == 0 && queued > 0)
+        usleep(10000);
+    usleep(200000);
     close(slave);
     close(master);
     return 0;
