@@ -12,6 +12,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public const string MSG_TYPE_BIT_LOG = "0011";
         public const string MSG_TYPE_BIT_UPDATA = "0100";
         public const string MSG_TYPE_BIT_TEST = "0101";
+
+        public const uint AntennaNo_1 = eAntennaNo._1;
+        public const byte WorkArea_EPCArea = (byte)eEpcWriteArea.Epc;
     }
 
     /// <summary>
