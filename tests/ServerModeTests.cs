@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
 using DrataVel.Reader.Api.DAL;
+using DrataVel.Reader.Api.Example;
 using DrataVel.Reader.Api.Protocol.Gx;
 using DrataVel.Reader.Api.Utils;
 using Xunit;
@@ -53,6 +56,26 @@ public class ServerModeTests
         {
             EncryptionTool.MasterKey = "<MASTER_KEY>";
             EncryptionTool.Vector = "<VECTOR>";
+        }
+    }
+
+    [Fact]
+    public void SerialPortNamesListTheSerialDevicesPresent()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "serial-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("SERIALCOMM_DIR", dir);
+        try
+        {
+            Assert.Empty(ExampleFindDeviceCom.GetSerialPortNames());
+            File.WriteAllText(Path.Combine(dir, "ttyUSB0"), "");
+            File.WriteAllText(Path.Combine(dir, "notes"), "");
+            Assert.Equal(new[] { Path.Combine(dir, "ttyUSB0") }, ExampleFindDeviceCom.GetSerialPortNames());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("SERIALCOMM_DIR", null);
+            Directory.Delete(dir, true);
         }
     }
 }

@@ -5,6 +5,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 
+// The tests start readers and programs of their own; one at a time keeps their timing apart.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>Runs the reader stand-in on a free port of 127.0.0.1 for one test.</summary>
 public sealed class StandIn : IDisposable
 {

@@ -3,7 +3,7 @@
  * reports, byte 0 the report id 0. Each report from the SDK goes on as its 64 data bytes; the
  * reader's bytes come back cut into such reports, one report a write, zero-padded. When the reader
  * hangs up, the link goes and the pseudo-terminal closes, so the SDK's next read fails (the device
- * was unplugged).
+ * was unplugged; see hidunplug.c).
  *
  *   hidrelay LINK PORT
  */

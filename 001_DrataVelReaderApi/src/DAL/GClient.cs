@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks;
 using DrataVel.Reader.Api.DAL.Communication;
 using DrataVel.Reader.Api.Implementation.SerialComms;
 using DrataVel.Reader.Api.Implementation.TcpClients;
@@ -84,14 +83,17 @@ namespace DrataVel.Reader.Api.DAL
         private bool Open(CommInterface comm, string parameter, string name, int timeout, out eConnectionAttemptEventStatusType status)
         {
             Close();
-            Task<bool> opening = Task.Run(() => comm.Open(parameter));
-            if (!opening.Wait(timeout))
+            // Its own thread: the transports' receive loops hold pool threads.
+            bool opened = false;
+            Thread opening = new Thread(() => opened = comm.Open(parameter)) { IsBackground = true };
+            opening.Start();
+            if (!opening.Join(timeout))
             {
-                opening.ContinueWith(t => comm.Close());
+                comm.Close();
                 status = eConnectionAttemptEventStatusType.Timeout;
                 return false;
             }
-            if (!opening.Result)
+            if (!opened)
             {
                 status = eConnectionAttemptEventStatusType.NoResponse;
                 return false;
