@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 
 // The tests start readers and programs of their own; one at a time keeps their timing apart.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]

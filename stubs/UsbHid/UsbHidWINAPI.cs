@@ -75,17 +75,17 @@ namespace lHCa05qv8QbDlUoXnv
         /// <summary>Asked without a buffer, it fails and gives the size needed.</summary>
         public static bool SetupDiGetDeviceInterfaceDetail(IntPtr deviceInfoSet, ref DeviceInterfaceData interfaceData, IntPtr detail, uint detailSize, ref uint requiredSize, IntPtr deviceInfoData)
         {
-            requiredSize = (uint)(IntPtr.Size + 2 * Path(deviceInfoSet, interfaceData).Length + 2);
+            requiredSize = (uint)(IntPtr.Size + 2 * PathAt(deviceInfoSet, interfaceData).Length + 2);
             return false;
         }
 
         public static bool SetupDiGetDeviceInterfaceDetail(IntPtr deviceInfoSet, ref DeviceInterfaceData interfaceData, ref DeviceInterfaceDetailData detail, uint detailSize, ref uint requiredSize, IntPtr deviceInfoData)
         {
-            detail.DevicePath = Path(deviceInfoSet, interfaceData);
+            detail.DevicePath = PathAt(deviceInfoSet, interfaceData);
             return true;
         }
 
-        private static string Path(IntPtr deviceInfoSet, DeviceInterfaceData interfaceData)
+        private static string PathAt(IntPtr deviceInfoSet, DeviceInterfaceData interfaceData)
         {
             lock (deviceLists)
                 return deviceLists[deviceInfoSet][interfaceData.Index];

@@ -224,9 +224,8 @@ namespace DrataVel.Reader.Api.Implementation.TcpClients
                 }
                 catch (Exception ex)
                 {
-                    // After a receive error the loop waits 2 s, logs, and calls TryReset, then
-                    // retries while isOpened is still true. This stops a dead socket from spinning
-                    // the loop.
+                    // After a receive error the loop waits 2 s, logs, and calls TryReset, which
+                    // ends the link, so a dead socket does not spin the loop.
                     Thread.Sleep(2000);
                     Log.Error((5832 + 7258) + ex.Message);
                     TryReset();
