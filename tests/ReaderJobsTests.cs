@@ -92,13 +92,18 @@ public class ReaderJobsTests
         using (var reader = new StandIn("E2000001"))
         {
             var client = Open(reader);
-            var set = new MsgBaseSetPower { DicPower = new Dictionary<byte, byte> { { 1, 30 }, { 2, 25 } } };
+            var set = new MsgBaseSetPower { DicPower = new Dictionary<byte, byte> { { 1, 30 }, { 2, 25 } }, IsPersistence = 0 };
             client.SendSynMsg(set);
             Assert.Equal(0, set.RtCode);
             var get = new MsgBaseGetPower();
             client.SendSynMsg(get);
-            Assert.Equal(30, get.DicPower[1]);
-            Assert.Equal(25, get.DicPower[2]);
+            Assert.Equal(new Dictionary<byte, byte> { { 1, 30 }, { 2, 25 } }, get.DicPower);
+
+            // The Set sends the channels after a parameter id, the Get reads them in place.
+            client.SendSynMsg(new MsgBaseSetFrequency { ListFreqCursor = new List<byte> { 3, 7, 9 } });
+            var frequency = new MsgBaseGetFrequency();
+            client.SendSynMsg(frequency);
+            Assert.Equal(new byte[] { 3, 7, 9 }, frequency.ListFreqCursor);
 
             client.SendSynMsg(new MsgAppSetWifiOnOff { OnOff = 1 });
             var wifi = new MsgAppGetWifiOnOff();
@@ -112,6 +117,56 @@ public class ReaderJobsTests
             client.SendSynMsg(version);
             Assert.Equal(new byte[] { 1, 2, 3, 4 }, new[] { version.Ver1, version.Ver2, version.Ver3, version.Ver4 });
             client.Close();
+        }
+    }
+
+    [Fact]
+    public void UpgradePacketsAndTestQueriesAreAcknowledgedWithTheirFields()
+    {
+        using (var reader = new StandIn("E2000001"))
+        {
+            var client = Open(reader);
+            var upgrade = new MsgUpgradeApp { Index = 9, Bdata = new byte[] { 1, 2, 3 } };
+            client.SendSynMsg(upgrade);
+            Assert.Equal(0, upgrade.RtCode);
+            Assert.Equal(9u, upgrade.Index);
+            Assert.True(upgrade.Result);
+
+            var check = new MsgTestAntConnectCheck();
+            client.SendSynMsg(check);
+            Assert.Equal(0, check.RtCode);
+            Assert.Equal(4, check.AntCount);
+            client.Close();
+        }
+    }
+
+    [Fact]
+    public void GbAndGjbAreasReachTheirBanksEraseZeroesAndAShortWriteIsAParameterError()
+    {
+        using (var reader = new StandIn("E2000001/E28011000000000A/00112233,E2000002/E28011000000000B/44556677"))
+        {
+            var client = Open(reader);
+            var gb = new MsgBaseWriteGb { AntennaEnable = 1, Area = (byte)eGbWriteArea.Userdata, Start = 1, HexWriteData = "CAFE",
+                Filter = new ParamEpcFilter { Area = (byte)eParamGbFilterArea.TID, BitStart = 0, HexData = "E28011000000000A", BitLength = 64 } };
+            client.SendSynMsg(gb);
+            Assert.Equal(0, gb.RtCode);
+            // The GJB EPC area starts with its length word: 2 words, then the EPC.
+            var gjb = new MsgBaseWriteGJb { AntennaEnable = 1, Area = (byte)eGJbWriteArea.Epc, Start = 0, HexWriteData = "0200AABBCCDD",
+                Filter = new ParamEpcFilter { Area = (byte)eParamGJbFilterArea.TID, BitStart = 0, HexData = "E28011000000000A", BitLength = 64 } };
+            client.SendSynMsg(gjb);
+            Assert.Equal(0, gjb.RtCode);
+            var erase = new MsgBaseEraseEpc { AntennaEnable = 1, Area = 3, Start = 0, Len = 1,
+                Filter = new ParamEpcFilter { Area = (byte)eParamFilterArea.EPC, BitStart = 32, HexData = "AABBCCDD", BitLength = 32 } };
+            client.SendSynMsg(erase);
+            Assert.Equal(0, erase.RtCode);
+            // No data: the filter that follows must not be written as data.
+            var empty = new MsgBaseWriteEpc { AntennaEnable = 1, Area = 3, Start = 0, Filter = erase.Filter };
+            client.SendSynMsg(empty);
+            Assert.Equal(1, empty.RtCode);
+            client.Close();
+
+            Assert.Equal(new[] { "AABBCCDD:0000CAFE", "E2000002:44556677" }, Inventory(reader, new MsgBaseInventoryEpc { AntennaEnable = 1 },
+                (c, log, over) => { c.OnEncapedTagEpcLog += m => log(m.logBaseEpcInfo.Epc + ":" + m.logBaseEpcInfo.Userdata); c.OnEncapedTagEpcOver += m => over(); }));
         }
     }
 }
