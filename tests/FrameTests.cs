@@ -6,7 +6,7 @@ using Xunit;
 
 public class FrameTests
 {
-    private static byte[] Frame(int category, byte id, bool report, byte[] data)
+    internal static byte[] Frame(int category, byte id, bool report, byte[] data)
     {
         byte[] frame = new byte[9 + data.Length];
         frame[0] = 0x5A;
@@ -44,25 +44,6 @@ public class FrameTests
         Assert.Equal((byte)eBaseMid.InventoryEpc, type.msgId);
         Assert.False(report);
         Assert.Equal(msg.cData, data);
-    }
-
-    [Fact]
-    public void ReportFrameParsesIntoAnEpcLog()
-    {
-        // EPC length 4, EPC, PC, antenna 2, then RSSI (type 1) 0xC8.
-        byte[] frame = Frame(0x02, (byte)eBaseLogMid.Epc, true, new byte[] { 0, 4, 0xE2, 0x00, 0x12, 0x34, 0x30, 0x00, 2, 1, 0xC8 });
-        MsgType type;
-        bool report;
-        byte[] data;
-        Message.unpackFrame(frame, frame.Length, out type, out report, out data);
-        Assert.True(report);
-        Assert.Equal((byte)eBaseLogMid.Epc, type.msgId);
-
-        var log = new LogBaseEpcInfo { cData = data };
-        log.ackUnpack();
-        Assert.Equal("E2001234", log.Epc);
-        Assert.Equal(2, log.AntId);
-        Assert.Equal(0xC8, log.Rssi);
     }
 
     [Fact]

@@ -36,6 +36,31 @@ public class GClientTests
     }
 
     [Fact]
+    public void AReportSentTheMomentTheLinkOpensRaisesItsEvent()
+    {
+        var reader = new TcpListener(IPAddress.Loopback, 0);
+        reader.Start();
+        // GPI 2 went high: port, level, seconds, microseconds; sent as soon as the client connects.
+        byte[] report = FrameTests.Frame(0x01, (byte)eAppLogMid.GpiStart, true, new byte[] { 2, 1, 0, 0, 0x03, 0xE8, 0, 0, 0, 0 });
+        Socket link = null;
+        new Thread(() => (link = reader.AcceptSocket()).Send(report)).Start();
+        var client = new GClient();
+        EncapedLogBaseGpiStart seen = null;
+        var raised = new ManualResetEvent(false);
+        client.OnEncapedGpiStart += msg => { seen = msg; raised.Set(); };
+        eConnectionAttemptEventStatusType status;
+        string address = "127.0.0.1:" + ((IPEndPoint)reader.LocalEndpoint).Port;
+        Assert.True(client.OpenTcp(address, 3000, out status));
+        Assert.True(raised.WaitOne(3000));
+        Assert.Equal(address, seen.reader);
+        Assert.Equal(2, seen.logBaseGpiStart.GpiPort);
+        Assert.Equal(1, seen.logBaseGpiStart.Level);
+        client.Close();
+        link.Close();
+        reader.Stop();
+    }
+
+    [Fact]
     public void UnansweredCommandTimesOutAsAFailure()
     {
         var silent = new TcpListener(IPAddress.Loopback, 0);

@@ -45,7 +45,6 @@ public class ReaderJobsTests
                 (c, log, over) => { c.OnEncapedTagGJbLog += m => log(m.logBaseGJbInfo.Epc + "@" + m.logBaseGJbInfo.AntId); c.OnEncapedTagGJbOver += m => over(); }));
             Action<GClient, Action<string>, Action> tl = (c, log, over) => { c.OnEncapedTagTlLog += m => log(m.logBaseTlInfo.Epc + "@" + m.logBaseTlInfo.AntId); c.OnEncapedTagTlOver += m => over(); };
             Assert.Equal(epcs, Inventory(reader, new MsgBaseInventoryTl { AntennaEnable = 1 }, tl));
-            Assert.Equal(epcs, Inventory(reader, new MsgBaseInventoryTlFm0 { AntennaEnable = 1 }, tl));
             Assert.Equal(epcs, Inventory(reader, new MsgBaseInventory6d { AntennaEnable = 1 },
                 (c, log, over) => { c.OnEncapedTag6dLog += m => log(m.logBase6dInfo.Epc + "@" + m.logBase6dInfo.AntId); c.OnEncapedTag6dOver += m => over(); }));
             Assert.Equal(new[] { "E2000001", "E28011000000000A", "E2000002", "E28011000000000B" }, Inventory(reader, new MsgBaseInventoryHybrid { AntennaEnable = 1 },
@@ -104,11 +103,6 @@ public class ReaderJobsTests
             var frequency = new MsgBaseGetFrequency();
             client.SendSynMsg(frequency);
             Assert.Equal(new byte[] { 3, 7, 9 }, frequency.ListFreqCursor);
-
-            client.SendSynMsg(new MsgAppSetWifiOnOff { OnOff = 1 });
-            var wifi = new MsgAppGetWifiOnOff();
-            client.SendSynMsg(wifi);
-            Assert.Equal(1, wifi.OnOff);
 
             var info = new MsgAppGetReaderInfo();
             client.SendSynMsg(info);

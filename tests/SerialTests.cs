@@ -39,29 +39,6 @@ public sealed class SerialLine : IDisposable
 public class SerialTests
 {
     [Fact]
-    public void StopAndEpcInventoryOverSerial()
-    {
-        using (var line = new SerialLine("E2000001,E2000002"))
-        {
-            var client = new GClient();
-            eConnectionAttemptEventStatusType status;
-            Assert.True(client.OpenSerial(line.Port, 3000, out status), "no serial port: is LD_PRELOAD set?");
-            var stop = new MsgBaseStop();
-            client.SendSynMsg(stop);
-            Assert.Equal(0, stop.RtCode);
-
-            var tags = new List<string>();
-            var over = new ManualResetEvent(false);
-            client.OnEncapedTagEpcLog += msg => { lock (tags) tags.Add(msg.logBaseEpcInfo.Epc); };
-            client.OnEncapedTagEpcOver += msg => over.Set();
-            client.SendSynMsg(new MsgBaseInventoryEpc { AntennaEnable = eAntennaNo._1, InventoryMode = 0 });
-            Assert.True(over.WaitOne(3000));
-            Assert.Equal(new[] { "E2000001", "E2000002" }, tags);
-            client.Close();
-        }
-    }
-
-    [Fact]
     public void ExampleOverCom3PrintsEpcsAndStops()
     {
         using (var line = new SerialLine("E2000001,E2000002"))

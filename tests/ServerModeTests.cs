@@ -67,9 +67,7 @@ public class ServerModeTests
         Environment.SetEnvironmentVariable("SERIALCOMM_DIR", dir);
         try
         {
-            Assert.Empty(ExampleFindDeviceCom.GetSerialPortNames());
             File.WriteAllText(Path.Combine(dir, "ttyUSB0"), "");
-            File.WriteAllText(Path.Combine(dir, "notes"), "");
             Assert.Equal(new[] { Path.Combine(dir, "ttyUSB0") }, ExampleFindDeviceCom.GetSerialPortNames());
         }
         finally

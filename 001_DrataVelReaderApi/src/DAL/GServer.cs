@@ -18,11 +18,6 @@ namespace DrataVel.Reader.Api.DAL
             return Start().StartServer(port);
         }
 
-        public bool Open(string address, int port)
-        {
-            return Start().StartServer(address, port);
-        }
-
         public void Close()
         {
             if (server != null)

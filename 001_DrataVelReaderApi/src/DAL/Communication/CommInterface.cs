@@ -71,6 +71,12 @@ namespace DrataVel.Reader.Api.DAL.Communication
                 Message msg = null;
                 lock (buf_lock)
                 {
+                    if (OnMessageReceived == null)
+                    {
+                        // Frames stay in buf until someone listens, so reports sent the moment the link opens are kept.
+                        Monitor.Wait(buf_lock, 50);
+                        continue;
+                    }
                     MsgType type;
                     bool report;
                     byte[] data;

@@ -299,6 +299,8 @@ namespace DrataVel.Reader.Api.Plus.Entity
             this.Epc = tag.Epc;
             this.bepc = tag.BEpc;
             this.Tid = tag.Tid;
+            this.AntId = tag.AntId;
+            this.Rssi = tag.Rssi;
             // SetAntId sets the count to 1 only for antenna 1..16. For any other id every AntN
             // stays 0, and MakeMaxAnt then reports "00".
             this.SetAntId(tag.AntId);
@@ -317,8 +319,7 @@ namespace DrataVel.Reader.Api.Plus.Entity
             this.Tid = tag.Tid;
             this.Userdata = tag.Userdata;
             this.buser = tag.BUser;
-            // AntId is assigned here as well as passed to SetAntId. The EPC constructor does not
-            // assign AntId, so it stays 0 for those rows.
+            // AntId is assigned here as well as passed to SetAntId.
             this.AntId = tag.AntId;
             this.Rssi = tag.Rssi;
             this.SetAntId(tag.AntId);

@@ -67,7 +67,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public string TriggerCommand
         {
             get { return _triggercommand; }
-            set { _triggercommand = value; }
+            set
+            {
+                _triggercommand = value;
+                try
+                {
+                    if (!string.IsNullOrEmpty(_triggercommand))
+                    {
+                        _btriggercommand = Util.ConvertHexStringToByteArray(_triggercommand);
+                    }
+                }
+                catch { }
+            }
         }
 
         #endregion
@@ -161,7 +172,6 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Util.ConvertIntToBitArray(_triggerstart, 8).CopyTo(cDataBitArr, i);
             i = i + 8;
 
-            // Only BtriggerCommand is packed; the TriggerCommand string is never written by pack.
             if (_btriggercommand != null && _btriggercommand.Length != 0)
             {
                 // The command is sent as a 16-bit byte count followed by the raw bytes, so a

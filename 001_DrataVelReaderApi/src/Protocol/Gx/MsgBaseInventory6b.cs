@@ -13,10 +13,6 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         private byte area;
         private Param6bReadUserdata readUserdata;
         private string hexMatchTid;
-        /// <summary>
-        /// Only this byte array is packed; HexMatchTid is never read by pack, so setting it alone
-        /// sends no ID match.
-        /// </summary>
         private byte[] bMatchTid;
         private uint timeout;
 
@@ -47,7 +43,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public string HexMatchTid
         {
             get { return hexMatchTid; }
-            set { hexMatchTid = value; }
+            set
+            {
+                hexMatchTid = value;
+                try
+                {
+                    if (!string.IsNullOrEmpty(hexMatchTid))
+                    {
+                        bMatchTid = Util.ConvertHexStringToByteArray(hexMatchTid);
+                    }
+                }
+                catch { }
+            }
         }
 
         public byte[] BMatchTid

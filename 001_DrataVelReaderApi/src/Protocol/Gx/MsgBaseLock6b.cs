@@ -40,6 +40,14 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 m_HexMatchTid = value;
+                try
+                {
+                    if (!string.IsNullOrEmpty(m_HexMatchTid))
+                    {
+                        m_BMatchTid = Util.ConvertHexStringToByteArray(m_HexMatchTid);
+                    }
+                }
+                catch { }
             }
         }
 
@@ -103,7 +111,6 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             int fieldLength = 0;
             Util.ConvertIntToBitArray(m_AntennaEnable, 32).CopyTo(buffer, fieldLength);
             fieldLength += 32;
-            // BMatchTid must be set before pack; HexMatchTid is not used here.
             Util.ConvertByteArrayToBitArray(m_BMatchTid).CopyTo(buffer, fieldLength);
             fieldLength += m_BMatchTid.Length * 8;
             Util.ConvertIntToBitArray(m_LockIndex, 8).CopyTo(buffer, fieldLength);

@@ -26,7 +26,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public String HexMatchTid
         {
             get { return matchTidHex; }
-            set { matchTidHex = value; }
+            set
+            {
+                matchTidHex = value;
+                try
+                {
+                    if (!string.IsNullOrEmpty(matchTidHex))
+                    {
+                        matchTidByte = Util.ConvertHexStringToByteArray(matchTidHex);
+                    }
+                }
+                catch { }
+            }
         }
 
         public byte[] BMatchTid
@@ -71,7 +82,6 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             int index = 0;
             Util.ConvertIntToBitArray(antennaEnable, 32).CopyTo(buf, index);
             index += 32;
-            // BMatchTid must be set before packing; HexMatchTid is not read here.
             Util.ConvertByteArrayToBitArray(matchTidByte).CopyTo(buf, index);
             index += 8 * matchTidByte.Length;
             Util.ConvertIntToBitArray(lockIndex, 8).CopyTo(buf, index);
