@@ -66,7 +66,10 @@ namespace DrataVel.Reader.Api.DAL
             return Open(new TcpComm(), ipPort, ipPort, timeout, out status);
         }
 
-        /// <summary>Opens "PORT" or "PORT:BAUD" (115200 baud unless given), no parity, 8 data bits; the stop bits are picked by hidden texts, which ask for 1.5 here (README).</summary>
+        /// <summary>
+        /// Opens "PORT" or "PORT:BAUD" (115200 baud unless given), no parity, 8 data bits; the stop
+        /// bits are picked by hidden texts, which ask for 1.5 here (see README).
+        /// </summary>
         public bool OpenSerial(string port, int timeout, out eConnectionAttemptEventStatusType status)
         {
             string[] fields = port.Split(':');

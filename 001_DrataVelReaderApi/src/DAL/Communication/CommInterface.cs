@@ -73,7 +73,8 @@ namespace DrataVel.Reader.Api.DAL.Communication
                 {
                     if (OnMessageReceived == null)
                     {
-                        // Frames stay in buf until someone listens, so reports sent the moment the link opens are kept.
+                        // Frames stay in buf until someone listens, so reports sent the moment the
+                        // link opens are kept.
                         Monitor.Wait(buf_lock, 50);
                         continue;
                     }
