@@ -14,6 +14,7 @@ public sealed class JalroTixSession : IDisposable
     public readonly StandIn Reader;
     public readonly string Device;
     private readonly Process relay, program;
+    public int ProgramId { get { return program.Id; } }
     private readonly string dir = Path.Combine(Path.GetTempPath(), "hid-" + Guid.NewGuid().ToString("N"));
 
     public JalroTixSession(string tags)
@@ -105,6 +106,9 @@ public class JalroTixTests
             session.Reader.Dispose();
             Thread.Sleep(1500);
             Assert.Equal(false, Result(session.Ask(2, "drain"))["reading"]);
+            // The unplugged device's handle is released.
+            var fds = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + session.ProgramId + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.DoesNotContain("/dev/pts", fds.StandardOutput.ReadToEnd());
         }
     }
 

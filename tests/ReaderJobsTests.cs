@@ -74,13 +74,16 @@ public class ReaderJobsTests
             var destroy = new MsgBaseDestoryEpc { AntennaEnable = 1, HexPassword = "00000000", Filter = new ParamEpcFilter { Area = (byte)eParamFilterArea.EPC, BitStart = 32, HexData = "E2000001", BitLength = 32 } };
             client.SendSynMsg(destroy);
             Assert.Equal(0, destroy.RtCode);
+            Assert.Equal("Success", destroy.RtMsg);
             Assert.Equal(new[] { "AB000002" }, Inventory(reader, new MsgBaseInventoryEpc { AntennaEnable = 1 }, epc));
 
-            // The tag is gone, so a second destroy finds none: the class's own table names the code.
+            // The tag is gone, so a second destroy fails: the class's own table names the code.
             destroy = new MsgBaseDestoryEpc { AntennaEnable = 1, HexPassword = "00000000", Filter = destroy.Filter };
             client.SendSynMsg(destroy);
             Assert.Equal(2, destroy.RtCode);
-            Assert.Equal("no tag found", destroy.RtMsg);
+            Assert.Equal("tags operate failed", destroy.RtMsg);
+            // Write data that is not hex is refused, not dropped for the earlier data.
+            Assert.Throws<FormatException>(() => write.HexWriteData = "AB0");
             client.Close();
         }
     }
@@ -103,6 +106,16 @@ public class ReaderJobsTests
             var frequency = new MsgBaseGetFrequency();
             client.SendSynMsg(frequency);
             Assert.Equal(new byte[] { 3, 7, 9 }, frequency.ListFreqCursor);
+
+            // The reader's clock keeps milliseconds, whatever the culture's decimal separator.
+            var time = new DateTime(2026, 7, 1, 12, 0, 0, 50);
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { client.SendSynMsg(new MsgAppSetReaderTime { SystemTime = time }); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            var clock = new MsgAppGetReaderTime();
+            client.SendSynMsg(clock);
+            Assert.Equal(time, clock.SystemTime);
 
             var info = new MsgAppGetReaderInfo();
             client.SendSynMsg(info);

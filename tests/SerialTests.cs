@@ -82,6 +82,19 @@ public class SerialTests
     }
 
     [Fact]
+    public void SerialLineGoneRaisesDisconnected()
+    {
+        var line = new SerialLine("E2000001");
+        var client = new GClient();
+        eConnectionAttemptEventStatusType status;
+        Assert.True(client.OpenSerial(line.Port + ":115200", 3000, out status));
+        var disconnected = new ManualResetEvent(false);
+        client.OnTcpDisconnected += name => disconnected.Set();
+        line.Dispose();
+        Assert.True(disconnected.WaitOne(5000));
+    }
+
+    [Fact]
     public void OpenSerialOnAMissingPortFails()
     {
         eConnectionAttemptEventStatusType status;

@@ -68,7 +68,7 @@ public static class JalroTix
                     // At the 500 cap a new code sets Overflow instead of being stored, so the next
                     // drain stops the reader and reports an error rather than silently dropping
                     // tags.
-                    if (Pending.Count >= 500 && !Pending.Contains(epc)) { Overflow = true; return; }
+                    if (Pending.Count >= 500 && !Pending.Contains(epc.ToUpperInvariant())) { Overflow = true; return; }
                     Pending.Add(epc.ToUpperInvariant());
                 }
             };

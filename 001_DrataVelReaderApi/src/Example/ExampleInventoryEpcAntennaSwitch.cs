@@ -37,12 +37,13 @@ namespace DrataVel.Reader.Api.Example
                     client.SendUnsynMsg(msg);
                     System.Threading.Thread.Sleep(2000);
                     MsgBaseStop msgStop = new MsgBaseStop();
-                    client.SendUnsynMsg(msgStop);
-                    Console.WriteLine("Send soft HighGetLowByte" + index + "\t");
                     lock (lockObj)
                     {
-                        // There is no timeout. Each run waits here until OnEncapedTagEpcOver
-                        // pulses lockObj.
+                        // The stop is sent while holding lockObj, so the over event's pulse waits
+                        // for Wait. There is no timeout. Each run waits here until
+                        // OnEncapedTagEpcOver pulses lockObj.
+                        client.SendUnsynMsg(msgStop);
+                        Console.WriteLine("Send soft HighGetLowByte" + index + "\t");
                         System.Threading.Monitor.Wait(lockObj);
                     }
                 }
@@ -72,8 +73,7 @@ namespace DrataVel.Reader.Api.Example
                 Console.WriteLine("Recv inventory over.");
                 lock (lockObj)
                 {
-                    // This lets the loop start its next run. A pulse with no waiting thread is not
-                    // stored.
+                    // This lets the loop start its next run.
                     System.Threading.Monitor.Pulse(lockObj);
                 }
             }

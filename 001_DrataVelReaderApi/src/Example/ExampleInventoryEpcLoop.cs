@@ -35,7 +35,7 @@ namespace DrataVel.Reader.Api.Example
                     }
 
                     Console.ReadKey();
-
+                    client.Close();
                 }
                 else
                 {
@@ -48,9 +48,9 @@ namespace DrataVel.Reader.Api.Example
         //循环盘存
         public static List<String> InventoryEpcLoop(GClient client, uint antenna, int delayTime)
         {
-            // Reset on every call. The tag handler adds only while this is non-null, and the
-            // method returns whatever it holds after the wait.
-            epcList = null;
+            // A new list on every call. The tag handler adds to it, and the method returns whatever
+            // it holds after the wait.
+            epcList = new List<String>();
 
             //停止设备盘存  
             MsgBaseStop msg = new MsgBaseStop();
@@ -75,7 +75,7 @@ namespace DrataVel.Reader.Api.Example
                 {
                     // Monitor.Wait releases lockObj while it blocks and returns false on timeout.
                     // With Run's arguments that is antenna mask 0x03 and at most 5000 ms.
-                    if (epcList == null)
+                    if (epcList.Count == 0)
                     {
                         System.Threading.Monitor.Wait(lockObj, delayTime);
                     }

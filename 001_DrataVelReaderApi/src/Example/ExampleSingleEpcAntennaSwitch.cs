@@ -35,12 +35,13 @@ namespace DrataVel.Reader.Api.Example
                     // Even runs use 0x03 and odd runs use 0x0C.
                     int index = i % 2;
                     msg.AntennaEnable = antennas[index];
-                    client.SendUnsynMsg(msg);
-                    Console.WriteLine("Send soft HighGetLowByte" + index + "\t");
                     lock (lockObj)
                     {
+                        // Sent while holding lockObj, so the over event's pulse waits for Wait.
                         // There is no timeout, so the next run starts only after
                         // OnEncapedTagEpcOver pulses lockObj.
+                        client.SendUnsynMsg(msg);
+                        Console.WriteLine("Send soft HighGetLowByte" + index + "\t");
                         System.Threading.Monitor.Wait(lockObj);
                     }
                 }
@@ -70,7 +71,6 @@ namespace DrataVel.Reader.Api.Example
                 Console.WriteLine("Recv inventory over.");
                 lock (lockObj)
                 {
-                    // A pulse sent before the loop reaches Wait is not kept.
                     System.Threading.Monitor.Pulse(lockObj);
                 }
             }

@@ -37,19 +37,23 @@ namespace DrataVel.Reader.Api.Example
                 if (fc.OpenTcp(strAddr, 3000, out status))
                 {
                     // A duplicate address replaces the old client, which is closed first so its
-                    // socket is released.
-                    if (!dicClients.ContainsKey(strAddr))
+                    // socket is released. The dictionary and count are shared with the disconnect
+                    // handler, so both take the lock.
+                    lock (dicClients)
                     {
-                        dicClients.Add(strAddr, fc);
+                        if (!dicClients.ContainsKey(strAddr))
+                        {
+                            dicClients.Add(strAddr, fc);
+                        }
+                        else
+                        {
+                            dicClients[strAddr].Close();
+                            dicClients[strAddr] = fc;
+                        }
+                        // Counts successful opens including replacements, so after a duplicate it
+                        // can exceed the number of entries in the dictionary.
+                        ValidLength++;
                     }
-                    else
-                    {
-                        dicClients[strAddr].Close();
-                        dicClients[strAddr] = fc;
-                    }
-                    // Counts successful opens including replacements, so after a duplicate it can
-                    // exceed the number of entries in the dictionary.
-                    ValidLength++;
                     Console.WriteLine("建立连接：" + strAddr + "\t 当前连接数：" + ValidLength.ToString() + "\r\n");
 
                     {//获取读写器的信息
@@ -73,12 +77,15 @@ namespace DrataVel.Reader.Api.Example
                     // address the client was opened with.
                     fc.OnTcpDisconnected += delegate(String name)
                     {
-                        ValidLength--;
-                        Console.WriteLine("连接丢失：" + name + "\t 当前连接数：" + ValidLength.ToString() + "\r\n");
                         // Runs on whichever thread raises the disconnect, while the loop may still
-                        // be adding entries; the dictionary is not synchronized.
-                        dicClients[name].Close();
-                        dicClients.Remove(name);
+                        // be adding entries, so it takes the dictionary's lock.
+                        lock (dicClients)
+                        {
+                            ValidLength--;
+                            Console.WriteLine("连接丢失：" + name + "\t 当前连接数：" + ValidLength.ToString() + "\r\n");
+                            dicClients[name].Close();
+                            dicClients.Remove(name);
+                        }
                     };
                 }
                 else

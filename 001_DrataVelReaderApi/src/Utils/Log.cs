@@ -34,8 +34,7 @@ namespace DrataVel.Reader.Api.Utils
 
         private static void CallEvent(string data)
         {
-            if (OnApiLog != null)
-                OnApiLog(data);
+            OnApiLog?.Invoke(data);
         }
 
         public static Queue<LogData> QueueLog;

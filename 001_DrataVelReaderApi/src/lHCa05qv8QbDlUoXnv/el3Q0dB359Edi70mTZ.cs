@@ -36,8 +36,8 @@ namespace lHCa05qv8QbDlUoXnv
         {
             try
             {
-                // Releasing is done only when at least one matching device is still present. If
-                // none remains, the false path skips closing the stream and handle.
+                // The notification is unregistered only when at least one matching device is still
+                // present; the stream and handle are released either way.
                 if (FindDevicePaths().Count > 0)
                 {
                     UnregisterHidNotification(true);
@@ -47,7 +47,7 @@ namespace lHCa05qv8QbDlUoXnv
                 else
                 {
                     UnregisterHidNotification(false);
-                    ReleaseDevice(false);
+                    ReleaseDevice(true);
                 }
             }
             catch

@@ -169,6 +169,8 @@ namespace DrataVel.Reader.Api.Implementation.SerialComms
                 }
                 catch (Exception)
                 {
+                    // The port failed (e.g. the device was removed): the link ends.
+                    TryReset();
                 }
             }
         }

@@ -42,12 +42,11 @@ namespace DrataVel.Reader.Api.Plus.Entity
         {
             get
             {
-                // When encode is not Ascii, Gbk or Utf8, the stored epc string is returned as set.
-                // In the three text modes the getter decodes bepc instead, so Epc can then differ
-                // from the value last written to it. The DataRow(string, LogBase6bInfo)
-                // constructor never assigns bepc, so it stays null for those rows.
+                // When encode is not Ascii, Gbk or Utf8, or there are no EPC bytes (the 6B rows),
+                // the stored epc string is returned as set. In the three text modes the getter
+                // decodes bepc instead, so Epc can then differ from the value last written to it.
                 string epc = this.epc;
-                switch(this.encode)
+                switch(this.bepc == null ? TagEncodeMode.Null : this.encode)
                 {
                     case TagEncodeMode.Ascii:
                         epc = System.Text.Encoding.ASCII.GetString(this.bepc);

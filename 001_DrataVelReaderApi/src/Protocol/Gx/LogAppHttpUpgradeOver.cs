@@ -110,13 +110,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 _Key_Value = (ushort)Util.CalculateVal(ref _binaryData, ref _index, 16);
                 uint _time = (uint)Util.CalculateVal(ref _binaryData, ref _index, 32);
                 // Integer division by 1000 keeps only whole milliseconds of this value for the
-                // trigger time.
+                // trigger time, zero-padded to three digits after the separator.
                 uint _microSecond = (uint)Util.CalculateVal(ref _binaryData, ref _index, 32);
 
-                // The 1970 epoch is treated as UTC and shifted to local time, so the decoded time
-                // is local.
-                DateTime _dstart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); 
-                _TriggerTime = _dstart.AddSeconds(Double.Parse(_time.ToString() + OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2716) + (_microSecond / 1000).ToString()));
+                // Seconds from the 1970 UTC epoch, turned into local time at that moment, so the
+                // decoded time is local.
+                DateTime _dstart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc); 
+                _TriggerTime = _dstart.AddSeconds(Double.Parse(_time.ToString() + OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(2716) + (_microSecond / 1000).ToString("D3"))).ToLocalTime();
                 RtCode = 0;
             }
         }
@@ -275,10 +275,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 uint _second = (uint)Util.CalculateVal(ref _binaryData, ref _index, 32);
                 uint _microSecond = (uint)Util.CalculateVal(ref _binaryData, ref _index, 32);
 
-                DateTime _dstart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+                DateTime _dstart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
                 // Dividing by 1000d keeps the fraction. For example, _second 10 and _microSecond
                 // 250000 give 10.25 s after the epoch.
-                _Timestamp = _dstart.AddSeconds(_second + (_microSecond / 1000d / 1000d));         
+                _Timestamp = _dstart.AddSeconds(_second + (_microSecond / 1000d / 1000d)).ToLocalTime();         
 
                 _PostState = (byte)Util.CalculateVal(ref _binaryData, ref _index, 8);
                 _PackageInterval = (ushort)Util.CalculateVal(ref _binaryData, ref _index, 16);

@@ -1,6 +1,7 @@
 using DrataVel.Reader.Api.Utils;
 using System;
 using System.Collections;
+using System.Globalization;
 
 namespace DrataVel.Reader.Api.Protocol.Gx
 {
@@ -255,23 +256,22 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                             break;
                         case 0x07:
                             // The field holds two 32-bit words, whole seconds and then a
-                            // sub-second part divided by 1000 and joined after a decimal point.
-                            // For example, seconds 1700000000 and sub-second 250000 give
-                            // "1700000000.250". A quotient below 100 is not zero-padded, so 5000
-                            // gives ".5" rather than ".005".
+                            // sub-second part divided by 1000, zero-padded to three digits and
+                            // joined after a decimal point. For example, seconds 1700000000 and
+                            // sub-second 5000 give "1700000000.005".
                             string t = ((uint)Util.CalculateVal(ref data, ref myoffset, 32)).ToString() + "." +
-                                ((uint)Util.CalculateVal(ref data, ref myoffset, 32) / 1000).ToString();
+                                ((uint)Util.CalculateVal(ref data, ref myoffset, 32) / 1000).ToString("D3");
                             // The value is set to -1 before the parse, but TryParse writes its out
                             // argument even when it fails, so a failed parse leaves 0. StrUtc
                             // keeps its earlier value in that case.
                             microseconds = -1;
-                            if (double.TryParse(t, out microseconds))
+                            if (double.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out microseconds))
                             {
-                                // The Unix epoch is shifted to local time before the seconds are
-                                // added, so StrUtc holds local wall-clock time even though it is
-                                // named UTC.
-                                DateTime t1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                                t1 = t1.AddSeconds(microseconds);
+                                // Seconds from the Unix epoch in UTC, turned into local time at
+                                // that moment, so StrUtc holds local wall-clock time even though
+                                // it is named UTC.
+                                DateTime t1 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                                t1 = t1.AddSeconds(microseconds).ToLocalTime();
                                 strUTC = t1.ToString("yyyy-MM-dd HH:mm:ss");
                             }
                             break;

@@ -434,7 +434,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     // A type byte read in the last position of cData is still switched on. Any
                     // value read past the end depends on Util.CalculateVal.
                     Byte type = (Byte)Util.CalculateVal(ref tBits, ref cursor, 8);
-                    // Type codes with no case here (0x30 to 0xFE) read no value, so the next byte
+                    // Type codes with no case here (0x40 to 0xFE) read no value, so the next byte
                     // is taken as the next type code. The 0x0D to 0x1F cases do the same. A report
                     // that carries a value under any of these codes would shift every field that
                     // follows it.
@@ -501,11 +501,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                             // machine's locale. If parsing fails, firstTime is left unchanged.
                             if (double.TryParse(tsec, NumberStyles.Float, CultureInfo.InvariantCulture, out tall))
                             {                               
-                                // The epoch is converted to local time first, so the result is
-                                // local time. ToLocalTime on an unspecified-kind DateTime treats
-                                // it as UTC.
-                                DateTime dateNow = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                                dateNow = dateNow.AddSeconds(tall);
+                                // Seconds from the 1970 UTC epoch, turned into local time at that
+                                // moment, so daylight saving time is applied.
+                                DateTime dateNow = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                                dateNow = dateNow.AddSeconds(tall).ToLocalTime();
                                 // The format is year to second followed by milliseconds, for
                                 // example "20200913122640.123".
                                 firstTime = dateNow.ToString("yyyyMMddHHmmss.fff");                          
@@ -525,8 +524,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                                 {
                                     // Same epoch and local-time conversion as firstTime, so
                                     // firstTime and lastTime can be compared directly.
-                                    DateTime dateNow = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                                    dateNow = dateNow.AddSeconds(tall1);
+                                    DateTime dateNow = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                                    dateNow = dateNow.AddSeconds(tall1).ToLocalTime();
                                     lastTime = dateNow.ToString("yyyyMMddHHmmss.fff");                                  
                                 }
 
@@ -549,7 +548,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x0C:// 标签序号
                             tagIndex = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
                             break;
-                        // 0xFF is read as a 32-bit value, unlike the 0x30 to 0xFE range, which
+                        // 0xFF is read as a 32-bit value, unlike the 0x40 to 0xFE range, which
                         // reads no value at all.
                         case 0xFF://累积统计本标签号的统计次数
                             tagReadCountByCycle = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
@@ -595,9 +594,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x1F://保留  16
                             break;
                         case 0x20://累积统计属于本天线读取的标签数
-                            // Codes 0x20 to 0x2F map in order to ant1 to ant16, each a 32-bit
-                            // count. No code here fills Ant17 to Ant32, so those stay at their
-                            // previous values.
+                            // Codes 0x20 to 0x3F map in order to ant1 to ant32, each a 32-bit
+                            // count.
                             ant1 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
                             break;
                         case 0x21://累积统计属于本天线读取的标签数
@@ -644,6 +642,54 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                             break;
                         case 0x2F://累积统计属于本天线读取的标签数
                             ant16 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x30://累积统计属于本天线读取的标签数
+                            ant17 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x31://累积统计属于本天线读取的标签数
+                            ant18 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x32://累积统计属于本天线读取的标签数
+                            ant19 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x33://累积统计属于本天线读取的标签数
+                            ant20 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x34://累积统计属于本天线读取的标签数
+                            ant21 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x35://累积统计属于本天线读取的标签数
+                            ant22 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x36://累积统计属于本天线读取的标签数
+                            ant23 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x37://累积统计属于本天线读取的标签数
+                            ant24 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x38://累积统计属于本天线读取的标签数
+                            ant25 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x39://累积统计属于本天线读取的标签数
+                            ant26 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3A://累积统计属于本天线读取的标签数
+                            ant27 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3B://累积统计属于本天线读取的标签数
+                            ant28 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3C://累积统计属于本天线读取的标签数
+                            ant29 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3D://累积统计属于本天线读取的标签数
+                            ant30 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3E://累积统计属于本天线读取的标签数
+                            ant31 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
+                            break;
+                        case 0x3F://累积统计属于本天线读取的标签数
+                            ant32 = (UInt32)Util.CalculateVal(ref tBits, ref cursor, 32);
                             break;
 
                     }

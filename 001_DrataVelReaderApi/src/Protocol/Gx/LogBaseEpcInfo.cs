@@ -201,20 +201,20 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             this.ChildAntId = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
             continue;
           case 7:
-            // The timestamp is two 32-bit values: seconds, then a value divided by 1000 and joined
-            // to the seconds with a string-table separator before parsing, e.g. 1600000000 and
-            // 250000 give the text "1600000000" + separator + "250".
-            string s = ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32)).ToString() + StringTable.Get(2716) + ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32) / 1000U).ToString();
+            // The timestamp is two 32-bit values: seconds, then a value divided by 1000, zero-padded
+            // to three digits and joined to the seconds with a string-table separator before
+            // parsing, e.g. 1600000000 and 5000 give the text "1600000000" + separator + "005".
+            string s = ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32)).ToString() + StringTable.Get(2716) + ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32) / 1000U).ToString("D3");
             double microseconds;
             // If the text does not parse, Microseconds becomes 0 and StrUtc is left unchanged.
             bool parsed = double.TryParse(s, out microseconds);
             this.Microseconds = microseconds;
             if (parsed)
             {
-              // The Unix epoch is shifted into the local time zone before the seconds are added,
-              // so StrUtc is formatted as local time.
-              DateTime dateTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-              this.StrUtc = dateTime.AddSeconds(this.Microseconds).ToString(StringTable.Get(3010));
+              // Seconds from the Unix epoch in UTC, turned into local time at that moment, so
+              // StrUtc is formatted as local time.
+              DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+              this.StrUtc = dateTime.AddSeconds(this.Microseconds).ToLocalTime().ToString(StringTable.Get(3010));
               continue;
             }
             continue;

@@ -77,11 +77,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 this._level = (Byte)Util.CalculateVal(ref data, ref offset, 8);
                 UInt32 lusec = (UInt32)Util.CalculateVal(ref data, ref offset, 32);
                 UInt32 hsec = (UInt32)Util.CalculateVal(ref data, ref offset, 32);
-                // The 1970-01-01 epoch is converted to local time, so TriggerTime is a local time.
-                DateTime tduStartTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                // Seconds from the 1970-01-01 UTC epoch; TriggerTime is the local time at that moment.
+                DateTime tduStartTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 // The microseconds part is divided by 10^6. For example, 2 seconds and 250000
                 // gives 2.25 seconds after the epoch.
-                this._triggerTime = tduStartTime.AddSeconds((lusec + hsec / 1000.0 / 1000.0));
+                this._triggerTime = tduStartTime.AddSeconds((lusec + hsec / 1000.0 / 1000.0)).ToLocalTime();
                 RtCode = 0;
             }
         }

@@ -1,6 +1,7 @@
 using DrataVel.Reader.Api.Utils;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Text;
 
 namespace DrataVel.Reader.Api.Protocol.Gx
@@ -386,12 +387,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                             break;
                         case 0x07:
                             string t = ((uint)Util.CalculateVal(ref data, ref myoffset, 32)).ToString() + "." +
-                                ((uint)Util.CalculateVal(ref data, ref myoffset, 32) / 1000).ToString();
+                                ((uint)Util.CalculateVal(ref data, ref myoffset, 32) / 1000).ToString("D3");
                             microseconds = -1;
-                            if (double.TryParse(t, out microseconds))
+                            if (double.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out microseconds))
                             {
-                                DateTime t1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                                t1 = t1.AddSeconds(microseconds);
+                                DateTime t1 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                                t1 = t1.AddSeconds(microseconds).ToLocalTime();
                                 strUTC = t1.ToString("yyyy-MM-dd HH:mm:ss");
                             }
                             break;

@@ -48,17 +48,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			set
 			{
 				this.triggerCommand = value;
-				try
+				// A null or empty string leaves BtriggerCommand unchanged, and a string that
+				// fails hex conversion throws.
+				if (!string.IsNullOrEmpty(this.triggerCommand))
 				{
-					// A null or empty string leaves BtriggerCommand unchanged, and a string that
-					// fails hex conversion is swallowed, so the two can disagree.
-					if (!string.IsNullOrEmpty(this.triggerCommand))
-					{
-						this.btriggerCommand = Util.ConvertHexStringToByteArray(this.triggerCommand);
-					}
-				}
-				catch
-				{
+					this.btriggerCommand = Util.ConvertHexStringToByteArray(this.triggerCommand);
 				}
 			}
 		}

@@ -56,12 +56,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 // The second 32-bit field is divided by 1000 before being used as a fractional
                 // part of the seconds.
                 uint ms16 = (uint)Util.CalculateVal(ref data, ref nCurDataSize, 32);
-                // The epoch is moved into the local time zone, so SystemTime comes out as local
-                // time, not UTC.
-                DateTime timeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                // The fraction is joined as text, so 5 becomes ".5" (half a second) while 50
-                // becomes ".50"; InvariantCulture keeps "." as the decimal point.
-                this.systemTime = timeStart.AddSeconds(double.Parse(time32.ToString() + "." + (ms16 / 1000).ToString(), CultureInfo.InvariantCulture));
+                // Seconds from the UTC epoch, turned into local time at that moment, so SystemTime
+                // comes out as local time, not UTC.
+                DateTime timeStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                // The fraction is joined as text, zero-padded to three digits, so 5 ms becomes
+                // ".005"; InvariantCulture keeps "." as the decimal point.
+                this.systemTime = timeStart.AddSeconds(double.Parse(time32.ToString() + "." + (ms16 / 1000).ToString("D3"), CultureInfo.InvariantCulture)).ToLocalTime();
                 this.RtCode = 0;
             }
         }

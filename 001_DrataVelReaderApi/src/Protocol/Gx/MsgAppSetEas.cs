@@ -62,16 +62,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             get { return this.sMatchData; }
             set {
                 this.sMatchData = value;
-                try
-            {
-	    		    // An empty or null string keeps the previous byte form instead of clearing it.
-	    		    if(!string.IsNullOrEmpty(sMatchData)) {
-    	                // A hex string that fails to convert is swallowed, so the earlier bytes
-    	                // stay and are what gets sent.
-    	                bMatchData = Util.ConvertHexStringToByteArray(sMatchData);	    			
-	    		    }
+                // An empty or null string keeps the previous byte form instead of clearing it.
+                if(!string.IsNullOrEmpty(sMatchData)) {
+                    bMatchData = Util.ConvertHexStringToByteArray(sMatchData);
                 }
-                catch(Exception e) {}
             }
         }
 
@@ -91,14 +85,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             get { return this.sMatchMask; }
             set {
                 this.sMatchMask = value;
-                try
+                if (!string.IsNullOrEmpty(sMatchMask))
                 {
-                    if (!string.IsNullOrEmpty(sMatchMask))
-                    {
-                        bMatchMask = Util.ConvertHexStringToByteArray(sMatchMask);
-                    }
+                    bMatchMask = Util.ConvertHexStringToByteArray(sMatchMask);
                 }
-                catch (Exception e) { }
             }
         }
         /**

@@ -70,14 +70,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 _triggercommand = value;
-                try
+                if (!string.IsNullOrEmpty(_triggercommand))
                 {
-                    if (!string.IsNullOrEmpty(_triggercommand))
-                    {
-                        _btriggercommand = Util.ConvertHexStringToByteArray(_triggercommand);
-                    }
+                    _btriggercommand = Util.ConvertHexStringToByteArray(_triggercommand);
                 }
-                catch { }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using DrataVel.Reader.Api.Utils;
 
 namespace DrataVel.Reader.Api.Protocol.Gx
@@ -47,16 +48,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             bool[] bitValues = new bool[BUFFER_SIZE * 8];
             int bitOffset = 0;
 
-            // Seconds since the Unix epoch, where the epoch is shifted into the local zone, so the
-            // device receives local wall-clock seconds rather than UTC seconds.
-            double totalMillSecond = (this.readerTime - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0))).TotalSeconds;
-            // The whole and fractional parts are split from the decimal text form; the split is on
-            // '.', so it depends on the current culture's decimal separator.
-            string[] comArray = totalMillSecond.ToString().Split('.');
+            // Seconds since the Unix epoch in UTC, the reader time (local) taken to UTC first.
+            double totalMillSecond = (this.readerTime.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            // The whole and fractional parts are split from the decimal text form, written with
+            // '.' whatever the culture.
+            string[] comArray = totalMillSecond.ToString(CultureInfo.InvariantCulture).Split('.');
             uint dwSecond = uint.Parse(comArray[0]);
-            // The fraction's digits are read as an integer and multiplied by 1000, e.g. 12.5
-            // seconds gives 5000 and 12.25 gives 25000.
-            uint dwMillsecond = (comArray.Length > 1) ? uint.Parse(comArray[1]) * 1000 : 0;
+            // The fraction's first six digits are the microseconds, e.g. 12.5 seconds gives
+            // 500000 and 12.005 gives 5000.
+            uint dwMillsecond = (comArray.Length > 1) ? uint.Parse((comArray[1] + "00000").Substring(0, 6)) : 0;
 
             // Payload is eight bytes: the 32-bit seconds field followed by the 32-bit fraction
             // field.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using DrataVel.Reader.Api.Utils;
 
 namespace DrataVel.Reader.Api.Protocol.Gx
@@ -162,7 +163,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertIntToBitArray((uint)0x04, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                Util.ConvertIntToBitArray((uint)this.serverPort, 16).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray((uint)this.serverPortV6, 16).CopyTo(bitValues, bitOffset);
                 bitOffset += 16;
             }
             else if (this.tcpMode == 3)
@@ -170,14 +171,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertIntToBitArray((uint)0x05, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                // Each colon-separated group is parsed as a decimal ushort into 16 bits, so hex
-                // groups such as "fe80" or the "::" shorthand throw.
-                string[] IP = this.clientIpV6.Split(':');
+                // The address is parsed as IPv6 text (hex groups, "::" shorthand) into its 16 bytes.
+                byte[] IP = IPAddress.Parse(this.clientIpV6).GetAddressBytes();
 
-                foreach(string ip in IP)
+                foreach(byte ip in IP)
                 {
-                    Util.ConvertIntToBitArray(ushort.Parse(ip), 16).CopyTo(bitValues, bitOffset);
-                    bitOffset += 16;
+                    Util.ConvertIntToBitArray(ip, 8).CopyTo(bitValues, bitOffset);
+                    bitOffset += 8;
                 }
 
                 Util.ConvertIntToBitArray((uint)0x06, 8).CopyTo(bitValues, bitOffset);

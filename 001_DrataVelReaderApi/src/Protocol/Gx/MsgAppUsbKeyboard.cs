@@ -237,7 +237,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 					BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
 					int num = 8;
 					// Reads id-tagged items until the cursor passes the last byte. Ids other than
-					// 1 to 4 are skipped without reading a value, so the next byte is treated as
+					// 1 to 5 are skipped without reading a value, so the next byte is treated as
 					// another id.
 					while (num / 8 < this.cData.Length)
 					{
@@ -278,6 +278,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 							}
 							break;
 						}
+						case 5:
+							this.repeatInterval = (ushort)Util.CalculateVal(ref array, ref num, 16);
+							break;
 						}
 					}
 				}

@@ -87,15 +87,16 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, String> RtCodeMsgDic = new Dictionary<byte, string>
             {
-                {0x00, "Param error"},
-	            {0x01, "tags operate failed"},
-	            {0x02, "no tag found"},
-	            {0x03, "back scatter data demodulation time out"},
-	            {0x04, "not support key id"},
-	            {0x05, "not support tag key"},
-	            {0x06, "password wrong"},
-	            {0x07, "already inventoryed tags"},
-	            {0x08, "kill failed"}
+                {0x00, "Success"},
+                {0x01, "Param error"},
+	            {0x02, "tags operate failed"},
+	            {0x03, "no tag found"},
+	            {0x04, "back scatter data demodulation time out"},
+	            {0x05, "not support key id"},
+	            {0x06, "not support tag key"},
+	            {0x07, "password wrong"},
+	            {0x08, "already inventoryed tags"},
+	            {0x09, "kill failed"}
             };
             if ((null != cData) && (cData.Length == 1))
             {

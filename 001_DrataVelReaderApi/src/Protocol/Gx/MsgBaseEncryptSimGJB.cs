@@ -189,10 +189,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x04:
                             if (RtCode == 0x00)
                             {
-                                // The length is cData.Length - 1, taken from the whole reply
-                                // rather than the bytes left after the cursor, and the cursor
-                                // skips that many bytes so the loop ends after this block.
-                                EcryptRt_ = new byte[cData.Length - 1];                                 
+                                // The payload is the rest of the reply after the PID and result,
+                                // and the cursor skips it so the loop ends after this block.
+                                EcryptRt_ = new byte[cData.Length - templen / 8];
+                                System.Array.Copy(cData, templen / 8, EcryptRt_, 0, EcryptRt_.Length);
                                 SEcryptRt_ = Util.ConvertByteArrayToHexString(EcryptRt_);
                                 templen = templen + EcryptRt_.Length * 8;
                             }                            
@@ -200,7 +200,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x05:
                             if (RtCode == 0x00)
                             {
-                                DecryptRt_ = new byte[cData.Length - 1];                                 
+                                DecryptRt_ = new byte[cData.Length - templen / 8];
+                                System.Array.Copy(cData, templen / 8, DecryptRt_, 0, DecryptRt_.Length);
                                 SDecryptRt_ = Util.ConvertByteArrayToHexString(DecryptRt_);
                                 templen = templen + DecryptRt_.Length * 8;
                             }        
@@ -209,6 +210,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x02: break;
                         default: break;
                     }
+                }
+                if (Rtcode.ContainsKey(RtCode))
+                {
+                    RtMsg = Rtcode[RtCode];
                 }
             }
         }

@@ -85,9 +85,8 @@ public class MsgBaseGetFrequency : Message
 			// Without the count field the channel list stays null rather than empty.
 			if (offset < cData.Length * 8)
 			{
-				// The count is read as 16 bits but cast to byte, so a count above 255 is cut to
-				// its low byte.
-				ushort num = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 16);
+				// The count is a 16-bit field.
+				ushort num = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 16);
 				listFreqCursor = new List<byte>();
 				for (int i = 0; i < num; i++)
 				{

@@ -89,9 +89,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                         case 0x1e: antTimeSummitDic.Add(0x0e, (ushort)Util.CalculateVal(ref cDataBitArray, ref index, 16)); break;
                         case 0x1f: antTimeSummitDic.Add(0x0f, (ushort)Util.CalculateVal(ref cDataBitArray, ref index, 16)); break;
                         case 0x20: antTimeSummitDic.Add(0x10, (ushort)Util.CalculateVal(ref cDataBitArray, ref index, 16)); break;
-                        // An unknown tag reads no value, so the next byte is taken as the
-                        // following tag.
+                        // An unknown tag's 16-bit value is skipped, as every tag here carries one.
                         default:
+                            Util.CalculateVal(ref cDataBitArray, ref index, 16);
                             break;
                     }
 

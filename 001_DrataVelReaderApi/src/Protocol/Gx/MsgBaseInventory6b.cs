@@ -46,14 +46,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 hexMatchTid = value;
-                try
+                if (!string.IsNullOrEmpty(hexMatchTid))
                 {
-                    if (!string.IsNullOrEmpty(hexMatchTid))
-                    {
-                        bMatchTid = Util.ConvertHexStringToByteArray(hexMatchTid);
-                    }
+                    bMatchTid = Util.ConvertHexStringToByteArray(hexMatchTid);
                 }
-                catch { }
             }
         }
 

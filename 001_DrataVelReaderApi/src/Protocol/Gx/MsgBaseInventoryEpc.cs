@@ -165,20 +165,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 hexWriteData = value;
-                try
+                if (!string.IsNullOrEmpty(hexWriteData))
                 {
-                    if (!string.IsNullOrEmpty(hexWriteData))
-                    {
-                        // The parsed bytes, not this string, are what pack sends. A null or empty
-                        // string, or one that fails to parse, leaves the previous BwriteData in
-                        // place, so setting BwriteData directly and then this property can
-                        // disagree.
-                        bwriteData = Util.ConvertHexStringToByteArray(hexWriteData);
-                    }
-                }
-                catch
-                {
-
+                    // The parsed bytes, not this string, are what pack sends. A null or empty
+                    // string leaves the previous BwriteData in place, and one that fails to
+                    // parse throws.
+                    bwriteData = Util.ConvertHexStringToByteArray(hexWriteData);
                 }
             }
         }

@@ -40,14 +40,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 m_HexMatchTid = value;
-                try
+                if (!string.IsNullOrEmpty(m_HexMatchTid))
                 {
-                    if (!string.IsNullOrEmpty(m_HexMatchTid))
-                    {
-                        m_BMatchTid = Util.ConvertHexStringToByteArray(m_HexMatchTid);
-                    }
+                    m_BMatchTid = Util.ConvertHexStringToByteArray(m_HexMatchTid);
                 }
-                catch { }
             }
         }
 
@@ -136,11 +132,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 while (curIndex < cData.Length)
                 {
                     byte tempParamName = cData[curIndex];
-                    // Any unknown id stops parsing, since the length of its value is not known.
-                    if (1 == tempParamName)
+                    // Any unknown id, or id 1 with no value byte after it, stops parsing, since the
+                    // length of its value is not known.
+                    if (1 == tempParamName && curIndex + 1 < cData.Length)
                     {
-                        // A reply ending right after id 1 has no value byte and would index past
-                        // the end.
                         curIndex++;
                         this.ErrorIndex = cData[curIndex];
                         curIndex++;

@@ -29,14 +29,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 matchTidHex = value;
-                try
+                if (!string.IsNullOrEmpty(matchTidHex))
                 {
-                    if (!string.IsNullOrEmpty(matchTidHex))
-                    {
-                        matchTidByte = Util.ConvertHexStringToByteArray(matchTidHex);
-                    }
+                    matchTidByte = Util.ConvertHexStringToByteArray(matchTidHex);
                 }
-                catch { }
             }
         }
 
@@ -116,11 +112,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 int index = 1;
                 while(index < cData.Length)
                 {
-                   if(cData[index] == 0x01)
+                   if(cData[index] == 0x01 && index + 1 < cData.Length)
                    {
                        index++;
-                       // A 0x01 as the last byte makes this read run past the end of cData and
-                       // throw.
                        lockState = cData[index];
                        index ++;
                    }

@@ -120,7 +120,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 {
                     RtMsg = rtStatusCheck[RtCode];
                 }
-                if (cData.Length >= 3)
+                if (cData.Length >= 7)
                 {
                     System.Collections.BitArray BA = Util.ConvertByteArrayToBitArray(cData);
                     // Reading starts after the status byte. The reply repeats the request layout,

@@ -55,21 +55,16 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public string HexMatchTid
         {
             get { return m_strHexTid; }
-            // An unparsable hex string is swallowed, leaving BMatchTid at its previous value while
-            // HexMatchTid holds the new text.
+            // An unparsable hex string throws.
             set
             {
                 m_strHexTid = value;
-                try
+                // Setting null or empty keeps the old byte TID, so clearing the hex text does
+                // not clear the match data.
+                if (!string.IsNullOrEmpty(m_strHexTid))
                 {
-                    // Setting null or empty keeps the old byte TID, so clearing the hex text does
-                    // not clear the match data.
-                    if (!string.IsNullOrEmpty(m_strHexTid))
-                    {
-                        m_cbTid = Util.ConvertHexStringToByteArray(m_strHexTid);
-                    }
+                    m_cbTid = Util.ConvertHexStringToByteArray(m_strHexTid);
                 }
-                catch { }
             }
         }
 
@@ -97,19 +92,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public string HexWriteData
         {
             get { return m_strHexWriteData; }
-            // As with the TID, parse failures and empty strings leave the earlier byte data in
-            // place.
+            // As with the TID, parse failures throw and empty strings leave the earlier byte data
+            // in place.
             set
             {
                 m_strHexWriteData = value;
-                try
+                if (!string.IsNullOrEmpty(HexWriteData))
                 {
-                    if (!string.IsNullOrEmpty(HexWriteData))
-                    {
-                        m_cbData = Util.ConvertHexStringToByteArray(m_strHexWriteData);
-                    }
+                    m_cbData = Util.ConvertHexStringToByteArray(m_strHexWriteData);
                 }
-                catch { }
             }
         }
 

@@ -105,14 +105,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 m_strHexWriteData = value;
-                try
+                if (!string.IsNullOrEmpty(m_strHexWriteData))
                 {
-                    if (!string.IsNullOrEmpty(m_strHexWriteData))
-                    {
-                        m_cbData = Util.ConvertHexStringToByteArray(m_strHexWriteData);
-                    }
+                    m_cbData = Util.ConvertHexStringToByteArray(m_strHexWriteData);
                 }
-                catch { }
             }
         }
 

@@ -117,15 +117,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 this.hexWriteData = value;
-                try
+                if (!string.IsNullOrEmpty(this.hexWriteData))
                 {
-                    if (!string.IsNullOrEmpty(this.hexWriteData))
-                    {
-                        this.writeData = Util.ConvertHexStringToByteArray(this.hexWriteData);
-                    }
-                }
-                catch
-                {
+                    this.writeData = Util.ConvertHexStringToByteArray(this.hexWriteData);
                 }
             }
         }

@@ -124,17 +124,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 // Setting this also refreshes the byte payload, so whichever of HexWriteData or
                 // BwriteData is assigned last decides what pack sends.
                 this.hexWriteData = value;
-                try
+                // A null or empty string leaves the previous bytes in place, and a conversion
+                // failure throws.
+                if (!string.IsNullOrEmpty(this.hexWriteData))
                 {
-                    // A null or empty string leaves the previous bytes in place, and a conversion
-                    // failure is swallowed, so writeData may still hold an earlier value.
-                    if (!string.IsNullOrEmpty(this.hexWriteData))
-                    {
-                        this.writeData = Util.ConvertHexStringToByteArray(this.hexWriteData);
-                    }
-                }
-                catch
-                {
+                    this.writeData = Util.ConvertHexStringToByteArray(this.hexWriteData);
                 }
             }
         }

@@ -53,16 +53,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 hexData = value;
-                try
+                if (!string.IsNullOrEmpty(hexData))
                 {
-                    if (!string.IsNullOrEmpty(hexData))
-                    {
-                        bData = Util.ConvertHexStringToByteArray(hexData);
-                    }
-                }
-                catch
-                {
-
+                    bData = Util.ConvertHexStringToByteArray(hexData);
                 }
             }
         }

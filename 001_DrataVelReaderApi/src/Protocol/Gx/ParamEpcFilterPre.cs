@@ -59,16 +59,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             set
             {
                 hexData = value;
-                try
+                if (!string.IsNullOrEmpty(hexData))
                 {
-                    if (!string.IsNullOrEmpty(hexData))
-                    {
-                        bData = Util.ConvertHexStringToByteArray(hexData);
-                    }
-                }
-                catch
-                {
-
+                    bData = Util.ConvertHexStringToByteArray(hexData);
                 }
             }
         }
@@ -86,8 +79,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         }
 
         /// <summary>
-        /// This parses the ParamEpcFilter layout: it starts at area and never reads target or
-        /// action. Bytes produced by toBytes here would therefore shift by one on parse.
+        /// Parses the layout toBytes writes: the target/action byte, then area, start, length and
+        /// mask.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ParamEpcFilterPre(byte[] data)
@@ -98,11 +91,14 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 int index = 0;
                 BitArray dataArray = data.ConvertByteArrayToBitArray();
+                byte targetAction = (byte)Util.CalculateVal(ref dataArray, ref index, 8);
+                action = (byte)(targetAction & 0x7);
+                target = (byte)(targetAction >> 3);
                 area = (byte)Util.CalculateVal(ref dataArray, ref index, 8);
                 bitStart = (ushort)Util.CalculateVal(ref dataArray, ref index, 16);
                 bitLength = (byte)Util.CalculateVal(ref dataArray, ref index, 8);
 
-                int len = data.Length - 4;
+                int len = data.Length - 5;
                 bData = new byte[len];
                 Array.Copy(data, index / 8, bData, 0, len);
                 hexData = Util.BytesToHexString(bData);

@@ -158,18 +158,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             get { return hexWriteData; }
             set
             {
-                // The parse error is swallowed, so a bad hex string keeps the old write bytes, and
-                // setting null or empty also leaves the previous bytes in place.
+                // A bad hex string throws; setting null or empty leaves the previous bytes in place.
                 hexWriteData = value;
-                try
+                if (!string.IsNullOrEmpty(hexWriteData))
                 {
-                    if (!string.IsNullOrEmpty(hexWriteData))
-                    {
-                        writeData = Util.ConvertHexStringToByteArray(hexWriteData);
-                    }
-                }
-                catch
-                {
+                    writeData = Util.ConvertHexStringToByteArray(hexWriteData);
                 }
 
             }
@@ -348,9 +341,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                   .CopyTo(bitData, offset);
                 offset += 8;
                 // The length counts the area byte and the 16-bit start (3 bytes) plus the data,
-                // e.g. 4 data bytes give 7; with no data it stays 0 though area and start still
-                // follow.
-                ushort lengths = 0;
+                // e.g. 4 data bytes give 7; with no data it is 3.
+                ushort lengths = 3;
                 if (this.writeData != null && this.writeData.Length > 0)
                 {
                     lengths = (ushort)(3 + this.writeData.Length);
