@@ -201,9 +201,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             this.ChildAntId = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
             continue;
           case 7:
-            // The timestamp is two 32-bit values: seconds, then a value divided by 1000, zero-padded
-            // to three digits and joined to the seconds with a string-table separator before
-            // parsing, e.g. 1600000000 and 5000 give the text "1600000000" + separator + "005".
+            // The timestamp is two 32-bit values: seconds, then a value divided by 1000,
+            // zero-padded to three digits and joined to the seconds with a string-table separator
+            // before parsing, e.g. 1600000000 and 5000 give "1600000000" + separator + "005".
             string s = ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32)).ToString() + StringTable.Get(2716) + ((uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32) / 1000U).ToString("D3");
             double microseconds;
             // If the text does not parse, Microseconds becomes 0 and StrUtc is left unchanged.

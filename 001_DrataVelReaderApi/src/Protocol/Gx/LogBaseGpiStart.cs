@@ -77,7 +77,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 this._level = (Byte)Util.CalculateVal(ref data, ref offset, 8);
                 UInt32 lusec = (UInt32)Util.CalculateVal(ref data, ref offset, 32);
                 UInt32 hsec = (UInt32)Util.CalculateVal(ref data, ref offset, 32);
-                // Seconds from the 1970-01-01 UTC epoch; TriggerTime is the local time at that moment.
+                // Seconds from the 1970-01-01 UTC epoch; TriggerTime is the local time at that
+                // moment.
                 DateTime tduStartTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 // The microseconds part is divided by 10^6. For example, 2 seconds and 250000
                 // gives 2.25 seconds after the epoch.

@@ -171,7 +171,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertIntToBitArray((uint)0x05, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                // The address is parsed as IPv6 text (hex groups, "::" shorthand) into its 16 bytes.
+                // The address is parsed as IPv6 text (hex groups, "::" shorthand) into its 16
+                // bytes.
                 byte[] IP = IPAddress.Parse(this.clientIpV6).GetAddressBytes();
 
                 foreach(byte ip in IP)

@@ -158,7 +158,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             get { return hexWriteData; }
             set
             {
-                // A bad hex string throws; setting null or empty leaves the previous bytes in place.
+                // A bad hex string throws; setting null or empty leaves the previous bytes in
+                // place.
                 hexWriteData = value;
                 if (!string.IsNullOrEmpty(hexWriteData))
                 {
