@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-namespace lHCa05qv8QbDlUoXnv
+namespace DrataVel.Reader.Api.Implementation.UsbHidComms
 {
     internal static class UsbHidWINAPI
     {

@@ -4,9 +4,9 @@ using System.Threading;
 using DrataVel.Reader.Api.DAL.Communication;
 using DrataVel.Reader.Api.Implementation.SerialComms;
 using DrataVel.Reader.Api.Implementation.TcpClients;
+using DrataVel.Reader.Api.Implementation.UsbHidComms;
 using DrataVel.Reader.Api.Protocol.Gx;
 using DrataVel.Reader.Api.Utils;
-using lHCa05qv8QbDlUoXnv;
 
 namespace DrataVel.Reader.Api.DAL
 {
@@ -57,7 +57,7 @@ namespace DrataVel.Reader.Api.DAL
         /// <summary>The paths of the USB HID readers present.</summary>
         public static List<string> GetUsbHidList()
         {
-            return new el3Q0dB359Edi70mTZ().FindDevicePaths();
+            return new UsbHidComm().FindDevicePaths();
         }
 
         /// <summary>Connects to "address:port".</summary>
@@ -80,7 +80,7 @@ namespace DrataVel.Reader.Api.DAL
         /// <summary>Opens the USB HID reader at devicePath (one of GetUsbHidList()).</summary>
         public bool OpenUsbHid(string devicePath, IntPtr windowHandle, int timeout, out eConnectionAttemptEventStatusType status)
         {
-            return Open(new el3Q0dB359Edi70mTZ(devicePath, windowHandle) { mConnectType = eConnectType.UsbHid }, devicePath, devicePath, timeout, out status);
+            return Open(new UsbHidComm(devicePath, windowHandle) { mConnectType = eConnectType.UsbHid }, devicePath, devicePath, timeout, out status);
         }
 
         private bool Open(CommInterface comm, string parameter, string name, int timeout, out eConnectionAttemptEventStatusType status)

@@ -8,9 +8,9 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using OpuluRHZetqXTdyf1L;
 
-namespace lHCa05qv8QbDlUoXnv
+namespace DrataVel.Reader.Api.Implementation.UsbHidComms
 {
-    internal class el3Q0dB359Edi70mTZ : CommInterface, IDisposable
+    internal class UsbHidComm : CommInterface, IDisposable
     {
         private const int UsbVendorId = 1003;
         private const int UsbProductId = 9249;
@@ -80,14 +80,14 @@ namespace lHCa05qv8QbDlUoXnv
             }
         }
 
-        public el3Q0dB359Edi70mTZ()
+        public UsbHidComm()
         {
             RuntimeSupport.RuntimeHelper.Initialize();
             syncRoot = new object();
             devicePath = string.Empty;
         }
 
-        public el3Q0dB359Edi70mTZ(string path, IntPtr handle)
+        public UsbHidComm(string path, IntPtr handle)
         {
             RuntimeSupport.RuntimeHelper.Initialize();
             syncRoot = new object();
