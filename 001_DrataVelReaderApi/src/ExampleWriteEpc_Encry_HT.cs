@@ -37,8 +37,8 @@ namespace DrataVel.Reader.Api {
                 Console.ReadKey();
                 //Message pro initialize.
                 MsgBaseWriteEpc msgBaseWriteEpc = new MsgBaseWriteEpc();
-                msgBaseWriteEpc.AntennaEnable = (uint)(EnumG.AntennaNo_1);
-                msgBaseWriteEpc.Area = (byte)EnumG.WorkArea_EPCArea;
+                msgBaseWriteEpc.AntennaEnable = EnumG.AntennaNo_1;
+                msgBaseWriteEpc.Area = EnumG.WorkArea_EPCArea;
                 
                 // Start 1 skips word 0 of the EPC bank, so the first word written is the PC word.
                 msgBaseWriteEpc.Start = 1;//address:0x0001

@@ -35,8 +35,8 @@ namespace DrataVel.Reader.Api {
                 Console.ReadKey();
                 //Message pro initialize.
                 MsgBaseWriteGJb msgBaseWriteGJb = new MsgBaseWriteGJb();
-                msgBaseWriteGJb.AntennaEnable = (uint)(EnumG.AntennaNo_1);
-                msgBaseWriteGJb.Area = (byte)EnumG.WorkArea_EPCArea;
+                msgBaseWriteGJb.AntennaEnable = EnumG.AntennaNo_1;
+                msgBaseWriteGJb.Area = EnumG.WorkArea_EPCArea;
                 msgBaseWriteGJb.Start = 0;
 
                 // Integer division drops trailing characters, so the EPC length should be a

@@ -49,7 +49,7 @@ namespace DrataVel.Reader.Api.Example
                 //如果需要锁定Tid请使用此参数
                 msg.AntennaEnable = 0x0F;
                 // Antenna mask 0x0F enables antennas 1 to 4, one bit each.
-                msg.InventoryMode = (byte)(1);
+                msg.InventoryMode = 1;
                 msg.HybridEpc = new ParamHybridEpc();
                 msg.HybridEpc.ReadTid = new ParamEpcReadTid();
                 //读出tid长度为6word,如果tid长度大于6word请设置为0

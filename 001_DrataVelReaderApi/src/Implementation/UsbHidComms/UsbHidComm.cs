@@ -114,11 +114,11 @@ namespace DrataVel.Reader.Api.Implementation.UsbHidComms
 
         protected bool UnregisterHidNotification(bool disposing)
         {
-            var flag = true;
+            var canUnregister = true;
             var handle = windowHandle;
             // The notification is unregistered only when disposing is true. The window handle is
             // what gets passed as the notification handle.
-            return flag & disposing && UsbHidWINAPI.UnregisterDeviceNotification(handle);
+            return canUnregister & disposing && UsbHidWINAPI.UnregisterDeviceNotification(handle);
         }
 
         protected bool OpenDevice(int vendorId, int productId)

@@ -120,31 +120,31 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.childFreqRange, 8).CopyTo(value, num);
-			num += 8;
-			Util.ConvertIntToBitArray((uint)this.power, 8).CopyTo(value, num);
-			num += 8;
-			Util.ConvertIntToBitArray((uint)this.powerParam, 8).CopyTo(value, num);
-			num += 8;
-			Util.ConvertIntToBitArray((uint)this.optionType, 8).CopyTo(value, num);
-			num += 8;
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.childFreqRange, 8).CopyTo(bits, index);
+			index += 8;
+			Util.ConvertIntToBitArray(this.power, 8).CopyTo(bits, index);
+			index += 8;
+			Util.ConvertIntToBitArray(this.powerParam, 8).CopyTo(bits, index);
+			index += 8;
+			Util.ConvertIntToBitArray(this.optionType, 8).CopyTo(bits, index);
+			index += 8;
 			// 255 means UpADC is unset, and the optional tagged field is then left out, giving a
 			// 4-byte payload. Any other value adds tag 1 and the byte, giving 6 bytes. Setting
 			// UpADC to 255 on purpose cannot be sent.
-			if (255 != (int)this.upAdc)
+			if (255 != this.upAdc)
 			{
-				Util.ConvertIntToBitArray(1U, 8).CopyTo(value, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.upAdc, 8).CopyTo(value, num);
-				num += 8;
+				Util.ConvertIntToBitArray(1U, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.upAdc, 8).CopyTo(bits, index);
+				index += 8;
 			}
 			// Only the bits actually written are kept, so the payload length and w follow the
 			// fields present and not BUFFER_SIZE.
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			// w must match cData after every pack, because the payload length changes with the
 			// optional fields.
 			this.w = this.cData.Length;
@@ -179,19 +179,19 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				// keeps its previous value.
 				if (this.cData.Length >= 4)
 				{
-					int num = 8;
-					int num2 = 0;
+					int iStart = 8;
+					int tag = 0;
 					BitArray val = Util.ConvertByteArrayToBitArray(this.cData);
 					// The loop reads an 8-bit tag after the return code and, for tag 1, a 16-bit
 					// ADC value. Other tags consume only their own byte, so the loop advances one
 					// byte at a time until the reply ends. With 4 bytes (code, tag 1, two value
 					// bytes) ValueADC is set from bytes 2 and 3.
-					while (num < this.cData.Length * 8)
+					while (iStart < this.cData.Length * 8)
 					{
-						num2 = (int)Util.CalculateVal(ref val, ref num, 8);
-						if (1 == num2)
+						tag = (int)Util.CalculateVal(ref val, ref iStart, 8);
+						if (1 == tag)
 						{
-							this.valueAdc = (ushort)Util.CalculateVal(ref val, ref num, 16);
+							this.valueAdc = (ushort)Util.CalculateVal(ref val, ref iStart, 16);
 						}
 					}
 				}
@@ -279,15 +279,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.childFreqRange, 8).CopyTo(value, num);
-			num += 8;
-			Util.ConvertIntToBitArray((uint)this.power, 8).CopyTo(value, num);
-			num += 8;
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.childFreqRange, 8).CopyTo(bits, index);
+			index += 8;
+			Util.ConvertIntToBitArray(this.power, 8).CopyTo(bits, index);
+			index += 8;
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -298,11 +298,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			// to 0 whenever any data arrives, and RtMsg is not set here.
 			if (this.cData != null && this.cData.Length != 0)
 			{
-				int num = 0;
+				int iStart = 0;
 				BitArray val = Util.ConvertByteArrayToBitArray(this.cData);
-				this.childFreqRange = (byte)Util.CalculateVal(ref val, ref num, 8);
-				this.power = (byte)Util.CalculateVal(ref val, ref num, 8);
-				this.powerParam = (byte)Util.CalculateVal(ref val, ref num, 8);
+				this.childFreqRange = (byte)Util.CalculateVal(ref val, ref iStart, 8);
+				this.power = (byte)Util.CalculateVal(ref val, ref iStart, 8);
+				this.powerParam = (byte)Util.CalculateVal(ref val, ref iStart, 8);
 				this.RtCode = 0;
 			}
 		}
@@ -383,21 +383,21 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(value, num);
-			num += 8;
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.rwType, 8).CopyTo(bits, index);
+			index += 8;
 			// Only type 1 carries write data. Every other type packs as a 1-byte request.
-			if (1 == (int)this.rwType)
+			if (1 == this.rwType)
 			{
-				Util.ConvertIntToBitArray(1U, 8).CopyTo(value, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.writeData, 16).CopyTo(value, num);
-				num += 16;
+				Util.ConvertIntToBitArray(1U, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.writeData, 16).CopyTo(bits, index);
+				index += 16;
 			}
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -427,10 +427,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				if (this.cData.Length == 4)
 				{
 					BitArray val = Util.ConvertByteArrayToBitArray(this.cData);
-					int num = 8;
+					int iStart = 8;
 					// Skips the tag byte without checking its value.
-					Util.CalculateVal(ref val, ref num, 8);
-					this.readData = (ushort)Util.CalculateVal(ref val, ref num, 16);
+					Util.CalculateVal(ref val, ref iStart, 8);
+					this.readData = (ushort)Util.CalculateVal(ref val, ref iStart, 16);
 				}
 			}
 		}
@@ -525,22 +525,22 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(value, num);
-			num += 8;
-			Util.ConvertIntToBitArray((uint)this.start, 16).CopyTo(value, num);
-			num += 16;
-			if (1 == (int)this.rwType)
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.rwType, 8).CopyTo(bits, index);
+			index += 8;
+			Util.ConvertIntToBitArray(this.start, 16).CopyTo(bits, index);
+			index += 16;
+			if (1 == this.rwType)
 			{
-				Util.ConvertIntToBitArray(1U, 8).CopyTo(value, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.writeData, 16).CopyTo(value, num);
-				num += 16;
+				Util.ConvertIntToBitArray(1U, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.writeData, 16).CopyTo(bits, index);
+				index += 16;
 			}
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -570,9 +570,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				if (this.cData.Length == 4)
 				{
 					BitArray val = Util.ConvertByteArrayToBitArray(this.cData);
-					int num = 8;
-					Util.CalculateVal(ref val, ref num, 8);
-					this.readData = (ushort)Util.CalculateVal(ref val, ref num, 16);
+					int iStart = 8;
+					Util.CalculateVal(ref val, ref iStart, 8);
+					this.readData = (ushort)Util.CalculateVal(ref val, ref iStart, 16);
 				}
 			}
 		}
@@ -668,15 +668,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray(this.antennaNum, 32).CopyTo(value, num);
-			num += 32;
-			Util.ConvertIntToBitArray((uint)this.freqCursor, 8).CopyTo(value, num);
-			num += 8;
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.antennaNum, 32).CopyTo(bits, index);
+			index += 32;
+			Util.ConvertIntToBitArray(this.freqCursor, 8).CopyTo(bits, index);
+			index += 8;
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -716,10 +716,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				// Freq and Rssi are read right after the return code without a length check. A
 				// 1-byte reply still reaches these reads, so what they return depends on how
 				// CalculateVal handles bits past the end.
-				int num = 8;
+				int iStart = 8;
 				BitArray val = Util.ConvertByteArrayToBitArray(this.cData);
-				this.freq = (uint)Util.CalculateVal(ref val, ref num, 32);
-				this.rssi = (byte)Util.CalculateVal(ref val, ref num, 8);
+				this.freq = (uint)Util.CalculateVal(ref val, ref iStart, 32);
+				this.rssi = (byte)Util.CalculateVal(ref val, ref iStart, 8);
 			}
 		}
 
@@ -815,19 +815,19 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] value = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray(this.antennaNum, 32).CopyTo(value, num);
-			num += 32;
-			Util.ConvertIntToBitArray((uint)this.freqStart, 16).CopyTo(value, num);
-			num += 16;
-			Util.ConvertIntToBitArray((uint)this.freqEnd, 16).CopyTo(value, num);
-			num += 16;
-			Util.ConvertIntToBitArray((uint)this.mode, 8).CopyTo(value, num);
-			num += 8;
-			bool[] array = new bool[num];
-			Array.Copy(value, 0, array, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array);
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.antennaNum, 32).CopyTo(bits, index);
+			index += 32;
+			Util.ConvertIntToBitArray(this.freqStart, 16).CopyTo(bits, index);
+			index += 16;
+			Util.ConvertIntToBitArray(this.freqEnd, 16).CopyTo(bits, index);
+			index += 16;
+			Util.ConvertIntToBitArray(this.mode, 8).CopyTo(bits, index);
+			index += 8;
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
