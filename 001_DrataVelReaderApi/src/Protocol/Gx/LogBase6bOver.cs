@@ -23,9 +23,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 Dictionary<byte, String> ret = new Dictionary<byte, String>()
                     {
-                        { (byte)0x00, "Inventory is over"},
-                        { (byte)0x01, "Reader is disconnected"},
-                        { (byte)0x02, "Inventory is stopped"}
+                        { 0x00, "Inventory is over"},
+                        { 0x01, "Reader is disconnected"},
+                        { 0x02, "Inventory is stopped"}
                     };
 
                 // Only a payload of exactly one byte sets RtCode; longer payloads are ignored.

@@ -112,7 +112,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
       // Maximum values mark the two sensor readings as not received; they stay at these values
       // unless parameters 17 or 18 appear in the payload.
       this.CtesiusLTU27 = ushort.MaxValue;
-      this.CtesiusLTU31 = (short) 32767;
+      this.CtesiusLTU31 = 32767;
     }
 
     /// <summary>打包方法</summary>
@@ -136,15 +136,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
       BitArray bitArr = Util.ConvertByteArrayToBitArray(this.cData);
       // The payload opens with a 16-bit EPC length in bytes, then the EPC, a 16-bit PC and an
       // 8-bit antenna ID; when the length is zero the EPC is absent and Epc and BEpc stay null.
-      ushort num1 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
-      if (num1 > (ushort) 0)
+      ushort epcLength = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
+      if (epcLength > 0)
       {
-        this.BEpc = new byte[(int) num1];
-        Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.BEpc, 0, (int) num1);
+        this.BEpc = new byte[(int) epcLength];
+        Array.Copy(this.cData, StartIndex / 8, this.BEpc, 0, (int) epcLength);
         this.Epc = Util.ConvertByteArrayToHexString(this.BEpc);
         // Array.Copy does not move the bit cursor, so it is advanced by hand, e.g. a 12-byte EPC
         // adds 96 bits.
-        StartIndex += 8 * (int) num1;
+        StartIndex += 8 * (int) epcLength;
       }
       this.Pc = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
       this.AntId = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
@@ -153,8 +153,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
       // type overwrites the earlier value.
       while (StartIndex / 8 < this.cData.Length)
       {
-        byte num2 = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
-        switch (num2)
+        byte paramType = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
+        switch (paramType)
         {
           case 1:
             this.Rssi = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
@@ -167,9 +167,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // array is set to empty but the hex string stays null.
             ushort length1 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.BTid = new byte[(int) length1];
-            if (length1 > (ushort) 0)
+            if (length1 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.BTid, 0, (int) length1);
+              Array.Copy(this.cData, StartIndex / 8, this.BTid, 0, (int) length1);
               this.Tid = Util.ConvertByteArrayToHexString(this.BTid);
               StartIndex += 8 * (int) length1;
               continue;
@@ -178,9 +178,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
           case 4:
             ushort length2 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.BUser = new byte[(int) length2];
-            if (length2 > (ushort) 0)
+            if (length2 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.BUser, 0, (int) length2);
+              Array.Copy(this.cData, StartIndex / 8, this.BUser, 0, (int) length2);
               this.Userdata = Util.ConvertByteArrayToHexString(this.BUser);
               StartIndex += 8 * (int) length2;
               continue;
@@ -189,9 +189,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
           case 5:
             ushort length3 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.BRes = new byte[(int) length3];
-            if (length3 > (ushort) 0)
+            if (length3 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.BRes, 0, (int) length3);
+              Array.Copy(this.cData, StartIndex / 8, this.BRes, 0, (int) length3);
               this.Reserved = Util.ConvertByteArrayToHexString(this.BRes);
               StartIndex += 8 * (int) length3;
               continue;
@@ -227,9 +227,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
           case 10:
             ushort length4 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.BEpcBlock = new byte[(int) length4];
-            if (length4 > (ushort) 0)
+            if (length4 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.BEpcBlock, 0, (int) length4);
+              Array.Copy(this.cData, StartIndex / 8, this.BEpcBlock, 0, (int) length4);
               this.EpcBlock = Util.ConvertByteArrayToHexString(this.BEpcBlock);
               StartIndex += 8 * (int) length4;
               continue;
@@ -238,9 +238,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
           case 11:
             ushort length5 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.Epc_2v2_challenge = new byte[(int) length5];
-            if (length5 > (ushort) 0)
+            if (length5 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Epc_2v2_challenge, 0, (int) length5);
+              Array.Copy(this.cData, StartIndex / 8, this.Epc_2v2_challenge, 0, (int) length5);
               this.SEpc_2v2_challenge = Util.ConvertByteArrayToHexString(this.Epc_2v2_challenge);
               StartIndex += 8 * (int) length5;
               continue;
@@ -249,9 +249,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
           case 12:
             ushort length6 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.Epc_2v2_tag_response = new byte[(int) length6];
-            if (length6 > (ushort) 0)
+            if (length6 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Epc_2v2_tag_response, 0, (int) length6);
+              Array.Copy(this.cData, StartIndex / 8, this.Epc_2v2_tag_response, 0, (int) length6);
               this.SEpc_2v2_tag_response = Util.ConvertByteArrayToHexString(this.Epc_2v2_tag_response);
               StartIndex += 8 * (int) length6;
               continue;
@@ -307,9 +307,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // nothing is stored.
             ushort length7 = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             byte[] dst = new byte[(int) length7];
-            if (length7 > (ushort) 0)
+            if (length7 > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) dst, 0, (int) length7);
+              Array.Copy(this.cData, StartIndex / 8, dst, 0, (int) length7);
               Util.ConvertByteArrayToHexString(dst);
               StartIndex += 8 * (int) length7;
               continue;
@@ -317,13 +317,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             continue;
           case 33:
             // Types 33 and 35 are read only to move past their 32-bit and 8-bit values.
-            uint num3 = (uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32);
+            uint skippedWord = (uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32);
             continue;
           case 34:
             this.SerialNumber = (uint) Util.CalculateVal(ref bitArr, ref StartIndex, 32);
             continue;
           case 35:
-            byte num4 = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
+            byte skippedByte = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
             continue;
           case 36:
             this.ZenrivanDirection = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);

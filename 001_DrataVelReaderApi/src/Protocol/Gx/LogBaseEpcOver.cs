@@ -24,15 +24,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
       Dictionary<byte, string> dictionary = new Dictionary<byte, string>()
       {
         {
-          (byte) 0,
+          0,
           StringTable.Get(2818)
         },
         {
-          (byte) 1,
+          1,
           StringTable.Get(2874)
         },
         {
-          (byte) 2,
+          2,
           StringTable.Get(2928)
         }
       };

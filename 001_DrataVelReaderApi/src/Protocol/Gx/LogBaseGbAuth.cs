@@ -53,29 +53,29 @@ namespace DrataVel.Reader.Api.Protocol.Gx
       this.AntId = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
       while (StartIndex / 8 < this.cData.Length)
       {
-        byte num = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
-        switch (num)
+        byte paramType = (byte) Util.CalculateVal(ref bitArr, ref StartIndex, 8);
+        switch (paramType)
         {
           // Types 1 to 4 have fixed sizes with no length prefix: 6, 8, 4 and 8 bytes, advancing
           // 48, 64, 32 and 64 bits.
           case 1:
             this.AuthParam = new byte[6];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.AuthParam, 0, 6);
+            Array.Copy(this.cData, StartIndex / 8, this.AuthParam, 0, 6);
             StartIndex += 48;
             continue;
           case 2:
             this.TagSecId = new byte[8];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.TagSecId, 0, 8);
+            Array.Copy(this.cData, StartIndex / 8, this.TagSecId, 0, 8);
             StartIndex += 64;
             continue;
           case 3:
             this.Randeom = new byte[4];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Randeom, 0, 4);
+            Array.Copy(this.cData, StartIndex / 8, this.Randeom, 0, 4);
             StartIndex += 32;
             continue;
           case 4:
             this.Token2 = new byte[8];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Token2, 0, 8);
+            Array.Copy(this.cData, StartIndex / 8, this.Token2, 0, 8);
             StartIndex += 64;
             continue;
           case 5:
@@ -83,9 +83,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // no bytes are skipped.
             ushort length = (ushort) Util.CalculateVal(ref bitArr, ref StartIndex, 16);
             this.DataEncry = new byte[(int) length];
-            if (length > (ushort) 0)
+            if (length > 0)
             {
-              Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.DataEncry, 0, (int) length);
+              Array.Copy(this.cData, StartIndex / 8, this.DataEncry, 0, (int) length);
               StartIndex += 8 * (int) length;
               continue;
             }
@@ -94,10 +94,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // Type 6 holds two fields back to back: a 12-byte TID and then a 4-byte authentication
             // result, 128 bits in all.
             this.Tid = new byte[12];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Tid, 0, 12);
+            Array.Copy(this.cData, StartIndex / 8, this.Tid, 0, 12);
             StartIndex += 96;
             this.Rt32 = new byte[4];
-            Array.Copy((Array) this.cData, StartIndex / 8, (Array) this.Rt32, 0, 4);
+            Array.Copy(this.cData, StartIndex / 8, this.Rt32, 0, 4);
             StartIndex += 32;
             continue;
           // An unknown type consumes only its own byte, so a value after it would be misread as

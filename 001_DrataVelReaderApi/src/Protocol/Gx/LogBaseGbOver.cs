@@ -21,13 +21,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Dictionary<byte, string> dic = new Dictionary<byte, string>
                 {
                   {
-                    (byte) 0x00,
+                    0x00,
                      "TransState_Bit0:读标签结束，未达到预设标签总数也没有达到预设执行时间，是因为执行关闭命令"
                   }, {
-                    (byte) 0x01,
+                    0x01,
                      "TransState_Bit1:读标签结束，达到预设标签总数"
                   }, {
-                    (byte) 0x02,
+                    0x02,
                      "TransState_Bit2:读标签结束，达到预设执行时间"
                   }};
             if (cData != null && cData.Length == 1)

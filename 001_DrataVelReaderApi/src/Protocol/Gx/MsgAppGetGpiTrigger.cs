@@ -133,13 +133,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		{
 			// Bits are gathered in a full-size scratch buffer and then trimmed to the bits
 			// actually written, here 8 bits giving a one-byte payload.
-			bool[] array = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray((int)this.gpiPort, 8).CopyTo(array, num);
-			num += 8;
-			bool[] array2 = new bool[num];
-			Array.Copy(array, 0, array2, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array2);
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray((int)this.gpiPort, 8).CopyTo(bits, index);
+			index += 8;
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 		public override void ackUnpack()
@@ -147,39 +147,39 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
-				this.triggerStart = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+				this.triggerStart = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				// The trigger command is length-prefixed: a 16-bit byte count followed by that
 				// many raw bytes, kept both as bytes and as a hex string.
-				ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				if (num > 0)
+				ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				if (length > 0)
 				{
-					this.btriggerCommand = new byte[(int)num];
-					Array.Copy(this.cData, iStart / 8, this.btriggerCommand, 0, (int)num);
+					this.btriggerCommand = new byte[(int)length];
+					Array.Copy(this.cData, iStart / 8, this.btriggerCommand, 0, (int)length);
 					this.triggerCommand = Util.BytesToHexString(this.btriggerCommand);
 				}
 				// Skips the command bytes, which were copied by byte offset and not read through
 				// the bit cursor.
-				iStart += 8 * (int)num;
-				this.triggerOver = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				iStart += 8 * (int)length;
+				this.triggerOver = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				// Delay time and level-upload switch are optional, read only while unread bits
 				// remain.
 				if (iStart < this.cData.Length * 8)
 				{
-					this.overDelayTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+					this.overDelayTime = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 				}
 				if (iStart < this.cData.Length * 8)
 				{
-					this.levelUploadSwitch = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+					this.levelUploadSwitch = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				}
 				// Remaining bytes are tagged parameters; only tag 3, a 16-bit shake value, is
 				// understood, and any other tag byte is read and dropped on its own.
 				while (iStart / 8 < this.cData.Length)
 				{
-					byte b = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
-					if (b == 3)
+					byte tag = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+					if (tag == 3)
 					{
-						this.shake = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+						this.shake = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 					}
 				}
 				this.RtCode = 0;

@@ -50,13 +50,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		}
 		public override void pack()
 		{
-			bool[] array = new bool[Message.BUFFER_SIZE * 8];
-			int num = 0;
-			Util.ConvertIntToBitArray((int)this.itemType, 8).CopyTo(array, num);
-			num += 8;
-			bool[] array2 = new bool[num];
-			Array.Copy(array, 0, array2, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array2);
+			bool[] bits = new bool[Message.BUFFER_SIZE * 8];
+			int index = 0;
+			Util.ConvertIntToBitArray((int)this.itemType, 8).CopyTo(bits, index);
+			index += 8;
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 		public override void ackUnpack()
@@ -64,17 +64,17 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
 				if (iStart / 8 < this.cData.Length)
 				{
-					ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+					ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 					// A zero length leaves ItemValue as it was, null on a fresh instance.
-					if (num > 0)
+					if (length > 0)
 					{
-						byte[] array = new byte[(int)num];
-						Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-						this.itemValue = Encoding.ASCII.GetString(array);
-						iStart += 8 * (int)num;
+						byte[] itemBytes = new byte[(int)length];
+						Array.Copy(this.cData, iStart / 8, itemBytes, 0, (int)length);
+						this.itemValue = Encoding.ASCII.GetString(itemBytes);
+						iStart += 8 * (int)length;
 					}
 				}
 				this.RtCode = 0;

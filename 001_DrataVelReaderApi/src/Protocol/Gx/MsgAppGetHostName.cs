@@ -43,17 +43,17 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
 				if (iStart / 8 < this.cData.Length)
 				{
-					ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+					ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 					// A zero length leaves Name unchanged.
-					if (num > 0)
+					if (length > 0)
 					{
-						byte[] array = new byte[(int)num];
-						Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-						this.name = Encoding.ASCII.GetString(array);
-						iStart += 8 * (int)num;
+						byte[] nameBytes = new byte[(int)length];
+						Array.Copy(this.cData, iStart / 8, nameBytes, 0, (int)length);
+						this.name = Encoding.ASCII.GetString(nameBytes);
+						iStart += 8 * (int)length;
 					}
 				}
 				this.RtCode = 0;

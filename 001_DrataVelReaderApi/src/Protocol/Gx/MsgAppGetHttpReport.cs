@@ -154,30 +154,30 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
-				this.onOff = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
-				this.cycle = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.format = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
-				this.timeout = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.cacheOnOff = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+				this.onOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+				this.cycle = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.format = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+				this.timeout = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.cacheOnOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				// Replaced on every parse, so URLs from an earlier reply never carry over.
 				this.lsUrl = new System.Collections.Generic.List<string>();
 				while (iStart / 8 < this.cData.Length)
 				{
-					byte b = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+					byte tag = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 					// Tags 0 to 2 are all taken as URLs, in the order they arrive; each entry is a
 					// tag byte, a 16-bit length and ASCII text.
-					if (b < 3)
+					if (tag < 3)
 					{
-						ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-						byte[] array = new byte[(int)num];
+						ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+						byte[] urlBytes = new byte[(int)length];
 						// Empty URLs are not added to the list, so the list can hold fewer entries
 						// than URL tags.
-						if (num > 0)
+						if (length > 0)
 						{
-							Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-							string item = Encoding.ASCII.GetString(array);
-							iStart += 8 * (int)num;
+							Array.Copy(this.cData, iStart / 8, urlBytes, 0, (int)length);
+							string item = Encoding.ASCII.GetString(urlBytes);
+							iStart += 8 * (int)length;
 							this.lsUrl.Add(item);
 						}
 					}
@@ -185,53 +185,53 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 					{
 						// Tags 17 to 20 fill the four ATMA strings. Any other tag is consumed
 						// without a length, so the following bytes are then read as tags.
-						switch (b)
+						switch (tag)
 						{
 						case 17:
 					{
-						ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-						byte[] array = new byte[(int)num];
-						if (num > 0)
+						ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+						byte[] keyBytes = new byte[(int)length];
+						if (length > 0)
 						{
-							Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-							this.atmaKey = Encoding.ASCII.GetString(array);
-							iStart += 8 * (int)num;
+							Array.Copy(this.cData, iStart / 8, keyBytes, 0, (int)length);
+							this.atmaKey = Encoding.ASCII.GetString(keyBytes);
+							iStart += 8 * (int)length;
 						}
 						break;
 					}
 						case 18:
 					{
-						ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-						byte[] array = new byte[(int)num];
-						if (num > 0)
+						ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+						byte[] organizationBytes = new byte[(int)length];
+						if (length > 0)
 						{
-							Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-							this.atmaOrganization = Encoding.ASCII.GetString(array);
-							iStart += 8 * (int)num;
+							Array.Copy(this.cData, iStart / 8, organizationBytes, 0, (int)length);
+							this.atmaOrganization = Encoding.ASCII.GetString(organizationBytes);
+							iStart += 8 * (int)length;
 						}
 						break;
 					}
 						case 19:
 					{
-						ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-						byte[] array = new byte[(int)num];
-						if (num > 0)
+						ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+						byte[] tenantBytes = new byte[(int)length];
+						if (length > 0)
 						{
-							Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-							this.atmaTenant = Encoding.ASCII.GetString(array);
-							iStart += 8 * (int)num;
+							Array.Copy(this.cData, iStart / 8, tenantBytes, 0, (int)length);
+							this.atmaTenant = Encoding.ASCII.GetString(tenantBytes);
+							iStart += 8 * (int)length;
 						}
 						break;
 					}
 						case 20:
 					{
-						ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-						byte[] array = new byte[(int)num];
-						if (num > 0)
+						ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+						byte[] siteBytes = new byte[(int)length];
+						if (length > 0)
 						{
-							Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-							this.atmaSitey = Encoding.ASCII.GetString(array);
-							iStart += 8 * (int)num;
+							Array.Copy(this.cData, iStart / 8, siteBytes, 0, (int)length);
+							this.atmaSitey = Encoding.ASCII.GetString(siteBytes);
+							iStart += 8 * (int)length;
 						}
 						break;
 					}

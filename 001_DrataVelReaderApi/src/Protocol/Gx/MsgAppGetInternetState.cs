@@ -41,8 +41,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
-				this.state = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+				this.state = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				this.RtCode = 0;
 			}
 		}

@@ -40,12 +40,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
-				int num = (int)((double)this.cData.Length / 2.0);
-				for (int i = 0; i < num; i++)
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+				int pairCount = (int)((double)this.cData.Length / 2.0);
+				for (int i = 0; i < pairCount; i++)
 				{
-					byte key = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
-					byte value2 = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
+					byte key = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+					byte power = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 					// The dictionary is created lazily and never cleared, so calling ackUnpack
 					// again on the same instance adds to it.
 					if (this.ioKeyPower == null)
@@ -54,7 +54,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 					}
 					// Dictionary.Add throws on a repeated key, so a reply that lists the same key
 					// twice fails here.
-					this.ioKeyPower.Add(key, value2);
+					this.ioKeyPower.Add(key, power);
 				}
 				this.RtCode = 0;
 			}

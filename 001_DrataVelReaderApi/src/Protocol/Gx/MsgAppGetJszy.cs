@@ -116,23 +116,23 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			if (this.cData != null && this.cData.Length != 0)
 			{
 				int iStart = 0;
-				BitArray value = Util.ConvertByteArrayToBitArray(this.cData);
-				this.onOff = (byte)((ulong)Util.CalculateVal(ref value, ref iStart, 8));
-				this.startTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.overTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.stackTime = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.minReadCount = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				this.httpRequestTimeout = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
+				BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+				this.onOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+				this.startTime = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.overTime = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.stackTime = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.minReadCount = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				this.httpRequestTimeout = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 				// The URL length comes right after the fixed fields with no tag, so the fields
 				// must stay in this exact order.
-				ushort num = (ushort)((ulong)Util.CalculateVal(ref value, ref iStart, 16));
-				byte[] array = new byte[(int)num];
+				ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+				byte[] urlBytes = new byte[(int)length];
 				// A zero length leaves LsUrl unchanged.
-				if (num > 0)
+				if (length > 0)
 				{
-					Array.Copy(this.cData, iStart / 8, array, 0, (int)num);
-					this.lsUrl = Encoding.ASCII.GetString(array);
-					iStart += 8 * (int)num;
+					Array.Copy(this.cData, iStart / 8, urlBytes, 0, (int)length);
+					this.lsUrl = Encoding.ASCII.GetString(urlBytes);
+					iStart += 8 * (int)length;
 				}
 				this.RtCode = 0;
 			}
