@@ -60,7 +60,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 int index = 0;
                 // Each reply byte is one lock state, read in order as eight bits.
-                BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
+                BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
                 this.dicLockState = new Dictionary<int, byte>();
                 // Keys run from 1 to at most 12; a shorter reply stops early, and bytes beyond the
                 // twelfth are ignored.
@@ -70,7 +70,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     {
                         break;
                     }
-                    byte key = (byte) ((ulong) Util.CalculateVal(ref array, ref index, 8));
+                    byte key = (byte) Util.CalculateVal(ref bits, ref index, 8);
                     this.dicLockState.Add(i, key);
                 }
                 // RtCode is forced to 0 whenever any data arrived, because the reply carries no

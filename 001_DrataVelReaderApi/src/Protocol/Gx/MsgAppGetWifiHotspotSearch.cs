@@ -64,10 +64,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     ushort length = (ushort)Util.CalculateVal(ref bitData, ref n, 16);
                     if (length > 0)
                     {
-                        byte[] hotsportData = new byte[(int)length];
+                        byte[] hotsportData = new byte[length];
                         // Copies by byte offset, which assumes n is on a byte boundary; it is
                         // here, since 32 + 16 bits were read.
-                        Array.Copy(cData, n / 8, hotsportData, 0, (int)length);
+                        Array.Copy(cData, n / 8, hotsportData, 0, length);
                         _hotsportData = Encoding.UTF8.GetString(hotsportData);
                         // Advances past the text so that any later field would start at the right
                         // bit.

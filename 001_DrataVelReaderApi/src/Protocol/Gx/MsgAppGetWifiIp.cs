@@ -94,10 +94,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     int length = (ushort)Util.CalculateVal(ref bitData, ref n, 16);
                     if (length > 0)
                     {
-                        byte[] linkLocalIpv6 = new byte[(int)length];
+                        byte[] linkLocalIpv6 = new byte[length];
                         // n is 21*8 + 8 + 16 bits here, so n / 8 is the exact byte offset, 24,
                         // where the text starts.
-                        Array.Copy(cData, n / 8, linkLocalIpv6, 0, (int)length);
+                        Array.Copy(cData, n / 8, linkLocalIpv6, 0, length);
                         _linkLocalIpv6 = Encoding.ASCII.GetString(linkLocalIpv6);
                         n += 8 * length;
                     }

@@ -68,8 +68,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> rtMsgDict = new Dictionary<byte, string>()
             {
-                {(byte)0x00, "set_successful"},
-                {(byte)0x01, "unsupported_features"}
+                {0x00, "set_successful"},
+                {0x01, "unsupported_features"}
             };
 
             // Any reply that is not exactly one byte is ignored and leaves RtCode and RtMsg

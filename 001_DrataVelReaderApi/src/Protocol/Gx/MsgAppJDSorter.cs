@@ -280,8 +280,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> rtMsgDict = new Dictionary<byte, string>()
             {
-                {(byte)0x00, "set_successful"},
-                {(byte)0x01, "unsupported_features"}
+                {0x00, "set_successful"},
+                {0x01, "unsupported_features"}
             };          
 
             // Byte 0 of the reply is the result code; any bytes after it are tagged parameters in

@@ -53,50 +53,50 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             // The scratch bit array is sized for the maximum payload, and the fields are written
             // MSB-first at currentIndex.
-            bool[] array = new bool[BUFFER_SIZE * 8];
+            bool[] bits = new bool[BUFFER_SIZE * 8];
             int currentIndex = 0;
 
-            Util.ConvertIntToBitArray(autoip, 8).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(autoip, 8).CopyTo(bits, currentIndex);
             currentIndex += 8;
             // Only a value of exactly 1 appends the address blocks; each block is a one-byte tag
             // (1 IP, 2 mask, 3 gateway, 4 DNS1, 5 DNS2) followed by one byte per dotted octet.
             if (1 == autoip)
             {
-                Util.ConvertIntToBitArray(1, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(1, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
                 foreach (var item in ip.Split('.'))
                 {
                     // byte.Parse throws on an empty, non-numeric or above-255 part, so every
                     // address string must be a valid dotted quad when autoip is 1.
-                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(array, currentIndex);
+                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(bits, currentIndex);
                     currentIndex += 8;
                 }
-                Util.ConvertIntToBitArray(2, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(2, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
                 foreach (var item in mask.Split('.'))
                 {
-                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(array, currentIndex);
+                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(bits, currentIndex);
                     currentIndex += 8;
                 }
-                Util.ConvertIntToBitArray(3, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(3, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
                 foreach (var item in gateway.Split('.'))
                 {
-                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(array, currentIndex);
+                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(bits, currentIndex);
                     currentIndex += 8;
                 }
-                Util.ConvertIntToBitArray(4, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(4, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
                 foreach (var item in dns1.Split('.'))
                 {
-                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(array, currentIndex);
+                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(bits, currentIndex);
                     currentIndex += 8;
                 }
-                Util.ConvertIntToBitArray(5, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(5, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
                 foreach (var item in dns2.Split('.'))
                 {
-                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(array, currentIndex);
+                    Util.ConvertIntToBitArray(byte.Parse(item), 8).CopyTo(bits, currentIndex);
                     currentIndex += 8;
                 }
             }
@@ -104,7 +104,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // The used bits are trimmed so that w counts only the real payload, e.g. a static
             // setup of five four-octet blocks gives 1 + 5*5 = 26 bytes.
             bool[] tempBArray = new bool[currentIndex];
-            Array.Copy(array, 0, tempBArray, 0, currentIndex);
+            Array.Copy(bits, 0, tempBArray, 0, currentIndex);
             cData = Util.ConvertBitArrayToByteArray(tempBArray);
             w = cData.Length;
 

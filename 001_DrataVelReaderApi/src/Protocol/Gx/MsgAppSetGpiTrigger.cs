@@ -183,7 +183,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 // A null or empty command still writes a zero length, so the stop-condition byte
                 // stays at a fixed position for the device.
-                Util.ConvertIntToBitArray((uint)0, 16).CopyTo(cDataBitArr, i);
+                Util.ConvertIntToBitArray(0, 16).CopyTo(cDataBitArr, i);
                 i = i + 16;
             }
 
@@ -195,7 +195,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (_overdelaytime != ushort.MaxValue)
             {
 
-                Util.ConvertIntToBitArray((uint)1, 8).CopyTo(cDataBitArr, i);
+                Util.ConvertIntToBitArray(1, 8).CopyTo(cDataBitArr, i);
                 i = i + 8;
 
                 Util.ConvertIntToBitArray(_overdelaytime, 16).CopyTo(cDataBitArr, i);
@@ -205,7 +205,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // A level upload value of 0xff cannot be sent, since it means the field is left out.
             if (_levelUploadSwitch != 0xff)
             {
-                Util.ConvertIntToBitArray((uint)2, 8).CopyTo(cDataBitArr, i);
+                Util.ConvertIntToBitArray(2, 8).CopyTo(cDataBitArr, i);
                 i = i + 8;
 
                 Util.ConvertIntToBitArray(_levelUploadSwitch, 8).CopyTo(cDataBitArr, i);
@@ -215,7 +215,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // A debounce of 65535 is treated as unset and skipped, in the same way as the delay.
             if (_shake != ushort.MaxValue)
             {
-                Util.ConvertIntToBitArray((uint)3, 8).CopyTo(cDataBitArr, i);
+                Util.ConvertIntToBitArray(3, 8).CopyTo(cDataBitArr, i);
                 i = i + 8;
 
                 Util.ConvertIntToBitArray(_shake, 16).CopyTo(cDataBitArr, i);
