@@ -26,21 +26,21 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
         public override void pack()
         {
-            bool[] array = new bool[BUFFER_SIZE * 8];
+            bool[] bits = new bool[BUFFER_SIZE * 8];
             int currentIndex = 0;
             // An empty or null name sends an empty payload (w = 0) instead of a zero-length field.
             if (!string.IsNullOrEmpty(hostname))
             {
                 // The 16-bit prefix is the character count; it equals the byte count only while
                 // the name is ASCII, because non-ASCII chars become one '?' byte each.
-                Util.ConvertIntToBitArray((uint)hostname.Length, 16).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray((uint)hostname.Length, 16).CopyTo(bits, currentIndex);
                 currentIndex += 16;
                 byte[] ip = System.Text.Encoding.ASCII.GetBytes(hostname);
-                Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                 currentIndex += ip.Length * 8;
             }
             bool[] tempBArray = new bool[currentIndex];
-            Array.Copy(array, 0, tempBArray, 0, currentIndex);
+            Array.Copy(bits, 0, tempBArray, 0, currentIndex);
             cData = Util.ConvertBitArrayToByteArray(tempBArray);
             w = cData.Length;
         }

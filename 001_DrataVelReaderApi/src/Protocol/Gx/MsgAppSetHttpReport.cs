@@ -64,19 +64,19 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
         public override void pack()
         {
-            bool[] array = new bool[BUFFER_SIZE * 8];
+            bool[] bits = new bool[BUFFER_SIZE * 8];
             int currentIndex = 0;
             // A fixed 8-byte header comes first: switch (1), cycle (2), format (1), timeout (2),
             // cache switch (1).
-            Util.ConvertIntToBitArray(switchOnOff, 8).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(switchOnOff, 8).CopyTo(bits, currentIndex);
             currentIndex += 8;
-            Util.ConvertIntToBitArray(cycle, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(cycle, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(format, 8).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(format, 8).CopyTo(bits, currentIndex);
             currentIndex += 8;
-            Util.ConvertIntToBitArray(timeout, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(timeout, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(cacheOnOff, 8).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(cacheOnOff, 8).CopyTo(bits, currentIndex);
             currentIndex += 8;
 
             // URLs are tagged by their 1-based list position, so an empty entry is skipped but
@@ -87,15 +87,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 {
                     if (!string.IsNullOrEmpty(lsURL[i - 1]))
                     {
-                        Util.ConvertIntToBitArray((uint)i, 8).CopyTo(array, currentIndex);
+                        Util.ConvertIntToBitArray((uint)i, 8).CopyTo(bits, currentIndex);
                         currentIndex += 8;
                         // The length is the string's char count and is sent in 16 bits, so the URL
                         // needs to be ASCII and under 65536 chars for the prefix to match the
                         // bytes.
-                        Util.ConvertIntToBitArray((uint)lsURL[i - 1].Length, 16).CopyTo(array, currentIndex);
+                        Util.ConvertIntToBitArray((uint)lsURL[i - 1].Length, 16).CopyTo(bits, currentIndex);
                         currentIndex += 16;
                         byte[] ip = System.Text.Encoding.ASCII.GetBytes(lsURL[i - 1]);
-                        Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                        Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                         currentIndex += ip.Length * 8;
                     }
                 }
@@ -104,48 +104,48 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // non-empty, so the reader must treat every tagged block as optional.
             if (!string.IsNullOrEmpty(httpATMAKey))
             {
-                Util.ConvertIntToBitArray((uint)17, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(17, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
-                Util.ConvertIntToBitArray((uint)httpATMAKey.Length, 16).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray((uint)httpATMAKey.Length, 16).CopyTo(bits, currentIndex);
                 currentIndex += 16;
                 byte[] ip = System.Text.Encoding.ASCII.GetBytes(httpATMAKey);
-                Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                 currentIndex += ip.Length * 8;
             }
             if (!string.IsNullOrEmpty(httpATMAOrganization))
             {
-                Util.ConvertIntToBitArray((uint)18, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(18, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
-                Util.ConvertIntToBitArray((uint)httpATMAOrganization.Length, 16).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray((uint)httpATMAOrganization.Length, 16).CopyTo(bits, currentIndex);
                 currentIndex += 16;
                 byte[] ip = System.Text.Encoding.ASCII.GetBytes(httpATMAOrganization);
-                Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                 currentIndex += ip.Length * 8;
             }
             if (!string.IsNullOrEmpty(httpATMATenant))
             {
-                Util.ConvertIntToBitArray((uint)19, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(19, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
-                Util.ConvertIntToBitArray((uint)httpATMATenant.Length, 16).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray((uint)httpATMATenant.Length, 16).CopyTo(bits, currentIndex);
                 currentIndex += 16;
                 byte[] ip = System.Text.Encoding.ASCII.GetBytes(httpATMATenant);
-                Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                 currentIndex += ip.Length * 8;
             }
             if (!string.IsNullOrEmpty(httpATMASitey))
             {
-                Util.ConvertIntToBitArray((uint)20, 8).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray(20, 8).CopyTo(bits, currentIndex);
                 currentIndex += 8;
-                Util.ConvertIntToBitArray((uint)httpATMASitey.Length, 16).CopyTo(array, currentIndex);
+                Util.ConvertIntToBitArray((uint)httpATMASitey.Length, 16).CopyTo(bits, currentIndex);
                 currentIndex += 16;
                 byte[] ip = System.Text.Encoding.ASCII.GetBytes(httpATMASitey);
-                Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+                Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
                 currentIndex += ip.Length * 8;
             }
             // The payload length depends on which optional blocks were written, e.g. one 10-char
             // URL alone gives 8 + 1 + 2 + 10 = 21 bytes.
             bool[] tempBArray = new bool[currentIndex];
-            Array.Copy(array, 0, tempBArray, 0, currentIndex);
+            Array.Copy(bits, 0, tempBArray, 0, currentIndex);
             cData = Util.ConvertBitArrayToByteArray(tempBArray);
             w = cData.Length;
         }

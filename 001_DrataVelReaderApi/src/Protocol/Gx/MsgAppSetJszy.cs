@@ -52,34 +52,34 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
         public override void pack()
         {
-            bool[] array = new bool[BUFFER_SIZE * 8];
+            bool[] bits = new bool[BUFFER_SIZE * 8];
             int currentIndex = 0;
             // The layout is fixed with no tags: 1-byte switch, five 16-bit values in declaration
             // order, then a length-prefixed URL, so the field order must match the reader exactly.
-            Util.ConvertIntToBitArray(onoff, 8).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(onoff, 8).CopyTo(bits, currentIndex);
             currentIndex += 8;
-            Util.ConvertIntToBitArray(startTime, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(startTime, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(overTime, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(overTime, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(stackTime, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(stackTime, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(minReadCount, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(minReadCount, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
-            Util.ConvertIntToBitArray(httpRequestTimeout, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray(httpRequestTimeout, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
             // Unlike the other messages, the URL is always sent, so a null LsUrl throws here; an
             // empty one sends a zero length and no bytes.
-            Util.ConvertIntToBitArray((uint)lsURL.Length, 16).CopyTo(array, currentIndex);
+            Util.ConvertIntToBitArray((uint)lsURL.Length, 16).CopyTo(bits, currentIndex);
             currentIndex += 16;
             // Only ASCII keeps the byte count equal to the 16-bit length sent just before.
             byte[] ip = System.Text.Encoding.ASCII.GetBytes(lsURL);
-            Util.ConvertByteArrayToBitArray(ip).CopyTo(array, currentIndex);
+            Util.ConvertByteArrayToBitArray(ip).CopyTo(bits, currentIndex);
             currentIndex += ip.Length * 8;
 
             // For example, a 20-char URL gives 1 + 5*2 + 2 + 20 = 33 bytes.
             bool[] tempBArray = new bool[currentIndex];
-            Array.Copy(array, 0, tempBArray, 0, currentIndex);
+            Array.Copy(bits, 0, tempBArray, 0, currentIndex);
             cData = Util.ConvertBitArrayToByteArray(tempBArray);
             w = cData.Length;
 

@@ -64,7 +64,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // the payload is either 1 or 3 bytes.
             if (0xFF != this.baudRate)
             {
-                Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
                 Util.ConvertIntToBitArray(this.baudRate, 8).CopyTo(bitValues, bitOffset);

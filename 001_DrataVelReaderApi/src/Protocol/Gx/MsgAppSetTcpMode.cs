@@ -116,13 +116,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // client port (tag 0x03).
             if (this.tcpMode == 0)
             {
-                Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                Util.ConvertIntToBitArray((uint)this.serverPort, 16).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(this.serverPort, 16).CopyTo(bitValues, bitOffset);
                 bitOffset += 16;
 
-                Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
                 string[] IP = this.clientIp.Split('.');
@@ -133,15 +133,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     bitOffset += 8;
                 }
 
-                Util.ConvertIntToBitArray((uint)0x03, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                Util.ConvertIntToBitArray((uint)this.clientPort, 16).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(this.clientPort, 16).CopyTo(bitValues, bitOffset);
                 bitOffset += 16;
             }
             else if (this.tcpMode == 1)
             {
-                Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
                 string[] IP = this.clientIp.Split('.');
@@ -152,23 +152,23 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     bitOffset += 8;
                 }
 
-                Util.ConvertIntToBitArray((uint)0x03, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                Util.ConvertIntToBitArray((uint)this.clientPort, 16).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(this.clientPort, 16).CopyTo(bitValues, bitOffset);
                 bitOffset += 16;
             }
             else if (this.tcpMode == 2)
             {
-                Util.ConvertIntToBitArray((uint)0x04, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x04, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
-                Util.ConvertIntToBitArray((uint)this.serverPortV6, 16).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(this.serverPortV6, 16).CopyTo(bitValues, bitOffset);
                 bitOffset += 16;
             }
             else if (this.tcpMode == 3)
             {
-                Util.ConvertIntToBitArray((uint)0x05, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x05, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
                 // The address is parsed as IPv6 text (hex groups, "::" shorthand) into its 16
@@ -181,7 +181,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                     bitOffset += 8;
                 }
 
-                Util.ConvertIntToBitArray((uint)0x06, 8).CopyTo(bitValues, bitOffset);
+                Util.ConvertIntToBitArray(0x06, 8).CopyTo(bitValues, bitOffset);
                 bitOffset += 8;
 
                 Util.ConvertIntToBitArray(this.clientPortV6, 16).CopyTo(bitValues, bitOffset);

@@ -87,7 +87,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Util.ConvertIntToBitArray(onOff, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
             //5
-            Util.ConvertIntToBitArray((UInt32)0x01, 8).CopyTo(bAll, iCurrent);
+            Util.ConvertIntToBitArray(0x01, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
             string[] strArray;
             strArray = reportIp.Split('.');
@@ -97,12 +97,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 iCurrent += 8;
             }
             //7
-            Util.ConvertIntToBitArray((UInt32)0x02, 8).CopyTo(bAll, iCurrent);
+            Util.ConvertIntToBitArray(0x02, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
             Util.ConvertIntToBitArray(reportPort, 16).CopyTo(bAll, iCurrent);
             iCurrent += 16;
             //9
-            Util.ConvertIntToBitArray((UInt32)0x03, 8).CopyTo(bAll, iCurrent);
+            Util.ConvertIntToBitArray(0x03, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
             Util.ConvertIntToBitArray(cycle, 16).CopyTo(bAll, iCurrent);
             iCurrent += 16;
@@ -125,8 +125,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01,"参数无效"}
+                {0x00,"操作成功"},
+                {0x01,"参数无效"}
             };
             if (cData != null && cData.Length == 1)
             {

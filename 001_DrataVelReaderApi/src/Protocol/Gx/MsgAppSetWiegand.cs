@@ -140,17 +140,17 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Util.ConvertIntToBitArray(wiganContent, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
             //4
-            if (pulseWidth != (UInt16)0xFFFF)
+            if (pulseWidth != 0xFFFF)
             {
-                Util.ConvertIntToBitArray((UInt32)0x01, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 Util.ConvertIntToBitArray(pulseWidth, 16).CopyTo(bAll, iCurrent);
                 iCurrent += 16;
             }
             //5
-            if (symbolPeriod != (UInt16)0xFFFF)
+            if (symbolPeriod != 0xFFFF)
             {
-                Util.ConvertIntToBitArray((UInt32)0x02, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 Util.ConvertIntToBitArray(symbolPeriod, 16).CopyTo(bAll, iCurrent);
                 iCurrent += 16;
@@ -172,9 +172,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01,"参数无效"},
-                {(byte) 0x02,"脉宽设置错误"}
+                {0x00,"操作成功"},
+                {0x01,"参数无效"},
+                {0x02,"脉宽设置错误"}
             };
             if (cData != null && cData.Length == 1)
             {

@@ -139,7 +139,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // an empty password.
             if (!string.IsNullOrEmpty(password))
             {
-                Util.ConvertIntToBitArray((UInt32)0x01, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 // Encoding.ASCII replaces characters outside ASCII with '?'. The length is taken
                 // after encoding, so it always matches the bytes sent.
@@ -149,16 +149,16 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertByteArrayToBitArray(btmp).CopyTo(bAll, iCurrent);
                 iCurrent += btmp.Length * 8;
             }
-            if (authType != (byte)0xFF)
+            if (authType != 0xFF)
             {
-                Util.ConvertIntToBitArray((UInt32)0x02, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 Util.ConvertIntToBitArray(authType, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
             }
-            if (encryptionType != (byte)0xFF)
+            if (encryptionType != 0xFF)
             {
-                Util.ConvertIntToBitArray((UInt32)0x03, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 Util.ConvertIntToBitArray(encryptionType, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
@@ -181,8 +181,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01,"参数无效"}
+                {0x00,"操作成功"},
+                {0x01,"参数无效"}
             };
             if (cData != null && cData.Length == 1)
             {

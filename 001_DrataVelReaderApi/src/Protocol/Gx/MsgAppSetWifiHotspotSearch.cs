@@ -45,8 +45,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01,"参数无效"}
+                {0x00,"操作成功"},
+                {0x01,"参数无效"}
             };
             if (cData != null && cData.Length == 1)
             {

@@ -158,7 +158,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (1 == autoIp)
             {
                 //1
-                Util.ConvertIntToBitArray((UInt32)0x01, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 string[] strIpArray;
                 // Each address must be dotted decimal with byte-sized parts, or byte.Parse throws.
@@ -173,7 +173,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 }
 
                 //2
-                Util.ConvertIntToBitArray((UInt32)0x02, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 string[] strMaskArray;
                 strMaskArray = mask.Split('.');
@@ -184,7 +184,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 }
 
                 //3
-                Util.ConvertIntToBitArray((UInt32)0x03, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 string[] strGwArray;
                 strGwArray = gateway.Split('.');
@@ -195,7 +195,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 }
 
                 //4
-                Util.ConvertIntToBitArray((UInt32)0x04, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x04, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 string[] strDns1Array;
                 strDns1Array = dns1.Split('.');
@@ -206,7 +206,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 }
 
                 //5
-                Util.ConvertIntToBitArray((UInt32)0x05, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x05, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
                 string[] strDns2Array;
                 strDns2Array = dns2.Split('.');
@@ -223,9 +223,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (0xFFFFFFFF != networkId)
             {
                 //6
-                Util.ConvertIntToBitArray((UInt32)0x06, 8).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(0x06, 8).CopyTo(bAll, iCurrent);
                 iCurrent += 8;
-                Util.ConvertIntToBitArray((UInt32)networkId, 32).CopyTo(bAll, iCurrent);
+                Util.ConvertIntToBitArray(networkId, 32).CopyTo(bAll, iCurrent);
                 iCurrent += 32;
             }
             // With autoIp 1 and a network id, the body is 1 + 5×5 + 5 = 31 bytes. With only
@@ -248,8 +248,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01 , "参数错误"}
+                {0x00,"操作成功"},
+                {0x01 , "参数错误"}
             };
             if (cData != null && cData.Length == 1)
             {

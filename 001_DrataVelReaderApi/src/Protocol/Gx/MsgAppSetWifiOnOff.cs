@@ -59,7 +59,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             int iCurrent = 0;
 
             //WIFI开关
-            Util.ConvertIntToBitArray((UInt32)onOff, 8).CopyTo(bAll, iCurrent);
+            Util.ConvertIntToBitArray(onOff, 8).CopyTo(bAll, iCurrent);
             iCurrent += 8;
 
             bool[] dstbAll = new bool[iCurrent];
@@ -81,8 +81,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             Dictionary<byte, string> dicErrCode = new Dictionary<byte, string>()
             {
-                {(byte)0x00,"操作成功"},
-                {(byte)0x01,"参数无效"},
+                {0x00,"操作成功"},
+                {0x01,"参数无效"},
             };
             if (cData != null && cData.Length == 1)
             {

@@ -85,8 +85,8 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public override void ackUnpack()
         {
             Dictionary<byte, String> codeList = new Dictionary<byte, String>();
-            codeList.Add((byte)0, GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110));
-            codeList.Add((byte)1, GCNd25CPRdC0yfPAAr.u5c3j55MfL(3474));
+            codeList.Add(0, GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110));
+            codeList.Add(1, GCNd25CPRdC0yfPAAr.u5c3j55MfL(3474));
 		
 		    // A reply of any length other than one byte is ignored, leaving RtCode and RtMsg
 		    // unchanged.

@@ -132,78 +132,78 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		{
 			// Bits are built in a buffer of BUFFER_SIZE bytes, then trimmed to the length actually
 			// written.
-			bool[] array = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(array, num);
-			num += 8;
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.rwType, 8).CopyTo(bits, index);
+			index += 8;
 			// Only a write (rwType 1) carries parameters; any other value sends just the one-byte
 			// type.
 			if (1 == this.rwType)
 			{
-				Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.onOff, 8).CopyTo(array, num);
-				num += 8;
+				Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.onOff, 8).CopyTo(bits, index);
+				index += 8;
 				// Encode item is optional and sent only when it differs from the 255 sentinel.
 				if (this.encode != byte.MaxValue)
 				{
-					Util.ConvertIntToBitArray(2u, 8).CopyTo(array, num);
-					num += 8;
-					Util.ConvertIntToBitArray((uint)this.encode, 8).CopyTo(array, num);
-					num += 8;
+					Util.ConvertIntToBitArray(2u, 8).CopyTo(bits, index);
+					index += 8;
+					Util.ConvertIntToBitArray(this.encode, 8).CopyTo(bits, index);
+					index += 8;
 				}
 				if (!string.IsNullOrEmpty(this.prefix))
 				{
-					Util.ConvertIntToBitArray(3u, 8).CopyTo(array, num);
-					num += 8;
+					Util.ConvertIntToBitArray(3u, 8).CopyTo(bits, index);
+					index += 8;
 					// The length field is the character count, while the payload is the ASCII byte
 					// count. These match because ASCII encoding yields one byte per character.
-					Util.ConvertIntToBitArray((uint)this.prefix.Length, 16).CopyTo(array, num);
-					num += 16;
-					byte[] array2 = Encoding.ASCII.GetBytes(this.prefix);
-					Util.ConvertByteArrayToBitArray(array2).CopyTo(array, num);
-					num += array2.Length * 8;
+					Util.ConvertIntToBitArray((uint)this.prefix.Length, 16).CopyTo(bits, index);
+					index += 16;
+					byte[] prefixBytes = Encoding.ASCII.GetBytes(this.prefix);
+					Util.ConvertByteArrayToBitArray(prefixBytes).CopyTo(bits, index);
+					index += prefixBytes.Length * 8;
 				}
 				else
 				{
 					// An empty or null prefix is still sent as item 3 with length 0, so the reader
 					// receives an explicit empty value rather than keeping its old one.
-					Util.ConvertIntToBitArray(3u, 8).CopyTo(array, num);
-					num += 8;
-					Util.ConvertIntToBitArray(0u, 16).CopyTo(array, num);
-					num += 16;
+					Util.ConvertIntToBitArray(3u, 8).CopyTo(bits, index);
+					index += 8;
+					Util.ConvertIntToBitArray(0u, 16).CopyTo(bits, index);
+					index += 16;
 				}
 				if (!string.IsNullOrEmpty(this.suffix))
 				{
-					Util.ConvertIntToBitArray(4u, 8).CopyTo(array, num);
-					num += 8;
-					Util.ConvertIntToBitArray((uint)this.suffix.Length, 16).CopyTo(array, num);
-					num += 16;
-					byte[] array3 = Encoding.ASCII.GetBytes(this.suffix);
-					Util.ConvertByteArrayToBitArray(array3).CopyTo(array, num);
-					num += array3.Length * 8;
+					Util.ConvertIntToBitArray(4u, 8).CopyTo(bits, index);
+					index += 8;
+					Util.ConvertIntToBitArray((uint)this.suffix.Length, 16).CopyTo(bits, index);
+					index += 16;
+					byte[] suffixBytes = Encoding.ASCII.GetBytes(this.suffix);
+					Util.ConvertByteArrayToBitArray(suffixBytes).CopyTo(bits, index);
+					index += suffixBytes.Length * 8;
 				}
 				else
 				{
 					// Like the prefix, an empty suffix is always sent as item 4 with length 0.
-					Util.ConvertIntToBitArray(4u, 8).CopyTo(array, num);
-					num += 8;
-					Util.ConvertIntToBitArray(0u, 16).CopyTo(array, num);
-					num += 16;
+					Util.ConvertIntToBitArray(4u, 8).CopyTo(bits, index);
+					index += 8;
+					Util.ConvertIntToBitArray(0u, 16).CopyTo(bits, index);
+					index += 16;
 				}
 				// The repeat interval is sent only when it differs from the 65535 sentinel.
 				if (this.repeatInterval != ushort.MaxValue)
 				{
-					Util.ConvertIntToBitArray(5u, 8).CopyTo(array, num);
-					num += 8;
-					Util.ConvertIntToBitArray((uint)this.repeatInterval, 16).CopyTo(array, num);
-					num += 16;
+					Util.ConvertIntToBitArray(5u, 8).CopyTo(bits, index);
+					index += 8;
+					Util.ConvertIntToBitArray(this.repeatInterval, 16).CopyTo(bits, index);
+					index += 16;
 				}
 			}
-			bool[] array4 = new bool[num];
-			Array.Copy(array, 0, array4, 0, num);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
 			// Example: a write with only onOff gives 24 bits, so 3 bytes, and w becomes 3.
-			this.cData = Util.ConvertBitArrayToByteArray(array4);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -234,52 +234,52 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				// for one id byte and one value byte after the code.
 				if (this.cData.Length >= 3)
 				{
-					BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
-					int num = 8;
+					BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+					int iStart = 8;
 					// Reads id-tagged items until the cursor passes the last byte. Ids other than
 					// 1 to 5 are skipped without reading a value, so the next byte is treated as
 					// another id.
-					while (num / 8 < this.cData.Length)
+					while (iStart / 8 < this.cData.Length)
 					{
-						byte b = (byte)Util.CalculateVal(ref array, ref num, 8);
-						switch (b)
+						byte id = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
+						switch (id)
 						{
 						case 1:
-							this.onOff = (byte)Util.CalculateVal(ref array, ref num, 8);
+							this.onOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 							break;
 						case 2:
-							this.encode = (byte)Util.CalculateVal(ref array, ref num, 8);
+							this.encode = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 							break;
 						case 3:
 						{
-							ushort num2 = (ushort)Util.CalculateVal(ref array, ref num, 16);
+							ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 							// A zero length leaves the stored prefix as it was instead of clearing
 							// it.
-							if (num2 > 0)
+							if (length > 0)
 							{
-								byte[] array2 = new byte[num2];
-								// num is a bit offset, so num / 8 gives the byte position of the
+								byte[] prefixBytes = new byte[length];
+								// iStart is a bit offset, so iStart / 8 gives the byte position of the
 								// string start.
-								Array.Copy(this.cData, num / 8, array2, 0, (int)num2);
-								this.prefix = Encoding.ASCII.GetString(array2);
-								num += 8 * (int)num2;
+								Array.Copy(this.cData, iStart / 8, prefixBytes, 0, length);
+								this.prefix = Encoding.ASCII.GetString(prefixBytes);
+								iStart += 8 * length;
 							}
 							break;
 						}
 						case 4:
 						{
-							ushort num3 = (ushort)Util.CalculateVal(ref array, ref num, 16);
-							if (num3 > 0)
+							ushort length = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
+							if (length > 0)
 							{
-								byte[] array3 = new byte[num3];
-								Array.Copy(this.cData, num / 8, array3, 0, (int)num3);
-								this.suffix = Encoding.ASCII.GetString(array3);
-								num += 8 * (int)num3;
+								byte[] suffixBytes = new byte[length];
+								Array.Copy(this.cData, iStart / 8, suffixBytes, 0, length);
+								this.suffix = Encoding.ASCII.GetString(suffixBytes);
+								iStart += 8 * length;
 							}
 							break;
 						}
 						case 5:
-							this.repeatInterval = (ushort)Util.CalculateVal(ref array, ref num, 16);
+							this.repeatInterval = (ushort)Util.CalculateVal(ref bits, ref iStart, 16);
 							break;
 						}
 					}

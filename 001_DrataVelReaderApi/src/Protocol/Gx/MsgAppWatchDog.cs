@@ -62,22 +62,22 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] array = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(array, num);
-			num += 8;
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.rwType, 8).CopyTo(bits, index);
+			index += 8;
 			// Only a write (rwType 1) appends item 1 with the onOff byte; a read sends the type
 			// byte alone, so the frame is 1 byte.
 			if (1 == this.rwType)
 			{
-				Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.onOff, 8).CopyTo(array, num);
-				num += 8;
+				Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.onOff, 8).CopyTo(bits, index);
+				index += 8;
 			}
-			bool[] array2 = new bool[num];
-			Array.Copy(array, 0, array2, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array2);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -106,11 +106,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				// Needs the code, an item id and a value, so at least 3 bytes.
 				if (this.cData.Length >= 3)
 				{
-					BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
-					int num = 8;
+					BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+					int iStart = 8;
 					// Skips the item id without checking it, assuming the first item is onOff.
-					Util.CalculateVal(ref array, ref num, 8);
-					this.onOff = (byte)Util.CalculateVal(ref array, ref num, 8);
+					Util.CalculateVal(ref bits, ref iStart, 8);
+					this.onOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				}
 			}
 		}

@@ -62,22 +62,22 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] array = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
-			Util.ConvertIntToBitArray((uint)this.rwType, 8).CopyTo(array, num);
-			num += 8;
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
+			Util.ConvertIntToBitArray(this.rwType, 8).CopyTo(bits, index);
+			index += 8;
 			// Only a write (rwType 1) appends item 1 with the onOff byte; any other rwType yields
 			// a 1-byte frame.
 			if (1 == this.rwType)
 			{
-				Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
-				num += 8;
-				Util.ConvertIntToBitArray((uint)this.onOff, 8).CopyTo(array, num);
-				num += 8;
+				Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+				index += 8;
+				Util.ConvertIntToBitArray(this.onOff, 8).CopyTo(bits, index);
+				index += 8;
 			}
-			bool[] array2 = new bool[num];
-			Array.Copy(array, 0, array2, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array2);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 
@@ -106,12 +106,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				// At least 3 bytes are required: return code, item id and value.
 				if (this.cData.Length >= 3)
 				{
-					BitArray array = Util.ConvertByteArrayToBitArray(this.cData);
-					int num = 8;
+					BitArray bits = Util.ConvertByteArrayToBitArray(this.cData);
+					int iStart = 8;
 					// The item id is read and discarded, so the byte after it is always taken as
 					// onOff.
-					Util.CalculateVal(ref array, ref num, 8);
-					this.onOff = (byte)Util.CalculateVal(ref array, ref num, 8);
+					Util.CalculateVal(ref bits, ref iStart, 8);
+					this.onOff = (byte)Util.CalculateVal(ref bits, ref iStart, 8);
 				}
 			}
 		}

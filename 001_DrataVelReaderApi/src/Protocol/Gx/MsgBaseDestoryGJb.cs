@@ -80,32 +80,32 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void pack()
 		{
-			bool[] array = new bool[8 * Message.BUFFER_SIZE];
-			int num = 0;
+			bool[] bits = new bool[8 * Message.BUFFER_SIZE];
+			int index = 0;
 			// The antenna mask is written as a full 32-bit value first.
-			Util.ConvertIntToBitArray(this.antennaEnable, 32).CopyTo(array, num);
-			num += 32;
+			Util.ConvertIntToBitArray(this.antennaEnable, 32).CopyTo(bits, index);
+			index += 32;
 			// The password has no length prefix, so its byte count is fixed by the hex string
 			// given. For example, "00000000" gives 4 bytes.
-			byte[] array2 = Util.ConvertHexStringToByteArray(this.hexPassword);
-			Util.ConvertByteArrayToBitArray(array2).CopyTo(array, num);
-			num += 8 * array2.Length;
+			byte[] bytes = Util.ConvertHexStringToByteArray(this.hexPassword);
+			Util.ConvertByteArrayToBitArray(bytes).CopyTo(bits, index);
+			index += 8 * bytes.Length;
 			// The filter is optional and tagged with id 1. A null filter sends only the mask and
 			// the password.
 			if (this.filter != null)
 			{
-				Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
-				num += 8;
-				array2 = this.filter.toBytes();
+				Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+				index += 8;
+				bytes = this.filter.toBytes();
 				// A 16-bit length precedes the filter bytes so the reader can find where they end.
-				Util.ConvertIntToBitArray((uint)array2.Length, 16).CopyTo(array, num);
-				num += 16;
-				Util.ConvertByteArrayToBitArray(array2).CopyTo(array, num);
-				num += 8 * array2.Length;
+				Util.ConvertIntToBitArray((uint)bytes.Length, 16).CopyTo(bits, index);
+				index += 16;
+				Util.ConvertByteArrayToBitArray(bytes).CopyTo(bits, index);
+				index += 8 * bytes.Length;
 			}
-			bool[] array4 = new bool[num];
-			Array.Copy(array, 0, array4, 0, num);
-			this.cData = Util.ConvertBitArrayToByteArray(array4);
+			bool[] newBits = new bool[index];
+			Array.Copy(bits, 0, newBits, 0, index);
+			this.cData = Util.ConvertBitArrayToByteArray(newBits);
 			this.w = this.cData.Length;
 		}
 

@@ -93,17 +93,17 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public override void ackUnpack()
         {
             Dictionary<Byte, String> rtMsgCodes = new Dictionary<Byte, String>() { 
-                {(Byte)0x00,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/assemblyname"},
-                {(Byte)0x01,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/sendfailed"},
-                {(Byte)0x02,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_setdata"},
-                {(Byte)0x03,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_fail"},
-                {(Byte)0x04,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_error"},
-                {(Byte)0x05,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_canceltagop"},
-                {(Byte)0x06,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_startmonitor"},
-                {(Byte)0x07,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_stopmonitor"},
-                {(Byte)0x08,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_runstate"},
-                {(Byte)0x09,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_antestate"},
-                {(Byte)0x0a,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_killfail"}
+                {0x00,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/assemblyname"},
+                {0x01,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/sendfailed"},
+                {0x02,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_setdata"},
+                {0x03,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_fail"},
+                {0x04,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_error"},
+                {0x05,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_canceltagop"},
+                {0x06,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_startmonitor"},
+                {0x07,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_stopmonitor"},
+                {0x08,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_runstate"},
+                {0x09,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_antestate"},
+                {0x0a,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_killfail"}
             };
             // Only a reply of exactly one byte is read; any other length leaves RtCode and RtMsg
             // untouched, and an unlisted code sets RtCode without changing RtMsg.

@@ -74,7 +74,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 this.msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                this.msgType.msgId = (byte)(100);
+                this.msgType.msgId = 100;
                 w = 0;
             }
             catch (Exception ex)
@@ -96,7 +96,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 // Each block is the PID byte followed directly by the raw toBytes output, with no
                 // length field, so the reader must know each parameter's size from the PID alone.
-                Util.ConvertIntToBitArray((uint)(0x01), 8).CopyTo(temp, t);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(temp, t);
                 t = t + 8;
                 byte[] p1 = SimInit_.toBytes();
                 Util.ConvertByteArrayToBitArray(p1).CopyTo(temp, t);
@@ -104,7 +104,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (SimChangePwd_ != null)
             {
-                Util.ConvertIntToBitArray((uint)(0x02), 8).CopyTo(temp, t);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(temp, t);
                 t = t + 8;
                 byte[] p2 = SimChangePwd_.toBytes();
                 Util.ConvertByteArrayToBitArray(p2).CopyTo(temp, t);
@@ -112,7 +112,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (SimMakeTagPwd_ != null)
             {
-                Util.ConvertIntToBitArray((uint)(0x03), 8).CopyTo(temp, t);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(temp, t);
                 t = t + 8;
                 byte[] p3 = SimMakeTagPwd_.toBytes();
                 Util.ConvertByteArrayToBitArray(p3).CopyTo(temp, t);
@@ -120,7 +120,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (Ecrypt_ != null)
             {
-                Util.ConvertIntToBitArray((uint)(0x04), 8).CopyTo(temp, t);
+                Util.ConvertIntToBitArray(0x04, 8).CopyTo(temp, t);
                 t = t + 8;
                 byte[] p4 = Ecrypt_.toBytes();
                 Util.ConvertByteArrayToBitArray(p4).CopyTo(temp, t);
@@ -128,7 +128,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (Decrypt_ != null)
             {
-                Util.ConvertIntToBitArray((uint)(0x05), 8).CopyTo(temp, t);
+                Util.ConvertIntToBitArray(0x05, 8).CopyTo(temp, t);
                 t = t + 8;
                 byte[] p5 = Decrypt_.toBytes();
                 Util.ConvertByteArrayToBitArray(p5).CopyTo(temp, t);

@@ -55,12 +55,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         {
             // 255 marks KeepCarrier as unset so PID 0x04 is left out; any other value, including
             // 0, is sent.
-            this.KeepCarrier_ = (byte)255;
+            this.KeepCarrier_ = 255;
             try
             {
                 this.msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                this.msgType.msgId = (byte)27;
+                this.msgType.msgId = 27;
                 w = 0;
             }
             catch
@@ -83,7 +83,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             outindex = outindex + 16;            
             if (this.Filter_ != null)
             {
-                Util.ConvertIntToBitArray((int)0x01, 8).CopyTo(temp, outindex);
+                Util.ConvertIntToBitArray(0x01, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;
                 byte[] fil = this.Filter_.toBytes();
                 // Only the filter carries a 16-bit length before its bytes; for a 5-byte filter
@@ -97,7 +97,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // field, so the string's length sets the field size on the wire.
             if (!string.IsNullOrEmpty(this.HexPassword_))
             {
-                Util.ConvertIntToBitArray((int)0x02, 8).CopyTo(temp, outindex);
+                Util.ConvertIntToBitArray(0x02, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;
                 byte[] rs = Util.ConvertHexStringToByteArray(HexPassword_);
                 Util.ConvertByteArrayToBitArray(rs).CopyTo(temp, outindex);
@@ -107,14 +107,14 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // the wire.
             if (Block_ != 0)
             {
-                Util.ConvertIntToBitArray((int)0x03, 8).CopyTo(temp, outindex);
+                Util.ConvertIntToBitArray(0x03, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;
                 Util.ConvertIntToBitArray(Block_, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;
             }
             if (255 != KeepCarrier_)
             {
-                Util.ConvertIntToBitArray((int)0x04, 8).CopyTo(temp, outindex);
+                Util.ConvertIntToBitArray(0x04, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;
                 Util.ConvertIntToBitArray(KeepCarrier_, 8).CopyTo(temp, outindex);
                 outindex = outindex + 8;

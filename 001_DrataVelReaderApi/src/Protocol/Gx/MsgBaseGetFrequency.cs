@@ -77,20 +77,20 @@ public class MsgBaseGetFrequency : Message
 		if (cData != null && cData.Length != 0)
 		{
 			int offset = 0;
-			System.Collections.BitArray array = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			byte b = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 8);
-			autoIndex = b;
+			System.Collections.BitArray bits = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
+			byte mode = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 8);
+			autoIndex = mode;
 			// A mode byte of 0 means automatic hopping; any other value is kept as AutoIndex.
-			automatically = b == 0;
+			automatically = mode == 0;
 			// Without the count field the channel list stays null rather than empty.
 			if (offset < cData.Length * 8)
 			{
 				// The count is a 16-bit field.
-				ushort num = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 16);
+				ushort count = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 16);
 				listFreqCursor = new List<byte>();
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < count; i++)
 				{
-					byte item = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref array, ref offset, 8);
+					byte item = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 8);
 					listFreqCursor.Add(item);
 				}
 			}

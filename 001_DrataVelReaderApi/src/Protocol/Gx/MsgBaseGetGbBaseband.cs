@@ -162,17 +162,17 @@ public class MsgBaseGetGbBaseband : Message
 		{
 			int offset = 0;
 			System.Collections.BitArray val = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			byte num = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			byte b = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+			byte rate = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+			byte cinCcn = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
 			// Reverses the set command's packing; for example a rate byte of 0x8D gives bit7=1,
 			// bit6=0, K=3 and coding=1.
-			rateBit7 = (byte)((num >> 7) & 1);
-			rateBit6 = (byte)((num >> 6) & 1);
-			rateK = (byte)((num >> 2) & 0xF);
-			rateReverseCoding = (byte)(num & 3u);
+			rateBit7 = (byte)((rate >> 7) & 1);
+			rateBit6 = (byte)((rate >> 6) & 1);
+			rateK = (byte)((rate >> 2) & 0xF);
+			rateReverseCoding = (byte)(rate & 3u);
 			// For example 0x43 gives CIN 4 and CCN 3.
-			cin = (byte)((b >> 4) & 0xF);
-			ccn = (byte)(b & 0xFu);
+			cin = (byte)((cinCcn >> 4) & 0xF);
+			ccn = (byte)(cinCcn & 0xFu);
 			// The reply is assumed to hold all four bytes; a shorter reply depends on how
 			// CalculateVal reads past the end.
 			session = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);

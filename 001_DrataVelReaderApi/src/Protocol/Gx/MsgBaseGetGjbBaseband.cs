@@ -66,7 +66,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
 		        this.msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                this.msgType.msgId = (byte)(229);
+                this.msgType.msgId = 229;
                 w = 0;
 	        }
 	        catch

@@ -31,7 +31,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
 		        this.msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                this.msgType.msgId = (byte)0xEB;
+                this.msgType.msgId = 0xEB;
 	        }
 	        catch
 	        {

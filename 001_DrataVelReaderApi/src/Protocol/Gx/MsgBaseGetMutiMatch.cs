@@ -61,10 +61,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             Util.ConvertIntToBitArray(index, 32).CopyTo(bits, bitIndex);
             bitIndex += 32;
 
-            bool[] array = new bool[bitIndex];
-            Array.Copy(bits, 0, array, 0, bitIndex);
+            bool[] newBits = new bool[bitIndex];
+            Array.Copy(bits, 0, newBits, 0, bitIndex);
 
-            cData = Util.ConvertBitArrayToByteArray(array);
+            cData = Util.ConvertBitArrayToByteArray(newBits);
             w = cData.Length;
 
         }

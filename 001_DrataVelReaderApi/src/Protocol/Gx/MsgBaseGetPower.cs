@@ -48,13 +48,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 int bitIndex = 0;
                 // The optional parameter is written as the one-byte marker 254 followed by the
                 // one-byte flag value, giving a two-byte body.
-                Util.ConvertIntToBitArray((UInt32)254, 8).CopyTo(bits, bitIndex);
+                Util.ConvertIntToBitArray(254, 8).CopyTo(bits, bitIndex);
                 bitIndex += 8;
                 Util.ConvertIntToBitArray(flag, 8).CopyTo(bits, bitIndex);
                 bitIndex += 8;
-                bool[] array = new bool[bitIndex];
-                Array.Copy(bits, 0, array, 0, bitIndex);
-                cData = Util.ConvertBitArrayToByteArray(array);
+                bool[] newBits = new bool[bitIndex];
+                Array.Copy(bits, 0, newBits, 0, bitIndex);
+                cData = Util.ConvertBitArrayToByteArray(newBits);
                 w = cData.Length;
             }
         }
@@ -66,18 +66,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 BitArray ba = Util.ConvertByteArrayToBitArray(cData);
                 // The reply is a list of two-byte pairs, key first and then power. If the length
                 // is odd, the last byte is ignored.
-                int num = cData.Length / 2;
-                for (int i = 0; i < num; i++)
+                int count = cData.Length / 2;
+                for (int i = 0; i < count; i++)
                 {
                     byte key = (byte)Util.CalculateVal(ref ba, ref index, 8);
-                    byte value = (byte)Util.CalculateVal(ref ba, ref index, 8);
+                    byte power = (byte)Util.CalculateVal(ref ba, ref index, 8);
                     if (dicPower == null)
                     {
                         dicPower = new Dictionary<byte, byte>();
                     }
                     // Add throws on a repeated key. The dictionary is also not cleared, so
                     // unpacking twice on the same instance fails for any key already present.
-                    dicPower.Add(key, value);
+                    dicPower.Add(key, power);
                 }
                 RtCode = 0;
             }
