@@ -136,11 +136,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
         public override void ackUnpack()
         {
             Dictionary<Byte, String> rtMsgCodes = new Dictionary<Byte, String>() { 
-                {(Byte)0x00,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/assemblyname"},
-                {(Byte)0x01,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/sendfailed"},
-                {(Byte)0x02,"com.quaderia.Api.Protocol.Gx.MsgBaseInventory6b_nooperationantenna"},
-                {(Byte)0x03,"com.quaderia.Api.Protocol.Gx.MsgBaseInventory6b_execmdfail"},
-                {(Byte)0x04,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_runstate"}
+                {0x00,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/assemblyname"},
+                {0x01,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_alert/sendfailed"},
+                {0x02,"com.quaderia.Api.Protocol.Gx.MsgBaseInventory6b_nooperationantenna"},
+                {0x03,"com.quaderia.Api.Protocol.Gx.MsgBaseInventory6b_execmdfail"},
+                {0x04,"com.quaderia.Api.Protocol.Gx.MsgBaseDestoryGb_runstate"}
             };
             // Only a one-byte reply is decoded; codes outside 0x00 to 0x04 set RtCode but leave
             // RtMsg as it was.

@@ -299,106 +299,106 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             index += 32;
 
             //InventoryMode
-            Util.ConvertIntToBitArray((uint)uiInventoryMode, 8).CopyTo(mybit, index);
+            Util.ConvertIntToBitArray(uiInventoryMode, 8).CopyTo(mybit, index);
             index += 8;
 
-            byte[] b;
+            byte[] paramBytes;
             // Optional parameters follow as tagged fields, each a one-byte tag then its value.
             // Filter (tag 1) and FilterPre (tag 48) carry a 16-bit byte length before their bytes;
             // the other object parameters write their bytes with no length.
             if (Filter != null)
             {
-                Util.ConvertIntToBitArray((uint)1, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(1, 8).CopyTo(mybit, index);
                 index += 8;
-                b = Filter.toBytes();
-                Util.ConvertIntToBitArray((uint)b.Length, 16).CopyTo(mybit, index);
+                paramBytes = Filter.toBytes();
+                Util.ConvertIntToBitArray((uint)paramBytes.Length, 16).CopyTo(mybit, index);
                 index += 16;
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             if (ReadTid != null)
             {
-                Util.ConvertIntToBitArray((uint)2, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(2, 8).CopyTo(mybit, index);
                 index += 8;
-                b = ReadTid.toBytes();
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                paramBytes = ReadTid.toBytes();
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             if (ReadUserdata != null)
             {
-                Util.ConvertIntToBitArray((uint)3, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(3, 8).CopyTo(mybit, index);
                 index += 8;
-                b = ReadUserdata.toBytes();
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                paramBytes = ReadUserdata.toBytes();
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             if (ReadReserved != null)
             {
-                Util.ConvertIntToBitArray((uint)4, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(4, 8).CopyTo(mybit, index);
                 index += 8;
-                b = ReadReserved.toBytes();
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                paramBytes = ReadReserved.toBytes();
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             // The password is parsed from hex when packing, so a malformed string throws here
             // rather than being skipped.
             if (!string.IsNullOrEmpty(HexPassword))
             {
-                Util.ConvertIntToBitArray((uint)5, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(5, 8).CopyTo(mybit, index);
                 index += 8;
-                b = Util.ConvertHexStringToByteArray(HexPassword);
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                paramBytes = Util.ConvertHexStringToByteArray(HexPassword);
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             // Tags 6, 7 and 8 are sent only when the value is exactly 1; any other value,
             // including 0 and the default 255, omits them, and the value sent is always 1.
             if (mivVersion == 1) //default not use
             {
-                Util.ConvertIntToBitArray((uint)6, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(6, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)mivVersion, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(mivVersion, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (taganaB == 1)
             {
-                Util.ConvertIntToBitArray((uint)7, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(7, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)taganaB, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(taganaB, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (emSensor == 1)
             {
-                Util.ConvertIntToBitArray((uint)8, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(8, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)emSensor, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(emSensor, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (EpcBlock != null)
             {
-                Util.ConvertIntToBitArray((uint)9, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(9, 8).CopyTo(mybit, index);
                 index += 8;
-                b = EpcBlock.toBytes();
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                paramBytes = EpcBlock.toBytes();
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
 
             // FastId and TagFoucs share tag 10 and are always sent together; a nonzero value in
             // either one sends both bytes, with the other possibly 0.
             if (fastId != 0 || autoFocus != 0)
             {
-                Util.ConvertIntToBitArray((uint)10, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(10, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)fastId, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(fastId, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)autoFocus, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(autoFocus, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
@@ -406,9 +406,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // still emits tag 18.
             if (ctesiusMode != 255)
             {
-                Util.ConvertIntToBitArray((uint)18, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(18, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)ctesiusMode, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(ctesiusMode, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
@@ -416,17 +416,17 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // 0 as unset, so 0 cannot be sent for them.
             if (xorMode != 0)
             {
-                Util.ConvertIntToBitArray((uint)19, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(19, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)xorMode, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(xorMode, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (desMode != 0)
             {
-                Util.ConvertIntToBitArray((uint)20, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(20, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)desMode, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(desMode, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
@@ -435,18 +435,18 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // the length is 0, yet area and start are still sent.
             if (255 != writeArea)
             {
-                Util.ConvertIntToBitArray((uint)21, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(21, 8).CopyTo(mybit, index);
                 index += 8;
                 ushort len = 0;
                 if (bwriteData != null && bwriteData.Length != 0)
                 {
                     len = (ushort)(3 + bwriteData.Length);
                 }
-                Util.ConvertIntToBitArray((uint)len, 16).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(len, 16).CopyTo(mybit, index);
                 index += 16;
-                Util.ConvertIntToBitArray((uint)writeArea, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(writeArea, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)writeStart, 16).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(writeStart, 16).CopyTo(mybit, index);
                 index += 16;
                 if (bwriteData != null && bwriteData.Length != 0)
                 {
@@ -457,28 +457,28 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             if (255 != rflMode)
             {
-                Util.ConvertIntToBitArray((uint)22, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(22, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)rflMode, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(rflMode, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             /// 0可以不填
             if (0 != uiWindow)
             {
-                Util.ConvertIntToBitArray((uint)23, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(23, 8).CopyTo(mybit, index);
                 index += 8;
                 // The timeout field is 32 bits wide, unlike the one-byte option values.
-                Util.ConvertIntToBitArray((uint)uiWindow, 32).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(uiWindow, 32).CopyTo(mybit, index);
                 index += 32;
             }
 
             //内置0不添加
             if (npfMutiFilter != 0)
             {
-                Util.ConvertIntToBitArray((uint)24, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(24, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)npfMutiFilter, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(npfMutiFilter, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
@@ -486,41 +486,41 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             /// 1 2v2验证，0不添加
             if (0 != epc2v2Authen)
             {
-                Util.ConvertIntToBitArray((uint)32, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(32, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)epc2v2Authen, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(epc2v2Authen, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (255 != chipQi)
             {
-                Util.ConvertIntToBitArray((uint)33, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(33, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)chipQi, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(chipQi, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (255 != nfkTemp)
             {
-                Util.ConvertIntToBitArray((uint)35, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(35, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)nfkTemp, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(nfkTemp, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (255 != nvm2d2021)
             {
-                Util.ConvertIntToBitArray((uint)36, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(36, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)nvm2d2021, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(nvm2d2021, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
             if (255 != _NxpEasAlarm)
             {
-                Util.ConvertIntToBitArray((uint)39, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(39, 8).CopyTo(mybit, index);
                 index += 8;
-                Util.ConvertIntToBitArray((uint)_NxpEasAlarm, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(_NxpEasAlarm, 8).CopyTo(mybit, index);
                 index += 8;
             }
 
@@ -528,13 +528,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // the frame follows this method, not the properties.
             if (FilterPre != null)
             {
-                Util.ConvertIntToBitArray((uint)48, 8).CopyTo(mybit, index);
+                Util.ConvertIntToBitArray(48, 8).CopyTo(mybit, index);
                 index += 8;
-                b = FilterPre.toBytes();
-                Util.ConvertIntToBitArray((uint)b.Length, 16).CopyTo(mybit, index);
+                paramBytes = FilterPre.toBytes();
+                Util.ConvertIntToBitArray((uint)paramBytes.Length, 16).CopyTo(mybit, index);
                 index += 16;
-                Util.ConvertByteArrayToBitArray(b).CopyTo(mybit, index);
-                index += 8 * b.Length;
+                Util.ConvertByteArrayToBitArray(paramBytes).CopyTo(mybit, index);
+                index += 8 * paramBytes.Length;
             }
             // Trim to the bits actually written, so the frame length w matches the populated
             // options. index always advances in whole bytes, so the conversion has no partial

@@ -87,13 +87,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // parameters apart by them.
             if (null != filter)
             {
-                Util.ConvertIntToBitArray(1u, (byte)8).CopyTo(sendBuffBits, offSet);
+                Util.ConvertIntToBitArray(1u, 8).CopyTo(sendBuffBits, offSet);
                 offSet += 8;
                 temp = filter.toBytes();
                 // The filter is the only optional field with a 16-bit byte-length prefix. The TID,
                 // user-data and EPC blocks are written with no length prefix, so their toBytes()
                 // output must be self-describing.
-                Util.ConvertIntToBitArray((uint)temp.Length, (byte)16).CopyTo(sendBuffBits, offSet);
+                Util.ConvertIntToBitArray((uint)temp.Length, 16).CopyTo(sendBuffBits, offSet);
                 offSet += 16;
                 Util.ConvertByteArrayToBitArray(temp).CopyTo(sendBuffBits, offSet);
                 offSet += (8 * temp.Length);

@@ -120,10 +120,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // count is needed because the filter's length varies.
             if (null != filter)
             {
-                Util.ConvertIntToBitArray(1u, (byte)8).CopyTo(sendBuffBits, offSet);
+                Util.ConvertIntToBitArray(1u, 8).CopyTo(sendBuffBits, offSet);
                 offSet += 8;
                 temp = filter.toBytes();
-                Util.ConvertIntToBitArray((uint)temp.Length, (byte)16).CopyTo(sendBuffBits, offSet);
+                Util.ConvertIntToBitArray((uint)temp.Length, 16).CopyTo(sendBuffBits, offSet);
                 offSet += 16;
                 Util.ConvertByteArrayToBitArray(temp).CopyTo(sendBuffBits, offSet);
                 offSet += 8 * temp.Length;
@@ -133,7 +133,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // parameter out.
             if (!string.IsNullOrEmpty(hexPassword))
             {
-                Util.ConvertIntToBitArray(2u, (byte)8).CopyTo(sendBuffBits, offSet);
+                Util.ConvertIntToBitArray(2u, 8).CopyTo(sendBuffBits, offSet);
                 offSet += 8;
                 temp = Util.ConvertHexStringToByteArray(hexPassword);
                 Util.ConvertByteArrayToBitArray(temp).CopyTo(sendBuffBits, offSet);

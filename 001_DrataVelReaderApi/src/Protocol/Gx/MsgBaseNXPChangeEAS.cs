@@ -116,10 +116,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             // Parameters are written as filter first, then password. Changing this order changes
             // the bytes on the wire.
-            bool[] array = new bool[bitIndex];
-            Array.Copy(bits, 0, array, 0, bitIndex);
+            bool[] newBits = new bool[bitIndex];
+            Array.Copy(bits, 0, newBits, 0, bitIndex);
 
-            cData = Util.ConvertBitArrayToByteArray(array);
+            cData = Util.ConvertBitArrayToByteArray(newBits);
             w = cData.Length;
 
         }

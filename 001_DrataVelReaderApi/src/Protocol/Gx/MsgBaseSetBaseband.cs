@@ -232,7 +232,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 // Message id 0x0B within the base category is what the reader uses to pick this
                 // command.
-                msgType.msgId = (byte)0x0B;
+                msgType.msgId = 0x0B;
 
                 w = 0;
             }
@@ -258,7 +258,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			// 254 is not. All other fields skip on 255.
 			if (254 != baseSpeed)  
             {
-			    Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x01, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(baseSpeed, 8).CopyTo(bits, bitsPos);
@@ -266,7 +266,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != qValue)  
             {
-			    Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x02, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(qValue, 8).CopyTo(bits, bitsPos);
@@ -274,7 +274,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != session)  
             {
-			    Util.ConvertIntToBitArray((uint)0x03, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x03, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(session, 8).CopyTo(bits, bitsPos);
@@ -282,7 +282,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != inventoryFlag)  
             {
-			    Util.ConvertIntToBitArray((uint)0x04, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x04, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(bits, bitsPos);
@@ -290,7 +290,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != tari)  
             {
-			    Util.ConvertIntToBitArray((uint)0x05, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x05, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(tari, 8).CopyTo(bits, bitsPos);
@@ -298,7 +298,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != dr)  
             {
-			    Util.ConvertIntToBitArray((uint)0x06, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x06, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(dr, 8).CopyTo(bits, bitsPos);
@@ -306,7 +306,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != rtcal)  
             {
-			    Util.ConvertIntToBitArray((uint)0x07, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x07, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(rtcal, 8).CopyTo(bits, bitsPos);
@@ -314,7 +314,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != trcal)  
             {
-			    Util.ConvertIntToBitArray((uint)0x08, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x08, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(trcal, 8).CopyTo(bits, bitsPos);
@@ -322,7 +322,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != pw)  
             {
-			    Util.ConvertIntToBitArray((uint)0x09, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x09, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(pw, 8).CopyTo(bits, bitsPos);
@@ -330,7 +330,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != mDepth)  
             {
-			    Util.ConvertIntToBitArray((uint)0x0A, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x0A, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(mDepth, 8).CopyTo(bits, bitsPos);
@@ -338,7 +338,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
 			if (255 != miller)  
             {
-			    Util.ConvertIntToBitArray((uint)0x0B, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x0B, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(miller, 8).CopyTo(bits, bitsPos);
@@ -349,7 +349,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    // is always 0 when present.
 		    if (isPersistence == 0)
 		    {
-			    Util.ConvertIntToBitArray((uint)0xFF, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0xFF, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 
 			    Util.ConvertIntToBitArray((uint)isPersistence, 8).CopyTo(bits, bitsPos);
@@ -376,13 +376,13 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // unchanged.
             Dictionary<byte, string> RtMsgDic = new Dictionary<byte, string>()
             {
-                {(byte)0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
-                {(byte)0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4576)},
-                {(byte)0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4922)},
-                {(byte)0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4648)},
-                {(byte)0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4700)},
-                {(byte)0x05, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
-                {(byte)0x06, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
+                {0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
+                {0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4576)},
+                {0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4922)},
+                {0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4648)},
+                {0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4700)},
+                {0x05, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
+                {0x06, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
             };
             // Only a one-byte reply is treated as a result code. Any other length leaves RtCode
             // and RtMsg as they were.

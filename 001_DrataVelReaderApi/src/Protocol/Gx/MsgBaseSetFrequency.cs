@@ -71,7 +71,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 msgType = new MsgType();
                 msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                msgType.msgId = (byte)0x05;
+                msgType.msgId = 0x05;
 
                 w = 0;
             }
@@ -100,7 +100,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    // zero.
 		    if (listFreqCursor != null && listFreqCursor.Count > 0)
 		    {
-			    Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x01, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 
 			    // Channel count is a 16-bit field followed by one byte per channel. For example,
@@ -115,7 +115,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    }
 		    if (isPersistence == 0)
 		    {
-			    Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x02, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 
 			    Util.ConvertIntToBitArray((uint)isPersistence, 8).CopyTo(bits, bitsPos);
@@ -140,11 +140,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // settings messages.
             Dictionary<byte, string> RtMsgDic = new Dictionary<byte, string>()
             {
-                {(byte)0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
-                {(byte)0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4974)},
-                {(byte)0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(5090)},
-                {(byte)0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
-                {(byte)0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
+                {0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
+                {0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4974)},
+                {0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(5090)},
+                {0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
+                {0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
             };
             if (cData != null && cData.Length == 1)
             {

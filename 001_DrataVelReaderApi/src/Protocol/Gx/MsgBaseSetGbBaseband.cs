@@ -164,57 +164,57 @@ public class MsgBaseSetGbBaseband : Message
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void pack()
 	{
-		bool[] array = new bool[BUFFER_SIZE * 8];
-		int num = 0;
+		bool[] bits = new bool[BUFFER_SIZE * 8];
+		int index = 0;
 		// The rate byte packs bit 7, bit 6, a four-bit K at bits 2..5 and a two-bit coding at bits
 		// 0..1; for example bit7=1, bit6=0, K=3, coding=1 gives 0x8D. Out-of-range inputs spill
 		// into neighbouring bits.
-		byte by = 0;
-		by = (byte)(by | (uint)(rateBit7 << 7));
-		by = (byte)(by | (uint)(rateBit6 << 6));
-		by = (byte)(by | (uint)(rateK << 2));
-		by |= rateReverseCoding;
+		byte rateByte = 0;
+		rateByte = (byte)(rateByte | (rateBit7 << 7));
+		rateByte = (byte)(rateByte | (rateBit6 << 6));
+		rateByte = (byte)(rateByte | (rateK << 2));
+		rateByte |= rateReverseCoding;
 		// CIN fills the high nibble and CCN the low nibble, so each must be at most 15.
-		byte by2 = 0;
-		by2 = (byte)(by2 | (uint)(cin << 4));
-		by2 |= ccn;
+		byte codingByte = 0;
+		codingByte = (byte)(codingByte | (cin << 4));
+		codingByte |= ccn;
 		// A packed byte equal to 255 is treated as "not set", so all fields at their maximum
 		// cannot be sent.
-		if (byte.MaxValue != by)
+		if (byte.MaxValue != rateByte)
 		{
 			// Tag 1 carries the rate byte, tag 2 the CIN/CCN byte, tag 3 the session and tag 4 the
 			// inventory flag, in that order.
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(1u, 8).CopyTo(array, num);
-			num += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(by, 8).CopyTo(array, num);
-			num += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+			index += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(rateByte, 8).CopyTo(bits, index);
+			index += 8;
 		}
-		if (byte.MaxValue != by2)
+		if (byte.MaxValue != codingByte)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(2u, 8).CopyTo(array, num);
-			num += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(by2, 8).CopyTo(array, num);
-			num += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(2u, 8).CopyTo(bits, index);
+			index += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(codingByte, 8).CopyTo(bits, index);
+			index += 8;
 		}
 		if (byte.MaxValue != session)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(3u, 8).CopyTo(array, num);
-			num += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(session, 8).CopyTo(array, num);
-			num += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(3u, 8).CopyTo(bits, index);
+			index += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(session, 8).CopyTo(bits, index);
+			index += 8;
 		}
 		if (byte.MaxValue != inventoryFlag)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(4u, 8).CopyTo(array, num);
-			num += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(array, num);
-			num += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(4u, 8).CopyTo(bits, index);
+			index += 8;
+			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(bits, index);
+			index += 8;
 		}
 		// Trims the bit buffer to what was written so the payload length w matches the pairs
 		// emitted; with nothing set the payload is empty.
-		bool[] array2 = new bool[num];
-		Array.Copy(array, 0, array2, 0, num);
-		cData = global::DrataVel.Reader.Api.Utils.Util.ConvertBitArrayToByteArray(array2);
+		bool[] newBits = new bool[index];
+		Array.Copy(bits, 0, newBits, 0, index);
+		cData = global::DrataVel.Reader.Api.Utils.Util.ConvertBitArrayToByteArray(newBits);
 		w = cData.Length;
 	}
 

@@ -137,7 +137,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 msgType = new MsgType();
                 msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                msgType.msgId = (byte)0xE4;
+                msgType.msgId = 0xE4;
 
                 w = 0;
             }
@@ -157,24 +157,24 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             bool[] bits = new bool[BUFFER_SIZE * 8];
             int bitsPos = 0;
 
-			byte rateByte = (byte)0;
+			byte rateByte = 0;
 			// Rate byte layout: bit 7, bit 6, K in bits 2 to 5, and reverse coding in bits 0 to 1.
 			// The fields are ORed without masking, so a value wider than its slot spills into the
 			// neighbouring bits. For example, 1,0,3,1 gives 0x8D.
-			rateByte |= (byte)((byte)rateBit7 << 7);
-			rateByte |= (byte)((byte)rateBit6 << 6);
-			rateByte |= (byte)((byte)rateK << 2);
-			rateByte |= (byte)rateReverseCoding;
-			byte codingByte = (byte)0;
+			rateByte |= (byte)(rateBit7 << 7);
+			rateByte |= (byte)(rateBit6 << 6);
+			rateByte |= (byte)(rateK << 2);
+			rateByte |= rateReverseCoding;
+			byte codingByte = 0;
 			// CIN goes in the high nibble and CCN in the low nibble. With the defaults 4 and 3
 			// this gives 0x43.
-			codingByte |= (byte)((byte)cin << 4);
-			codingByte |= (byte)ccn;
+			codingByte |= (byte)(cin << 4);
+			codingByte |= ccn;
 		    // A packed byte of exactly 0xFF is taken as "unchanged" and is not sent. A rate with
 		    // every bit set therefore cannot be written.
 		    if (255 != rateByte)
 		    {
-			    Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x01, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(rateByte, 8).CopyTo(bits, bitsPos);
@@ -182,7 +182,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    }
 		    if (255 != codingByte)
 		    {
-			    Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x02, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(codingByte, 8).CopyTo(bits, bitsPos);
@@ -190,7 +190,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 		    }
 			if (255 != inventoryFlag)  
             {
-			    Util.ConvertIntToBitArray((uint)0x03, 8).CopyTo(bits, bitsPos);
+			    Util.ConvertIntToBitArray(0x03, 8).CopyTo(bits, bitsPos);
 			    bitsPos += 8;
 			
                 Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(bits, bitsPos);
@@ -214,12 +214,12 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // Reply codes for this command. A code outside this table leaves RtMsg unchanged.
             Dictionary<byte, string> RtMsgDic = new Dictionary<byte, string>()
             {
-                {(byte)0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
-                {(byte)0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4576)},
-                {(byte)0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4648)},
-                {(byte)0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4700)},
-                {(byte)0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
-                {(byte)0x05, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
+                {0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
+                {0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4576)},
+                {0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4648)},
+                {0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4700)},
+                {0x04, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
+                {0x05, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
             };
             if (cData != null && cData.Length == 1)
             {

@@ -67,7 +67,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 msgType = new MsgType();
                 msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                msgType.msgId = (byte)0xEA;
+                msgType.msgId = 0xEA;
 
                 w = 0;
             }
@@ -93,7 +93,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 			bitsPos += 8;
 			if (onOff == 0x01)
 			{
-				Util.ConvertIntToBitArray((uint)0x01, 8).CopyTo(bits, bitsPos);
+				Util.ConvertIntToBitArray(0x01, 8).CopyTo(bits, bitsPos);
 				bitsPos += 8;
 
 				// Each duration is sent as parameter id then a 16-bit value. For example, an
@@ -101,7 +101,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 				Util.ConvertIntToBitArray(intervalTime, 16).CopyTo(bits, bitsPos);
 				bitsPos += 16;
 
-				Util.ConvertIntToBitArray((uint)0x02, 8).CopyTo(bits, bitsPos);
+				Util.ConvertIntToBitArray(0x02, 8).CopyTo(bits, bitsPos);
 				bitsPos += 8;
 
 				Util.ConvertIntToBitArray(inventoryTime, 16).CopyTo(bits, bitsPos);
@@ -126,10 +126,10 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // code keeps the previous RtMsg.
             Dictionary<byte, string> RtMsgDic = new Dictionary<byte, string>()
             {
-                {(byte)0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
-                {(byte)0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3802)},
-                {(byte)0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
-                {(byte)0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
+                {0x00, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3110)},
+                {0x01, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3802)},
+                {0x02, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(3334)},
+                {0x03, OpuluRHZetqXTdyf1L.GCNd25CPRdC0yfPAAr.u5c3j55MfL(4756)}
             };
             if (cData != null && cData.Length == 1)
             {

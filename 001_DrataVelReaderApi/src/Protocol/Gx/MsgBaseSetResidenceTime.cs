@@ -142,7 +142,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 {
                     // Per-antenna entries use tag key + 0x10, for example key 1 becomes tag 0x11;
                     // the byte cast wraps keys of 0xf0 and above.
-                    Util.ConvertIntToBitArray((byte)(pair.Key + ((byte) 0x10)), 8).CopyTo(bits, offset);
+                    Util.ConvertIntToBitArray((byte)(pair.Key + 0x10), 8).CopyTo(bits, offset);
                     offset += 8;
                     Util.ConvertIntToBitArray(pair.Value, 0x10).CopyTo(bits, offset);
                     offset += 0x10;
