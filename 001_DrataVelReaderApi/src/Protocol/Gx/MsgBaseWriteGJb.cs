@@ -242,7 +242,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
                 // Same layout as the GB write command, differing only in message id.
-                this.msgType.msgId = (byte) 0x61;
+                this.msgType.msgId = 0x61;
                 w = 0;
             }
             catch
@@ -302,21 +302,21 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 Util.ConvertIntToBitArray(3, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.authType, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.authType, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             if (0xff != this.isFmshDispose)
             {
                 Util.ConvertIntToBitArray(4, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.isFmshDispose, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.isFmshDispose, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             if (0xff != this.keepCarrier)
             {
                 Util.ConvertIntToBitArray(5, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.keepCarrier, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.keepCarrier, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             // All fields are byte-aligned, so the trimmed bit count converts exactly into bytes.

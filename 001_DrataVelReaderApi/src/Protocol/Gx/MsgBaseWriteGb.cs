@@ -252,7 +252,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_BASE;
-                this.msgType.msgId = (byte) 0x51;
+                this.msgType.msgId = 0x51;
                 // The payload width stays 0 until pack fills cData.
                 w = 0;
             }
@@ -318,21 +318,21 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 Util.ConvertIntToBitArray(3, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.authType, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.authType, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             if (0xff != this.isFmshDispose)
             {
                 Util.ConvertIntToBitArray(4, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.isFmshDispose, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.isFmshDispose, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             if (0xff != this.keepCarrier)
             {
                 Util.ConvertIntToBitArray(5, 8).CopyTo(bits, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint) this.keepCarrier, 8).CopyTo(bits, offset);
+                Util.ConvertIntToBitArray(this.keepCarrier, 8).CopyTo(bits, offset);
                 offset += 8;
             }
             // Every field is a whole number of bytes, so offset is always a multiple of 8 and the

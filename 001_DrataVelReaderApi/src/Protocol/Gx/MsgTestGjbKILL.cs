@@ -61,11 +61,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             destinationindex += 32;
             // Payload is antenna number in 32 bits followed by frequency index in 8 bits, 40 bits
             // in all, so cData is 5 bytes.
-            Util.ConvertIntToBitArray((uint)this.freqCursor, 8).CopyTo(boolarray, destinationindex);
+            Util.ConvertIntToBitArray(this.freqCursor, 8).CopyTo(boolarray, destinationindex);
             destinationindex += 8;
-            bool[] array = new bool[destinationindex];
-            Array.Copy(boolarray, 0, array, 0, destinationindex);
-            this.cData = Util.ConvertBitArrayToByteArray(array);
+            bool[] newBits = new bool[destinationindex];
+            Array.Copy(boolarray, 0, newBits, 0, destinationindex);
+            this.cData = Util.ConvertBitArrayToByteArray(newBits);
             this.w = this.cData.Length;
         }
 

@@ -77,9 +77,9 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 Util.ConvertByteArrayToBitArray(bdata).CopyTo(bits, bitIndex);
                 bitIndex += bdata.Length * 8;
             }
-            bool[] array = new bool[bitIndex];
-            Array.Copy(bits, 0, array, 0, bitIndex);
-            cData = Util.ConvertBitArrayToByteArray(array);
+            bool[] newBits = new bool[bitIndex];
+            Array.Copy(bits, 0, newBits, 0, bitIndex);
+            cData = Util.ConvertBitArrayToByteArray(newBits);
             w = cData.Length;
         }
         public override void ackUnpack()

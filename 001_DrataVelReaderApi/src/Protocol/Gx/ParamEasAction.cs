@@ -108,28 +108,28 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // with only Gpo2=1 encodes as 00 0A 02 01.
             if (0xFF != gpo1)
             {
-                Util.ConvertIntToBitArray((byte)1, 8).CopyTo(bits, index);
+                Util.ConvertIntToBitArray(1, 8).CopyTo(bits, index);
                 index += 8;
                 Util.ConvertIntToBitArray(gpo1, 8).CopyTo(bits, index);
                 index += 8;
             }
             if (0xFF != gpo2)
             {
-                Util.ConvertIntToBitArray((byte)2, 8).CopyTo(bits, index);
+                Util.ConvertIntToBitArray(2, 8).CopyTo(bits, index);
                 index += 8;
                 Util.ConvertIntToBitArray(gpo2, 8).CopyTo(bits, index);
                 index += 8;
             }
             if (0xFF != gpo3)
             {
-                Util.ConvertIntToBitArray((byte)3, 8).CopyTo(bits, index);
+                Util.ConvertIntToBitArray(3, 8).CopyTo(bits, index);
                 index += 8;
                 Util.ConvertIntToBitArray(gpo3, 8).CopyTo(bits, index);
                 index += 8;
             }
             if (0xFF != gpo4)
             {
-                Util.ConvertIntToBitArray((byte)4, 8).CopyTo(bits, index);
+                Util.ConvertIntToBitArray(4, 8).CopyTo(bits, index);
                 index += 8;
                 Util.ConvertIntToBitArray(gpo4, 8).CopyTo(bits, index);
                 index += 8;

@@ -195,7 +195,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 // Only the filter carries a 16-bit byte count after its tag; the read and block
                 // fields below rely on their own toBytes output to give their length.
-                Util.ConvertIntToBitArray((uint)0x01, 8)
+                Util.ConvertIntToBitArray(0x01, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = filter.toBytes();
@@ -210,7 +210,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (readTid != null)
             {
 
-                Util.ConvertIntToBitArray((uint)0x02, 8)
+                Util.ConvertIntToBitArray(0x02, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readTid
@@ -222,7 +222,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             if (readUserdata != null)
             {
-                Util.ConvertIntToBitArray((uint)0x03, 8)
+                Util.ConvertIntToBitArray(0x03, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readUserdata
@@ -234,7 +234,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             if (readReserved != null)
             {
-                Util.ConvertIntToBitArray((uint)0x04, 8)
+                Util.ConvertIntToBitArray(0x04, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readReserved
@@ -245,7 +245,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (!string.IsNullOrEmpty(hexPassword))
             {
-                Util.ConvertIntToBitArray((uint)0x05, 8)
+                Util.ConvertIntToBitArray(0x05, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 // The password hex goes out at whatever length it parses to, with no length prefix
@@ -258,7 +258,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // The byte after the tag is the value itself, so it is always 0x01 here.
             if (monzaQtPeek == 0x01)
             {
-                Util.ConvertIntToBitArray((uint)0x06, 8)
+                Util.ConvertIntToBitArray(0x06, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 Util.ConvertIntToBitArray(monzaQtPeek, 8)
@@ -267,7 +267,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (magnusS3 == 0x01)
             {
-                Util.ConvertIntToBitArray((uint)0x07, 8)
+                Util.ConvertIntToBitArray(0x07, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 Util.ConvertIntToBitArray(magnusS3, 8)
@@ -276,7 +276,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (emSensor == 0x01)
             {
-                Util.ConvertIntToBitArray((uint)0x08, 8)
+                Util.ConvertIntToBitArray(0x08, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 Util.ConvertIntToBitArray(emSensor, 8)
@@ -285,7 +285,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (epcBlock != null)
             {
-                Util.ConvertIntToBitArray((uint)0x09, 8)
+                Util.ConvertIntToBitArray(0x09, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = epcBlock.toBytes();
@@ -297,20 +297,20 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // only one is nonzero.
             if (fastId != 0 || tagFocus != 0)
             {
-                Util.ConvertIntToBitArray((uint)0x0A, 8)
+                Util.ConvertIntToBitArray(0x0A, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint)fastId, 8)
+                Util.ConvertIntToBitArray(fastId, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint)tagFocus, 8)
+                Util.ConvertIntToBitArray(tagFocus, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
             }
             // Unlike the options above, any value other than 0xFF is sent, including 0.
             if (ctesiusMode != 0xFF)
             {
-                Util.ConvertIntToBitArray((uint)0x12, 8)
+                Util.ConvertIntToBitArray(0x12, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 Util.ConvertIntToBitArray(ctesiusMode, 8)
@@ -319,26 +319,26 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (xor != 0)
             {
-                Util.ConvertIntToBitArray((uint)0x13, 8)
+                Util.ConvertIntToBitArray(0x13, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint)xor, 8)
+                Util.ConvertIntToBitArray(xor, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
             }
             if (desEcb != 0)
             {
-                Util.ConvertIntToBitArray((uint)0x14, 8)
+                Util.ConvertIntToBitArray(0x14, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
-                Util.ConvertIntToBitArray((uint)desEcb, 8)
+                Util.ConvertIntToBitArray(desEcb, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
             }
 
             if (0xFF != writeArea)
             {
-                Util.ConvertIntToBitArray((uint)0x15, 8)
+                Util.ConvertIntToBitArray(0x15, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 // The length counts the area byte and the 16-bit start (3 bytes) plus the data,
@@ -348,15 +348,15 @@ namespace DrataVel.Reader.Api.Protocol.Gx
                 {
                     lengths = (ushort)(3 + this.writeData.Length);
                 }
-                Util.ConvertIntToBitArray((uint)lengths, 16)
+                Util.ConvertIntToBitArray(lengths, 16)
                   .CopyTo(bitData, offset);
                 offset += 16;
 
-                Util.ConvertIntToBitArray((uint)writeArea, 8)
+                Util.ConvertIntToBitArray(writeArea, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 // The 0xFFFF default start goes out as is when WriteStart was not set.
-                Util.ConvertIntToBitArray((uint)writeStart, 16)
+                Util.ConvertIntToBitArray(writeStart, 16)
                   .CopyTo(bitData, offset);
                 offset += 16;
                 if (this.writeData != null && this.writeData.Length > 0)
@@ -369,11 +369,11 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             }
             if (0xFF != quanrayMode)
             {
-                Util.ConvertIntToBitArray((uint)0x16, 8)
+                Util.ConvertIntToBitArray(0x16, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
 
-                Util.ConvertIntToBitArray((uint)quanrayMode, 8)
+                Util.ConvertIntToBitArray(quanrayMode, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
             }

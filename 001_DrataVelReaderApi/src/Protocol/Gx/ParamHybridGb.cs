@@ -56,7 +56,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 // Tag 0x01 alone has a 16-bit byte count; the other fields rely on their own
                 // toBytes length.
-                Util.ConvertIntToBitArray((uint)0x01, 8)
+                Util.ConvertIntToBitArray(0x01, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = filter.toBytes();
@@ -71,7 +71,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (readTid != null)
             {
 
-                Util.ConvertIntToBitArray((uint)0x02, 8)
+                Util.ConvertIntToBitArray(0x02, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readTid
@@ -83,7 +83,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             if (readUserdata != null)
             {
-                Util.ConvertIntToBitArray((uint)0x03, 8)
+                Util.ConvertIntToBitArray(0x03, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readUserdata
@@ -95,7 +95,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // Tag 0x04 is never produced here; the password keeps tag 0x05 as in the EPC block.
             if (!string.IsNullOrEmpty(hexPassword))
             {
-                Util.ConvertIntToBitArray((uint)0x05, 8)
+                Util.ConvertIntToBitArray(0x05, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 // The parsed hex bytes are sent with no length prefix, so their count must match

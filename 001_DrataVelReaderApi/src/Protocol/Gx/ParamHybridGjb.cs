@@ -55,7 +55,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 // Tag 0x01 alone has a 16-bit byte count; the other fields rely on their own
                 // toBytes length.
-                Util.ConvertIntToBitArray((uint)0x01, 8)
+                Util.ConvertIntToBitArray(0x01, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = filter.toBytes();
@@ -70,7 +70,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             if (readTid != null)
             {
 
-                Util.ConvertIntToBitArray((uint)0x02, 8)
+                Util.ConvertIntToBitArray(0x02, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readTid
@@ -82,7 +82,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
 
             if (readUserdata != null)
             {
-                Util.ConvertIntToBitArray((uint)0x03, 8)
+                Util.ConvertIntToBitArray(0x03, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = readUserdata
@@ -94,7 +94,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             // The password keeps tag 0x05, so tag 0x04 is skipped here too.
             if (!string.IsNullOrEmpty(hexPassword))
             {
-                Util.ConvertIntToBitArray((uint)0x05, 8)
+                Util.ConvertIntToBitArray(0x05, 8)
                   .CopyTo(bitData, offset);
                 offset += 8;
                 byte[] data = Util.ConvertHexStringToByteArray(hexPassword);
