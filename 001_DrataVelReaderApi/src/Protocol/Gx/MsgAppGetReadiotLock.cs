@@ -42,7 +42,7 @@ namespace DrataVel.Reader.Api.Protocol.Gx
             {
                 msgType = new MsgType();
                 this.msgType.mt_8_11 = EnumG.MSG_TYPE_BIT_APP;
-                this.msgType.msgId = (byte) 0x81;
+                this.msgType.msgId = 0x81;
                 w = 0;
             }
             catch
