@@ -1,3 +1,4 @@
+using DrataVel.Reader.Api.Utils;
 using System.Collections.Generic;
 
 namespace DrataVel.Reader.Api.Protocol.Gx;
@@ -46,13 +47,13 @@ public class MsgBaseGetAntennaHub : Message
 			return;
 		}
 		int offset = 0;
-		System.Collections.BitArray bits = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
+		System.Collections.BitArray bits = Util.ConvertByteArrayToBitArray(cData);
 		// Trailing bytes that do not fill a whole record are ignored.
 		int count = cData.Length / 3;
 		for (int i = 0; i < count; i++)
 		{
-			byte key = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 8);
-			ushort value = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 16);
+			byte key = (byte)Util.CalculateVal(ref bits, ref offset, 8);
+			ushort value = (ushort)Util.CalculateVal(ref bits, ref offset, 16);
 			if (dicHub == null)
 			{
 				dicHub = new Dictionary<byte, ushort>();

@@ -1,3 +1,5 @@
+using DrataVel.Reader.Api.Utils;
+
 namespace DrataVel.Reader.Api.Protocol.Gx;
 
 /// <summary>
@@ -74,16 +76,16 @@ public class MsgBaseGetAutoDormancy : Message
 		if (cData != null && cData.Length != 0)
 		{
 			int offset = 0;
-			System.Collections.BitArray val = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			onOff = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			freeTime = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 16);
+			System.Collections.BitArray val = Util.ConvertByteArrayToBitArray(cData);
+			onOff = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			freeTime = (ushort)Util.CalculateVal(ref val, ref offset, 16);
 			// Any tag other than 1 is consumed with no value, so an unknown tag with a payload
 			// would make the following bytes be read as tags.
 			while (offset / 8 < cData.Length)
 			{
-				if ((byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8) == 1)
+				if ((byte)Util.CalculateVal(ref val, ref offset, 8) == 1)
 				{
-					inventoryTime = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 16);
+					inventoryTime = (ushort)Util.CalculateVal(ref val, ref offset, 16);
 				}
 			}
 			// RtCode is set to 0 only when some data arrived; an empty reply leaves it untouched.

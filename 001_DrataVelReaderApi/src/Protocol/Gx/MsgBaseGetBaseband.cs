@@ -1,3 +1,5 @@
+using DrataVel.Reader.Api.Utils;
+
 namespace DrataVel.Reader.Api.Protocol.Gx;
 
 /// <summary>
@@ -216,37 +218,37 @@ public class MsgBaseGetBaseband : Message
 		if (cData != null && cData.Length != 0)
 		{
 			int offset = 0;
-			System.Collections.BitArray val = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			baseSpeed = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			qValue = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			session = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			inventoryFlag = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+			System.Collections.BitArray val = Util.ConvertByteArrayToBitArray(cData);
+			baseSpeed = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			qValue = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			session = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			inventoryFlag = (byte)Util.CalculateVal(ref val, ref offset, 8);
 			// Each pass reads a tag byte; an unknown tag reads no value, so its value byte is then
 			// taken as the next tag.
 			while (offset / 8 < cData.Length)
 			{
-				switch ((byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8))
+				switch ((byte)Util.CalculateVal(ref val, ref offset, 8))
 				{
 				case 5:
-					tari = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					tari = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 6:
-					dr = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					dr = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 7:
-					rtCal = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					rtCal = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 8:
-					trCal = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					trCal = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 9:
-					pw = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					pw = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 10:
-					mDepth = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					mDepth = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				case 11:
-					miller = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+					miller = (byte)Util.CalculateVal(ref val, ref offset, 8);
 					break;
 				}
 			}

@@ -1,3 +1,4 @@
+using DrataVel.Reader.Api.Utils;
 using System.Collections.Generic;
 
 namespace DrataVel.Reader.Api.Protocol.Gx;
@@ -77,8 +78,8 @@ public class MsgBaseGetFrequency : Message
 		if (cData != null && cData.Length != 0)
 		{
 			int offset = 0;
-			System.Collections.BitArray bits = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			byte mode = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 8);
+			System.Collections.BitArray bits = Util.ConvertByteArrayToBitArray(cData);
+			byte mode = (byte)Util.CalculateVal(ref bits, ref offset, 8);
 			autoIndex = mode;
 			// A mode byte of 0 means automatic hopping; any other value is kept as AutoIndex.
 			automatically = mode == 0;
@@ -86,11 +87,11 @@ public class MsgBaseGetFrequency : Message
 			if (offset < cData.Length * 8)
 			{
 				// The count is a 16-bit field.
-				ushort count = (ushort)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 16);
+				ushort count = (ushort)Util.CalculateVal(ref bits, ref offset, 16);
 				listFreqCursor = new List<byte>();
 				for (int i = 0; i < count; i++)
 				{
-					byte item = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref bits, ref offset, 8);
+					byte item = (byte)Util.CalculateVal(ref bits, ref offset, 8);
 					listFreqCursor.Add(item);
 				}
 			}

@@ -1,3 +1,5 @@
+using DrataVel.Reader.Api.Utils;
+
 namespace DrataVel.Reader.Api.Protocol.Gx;
 
 /// <summary>
@@ -161,9 +163,9 @@ public class MsgBaseGetGbBaseband : Message
 		if (cData != null && cData.Length != 0)
 		{
 			int offset = 0;
-			System.Collections.BitArray val = global::DrataVel.Reader.Api.Utils.Util.ConvertByteArrayToBitArray(cData);
-			byte rate = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			byte cinCcn = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+			System.Collections.BitArray val = Util.ConvertByteArrayToBitArray(cData);
+			byte rate = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			byte cinCcn = (byte)Util.CalculateVal(ref val, ref offset, 8);
 			// Reverses the set command's packing; for example a rate byte of 0x8D gives bit7=1,
 			// bit6=0, K=3 and coding=1.
 			rateBit7 = (byte)((rate >> 7) & 1);
@@ -175,8 +177,8 @@ public class MsgBaseGetGbBaseband : Message
 			ccn = (byte)(cinCcn & 0xFu);
 			// The reply is assumed to hold all four bytes; a shorter reply depends on how
 			// CalculateVal reads past the end.
-			session = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
-			inventoryFlag = (byte)global::DrataVel.Reader.Api.Utils.Util.CalculateVal(ref val, ref offset, 8);
+			session = (byte)Util.CalculateVal(ref val, ref offset, 8);
+			inventoryFlag = (byte)Util.CalculateVal(ref val, ref offset, 8);
 			RtCode = 0;
 		}
 	}

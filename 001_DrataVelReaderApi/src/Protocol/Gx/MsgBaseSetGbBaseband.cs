@@ -1,3 +1,4 @@
+using DrataVel.Reader.Api.Utils;
 using System;
 using System.Collections.Generic;
 
@@ -184,37 +185,37 @@ public class MsgBaseSetGbBaseband : Message
 		{
 			// Tag 1 carries the rate byte, tag 2 the CIN/CCN byte, tag 3 the session and tag 4 the
 			// inventory flag, in that order.
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(1u, 8).CopyTo(bits, index);
 			index += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(rateByte, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(rateByte, 8).CopyTo(bits, index);
 			index += 8;
 		}
 		if (byte.MaxValue != codingByte)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(2u, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(2u, 8).CopyTo(bits, index);
 			index += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(codingByte, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(codingByte, 8).CopyTo(bits, index);
 			index += 8;
 		}
 		if (byte.MaxValue != session)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(3u, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(3u, 8).CopyTo(bits, index);
 			index += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(session, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(session, 8).CopyTo(bits, index);
 			index += 8;
 		}
 		if (byte.MaxValue != inventoryFlag)
 		{
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(4u, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(4u, 8).CopyTo(bits, index);
 			index += 8;
-			global::DrataVel.Reader.Api.Utils.Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(bits, index);
+			Util.ConvertIntToBitArray(inventoryFlag, 8).CopyTo(bits, index);
 			index += 8;
 		}
 		// Trims the bit buffer to what was written so the payload length w matches the pairs
 		// emitted; with nothing set the payload is empty.
 		bool[] newBits = new bool[index];
 		Array.Copy(bits, 0, newBits, 0, index);
-		cData = global::DrataVel.Reader.Api.Utils.Util.ConvertBitArrayToByteArray(newBits);
+		cData = Util.ConvertBitArrayToByteArray(newBits);
 		w = cData.Length;
 	}
 
